@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using site;
+using classVars = WELVATO.CMSCreator2.site.classVars;
 
 namespace WELVATO.CMSCreator2 {
 	/// <summary>

@@ -4,7 +4,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
-using scriptEditor;
 using System.Xml;
 
 namespace WELVATO.CMSCreator2
@@ -192,9 +191,9 @@ namespace WELVATO.CMSCreator2
 			// 1 to 3 hold the display, edit and validate method lists, and children 4 to 6 hold
 			// the default method for each kind. An unmatched parent tag leaves the index at 0, so
 			// the name node itself is read.
-			int intmethodid = int.Parse(Editor.tvExplorer.SelectedNode.Tag.ToString());
-            string method = Editor.tvExplorer.SelectedNode.Parent.Tag.ToString();
-			lblMethod.Text = "Method : " + Editor.tvExplorer.SelectedNode.Text.ToString();
+			int intmethodid = int.Parse(scriptEditor.Editor.tvExplorer.SelectedNode.Tag.ToString());
+            string method = scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString();
+			lblMethod.Text = "Method : " + scriptEditor.Editor.tvExplorer.SelectedNode.Text.ToString();
 	
 			int methodindex = 0;
 			switch(method)
@@ -226,7 +225,7 @@ namespace WELVATO.CMSCreator2
 		
 				
 			// Each child of the document's second node is one column type.
-			foreach(XmlNode x in Editor.DocColumnTypes.ChildNodes[1])
+			foreach(XmlNode x in scriptEditor.Editor.DocColumnTypes.ChildNodes[1])
 			{
 				IEnumerator colenum = x.GetEnumerator();
 			
@@ -295,8 +294,8 @@ namespace WELVATO.CMSCreator2
 				return;
 			string strValue = "";
 			string method = "";
-			int methodid = int.Parse(Editor.tvExplorer.SelectedNode.Tag.ToString());
-            string methodtype = Editor.tvExplorer.SelectedNode.Parent.Tag.ToString();
+			int methodid = int.Parse(scriptEditor.Editor.tvExplorer.SelectedNode.Tag.ToString());
+            string methodtype = scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString();
 	
 			int methodindex = 0;
 			switch(methodtype)
@@ -317,7 +316,7 @@ namespace WELVATO.CMSCreator2
 			}
 		
 			
-			foreach(XmlNode x in Editor.DocColumnTypes.ChildNodes[1])
+			foreach(XmlNode x in scriptEditor.Editor.DocColumnTypes.ChildNodes[1])
 			{
 
 				IEnumerator colenum = x.GetEnumerator();
@@ -333,7 +332,7 @@ namespace WELVATO.CMSCreator2
 						colenum.MoveNext();
 					}
 					NDisplay = (XmlNode)colenum.Current;
-					System.Xml.XmlElement xml = Editor.DocColumnTypes.CreateElement(method);
+					System.Xml.XmlElement xml = scriptEditor.Editor.DocColumnTypes.CreateElement(method);
 					xml.InnerText = methodid.ToString();
 					NDisplay.AppendChild(xml);
 					break;
@@ -361,8 +360,8 @@ namespace WELVATO.CMSCreator2
 			if(lbMapped.Items.Count==0 || lbMapped.SelectedValue==null)
 				return;
 
-			int intmethodid = int.Parse(Editor.tvExplorer.SelectedNode.Tag.ToString());
-            string methodtype = Editor.tvExplorer.SelectedNode.Parent.Tag.ToString();
+			int intmethodid = int.Parse(scriptEditor.Editor.tvExplorer.SelectedNode.Tag.ToString());
+            string methodtype = scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString();
 			string strValue = "";
 
 			int methodindex = 0;
@@ -380,7 +379,7 @@ namespace WELVATO.CMSCreator2
 
 			}
 			
-			foreach(XmlNode x in Editor.DocColumnTypes.ChildNodes[1])
+			foreach(XmlNode x in scriptEditor.Editor.DocColumnTypes.ChildNodes[1])
 			{
 
                 IEnumerator colenum = x.GetEnumerator();
@@ -466,8 +465,8 @@ namespace WELVATO.CMSCreator2
 			if(lbMapped.Items.Count==0)
 				return;
 	
-			int intmethodid = int.Parse(Editor.tvExplorer.SelectedNode.Tag.ToString());
-            string methodtype = Editor.tvExplorer.SelectedNode.Parent.Tag.ToString();
+			int intmethodid = int.Parse(scriptEditor.Editor.tvExplorer.SelectedNode.Tag.ToString());
+            string methodtype = scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString();
 			string strValue = "";
 
 			int methodindex = 0;
@@ -484,7 +483,7 @@ namespace WELVATO.CMSCreator2
 					break;
 
 			}
-			foreach(XmlNode x in Editor.DocColumnTypes.ChildNodes[1])
+			foreach(XmlNode x in scriptEditor.Editor.DocColumnTypes.ChildNodes[1])
 			{
 
                 IEnumerator colenum = x.GetEnumerator();
@@ -523,8 +522,8 @@ namespace WELVATO.CMSCreator2
 		{
 			if(lbMapped.Items.Count==0)
 				return;
-			int intmethodid = int.Parse(Editor.tvExplorer.SelectedNode.Tag.ToString());
-            string methodtype = Editor.tvExplorer.SelectedNode.Parent.Tag.ToString();
+			int intmethodid = int.Parse(scriptEditor.Editor.tvExplorer.SelectedNode.Tag.ToString());
+            string methodtype = scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString();
 			string strValue = "";
 
 			int methodindex = 0;
@@ -542,7 +541,7 @@ namespace WELVATO.CMSCreator2
 
 			}
 			
-			foreach(XmlNode x in Editor.DocColumnTypes.ChildNodes[1])
+			foreach(XmlNode x in scriptEditor.Editor.DocColumnTypes.ChildNodes[1])
 			{
                 IEnumerator colenum = x.GetEnumerator();
               

@@ -4,7 +4,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
-using site;
+using classDependencies = WELVATO.CMSCreator2.site.classDependencies;
 
 namespace WELVATO.CMSCreator2 {
 	/// <summary>

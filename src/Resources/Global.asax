@@ -1,0 +1,1 @@
+<%@ Application Inherits="[REPLACE_NAMESPACE].Global" %>

@@ -1,0 +1,3 @@
+function ConfirmDelete() {
+	return confirm('Delete this record?');
+}

@@ -1,0 +1,2 @@
+<%@ Control Language="c#" AutoEventWireup="false" Inherits="[REPLACE_NAMESPACE].Controls.Bottom" %>
+<div class="bottom">&nbsp;</div>

@@ -1,0 +1,6 @@
+namespace [REPLACE_NAMESPACE].Controls
+{
+	public class Bottom : System.Web.UI.UserControl
+	{
+	}
+}

@@ -1,0 +1,2 @@
+<%@ Control Language="c#" AutoEventWireup="false" Inherits="[REPLACE_NAMESPACE].Controls.Top" %>
+<div class="top">&nbsp;</div>

@@ -1,0 +1,6 @@
+namespace [REPLACE_NAMESPACE].Controls
+{
+	public class Top : System.Web.UI.UserControl
+	{
+	}
+}

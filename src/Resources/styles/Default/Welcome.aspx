@@ -1,0 +1,1 @@
+<div class="welcome">[REPLACE_WELCOMEHTML]</div>

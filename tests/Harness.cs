@@ -22,7 +22,8 @@ namespace CMSCreator.Tests
 				Process.Start("ln", "-sfn \"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, n) + "\" \"" + Path.Combine(Application.StartupPath, n) + "\"").WaitForExit();
 		}
 
-		public const string Connection = "Driver={MySQL};Server=127.0.0.1;Port=3306;Database=cmssample;Uid=cms;Pwd=cms;";
+		// The sample database that db/mariadb.sh loads (the test command runs it first).
+		public static readonly string Connection = "Driver={MySQL};Server=127.0.0.1;Port=" + (Environment.GetEnvironmentVariable("CMS_DB_PORT") ?? "3306") + ";Database=cmssample;Uid=cms;Pwd=cms;";
 
 		// The main window, started once as the program starts it (its start-up tips answered).
 		public static CMSManager Main

@@ -688,6 +688,8 @@ namespace WELVATO.CMSCreator2
 				}
 			}
 			miClose_Click(this, new EventArgs());
+			if (site.CurrentSite.NeedsSave)
+				return;
 			if ( SiteWizard.DoSiteWizard() == true )
 			{
 				progressbar pb = new progressbar();
@@ -761,7 +763,7 @@ namespace WELVATO.CMSCreator2
 					Stream myStream;
 					try
 					{
-						myStream = File.OpenWrite(site.CurrentSite.FilePath);
+						myStream = File.Create(site.CurrentSite.FilePath);
 					}
 					catch (System.Exception)
 					{
@@ -799,6 +801,8 @@ namespace WELVATO.CMSCreator2
 				}
 			}
 			miClose_Click(this, new EventArgs());
+			if (site.CurrentSite.NeedsSave)
+				return;
 			OpenFileDialog saveDlg = new OpenFileDialog();
 			saveDlg.Filter = "CMSCreator config files (*.cms)|*.cms";
 			saveDlg.Title = "Open a CMS Configuration File";
@@ -817,6 +821,7 @@ namespace WELVATO.CMSCreator2
 			//Read the file from disk
 			System.IO.Stream myStream = File.Open(FileName, System.IO.FileMode.Open);
 			System.Runtime.Serialization.Formatters.Binary.BinaryFormatter brLoad = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+			site running = site.CurrentSite;
 			try
 			{
 				site.CurrentSite = (site)brLoad.Deserialize(myStream);
@@ -828,6 +833,12 @@ namespace WELVATO.CMSCreator2
 				return;
 			}
 			myStream.Close();
+			// Registration, install folder and version belong to this copy, not to the file.
+			site.CurrentSite.OwnerTitle = running.OwnerTitle;
+			site.CurrentSite.FullVersion = running.FullVersion;
+			site.CurrentSite.InstallDirectory = running.InstallDirectory;
+			site.CurrentSite.Version = running.Version;
+			site.CurrentSite.FilePath = FileName;
 			loadSite();
 			string installDir = site.CurrentSite.InstallDirectory;
 			site.CurrentSite.DocColumnTypes = new System.Xml.XmlDocument();
@@ -1182,7 +1193,12 @@ namespace WELVATO.CMSCreator2
 			this.pgProperties.Refresh();
 			site.CurrentSite.NeedsSave = true;
 
-			((TreeNode)tvDatabase2.SelectedNode).Checked =((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).IncludeInSite;
+			if (tvDatabase2.SelectedNode.UserData.ToString() == "table")
+			{
+				MouseOverride = true;
+				((TreeNode)tvDatabase2.SelectedNode).Checked =((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).IncludeInSite;
+				MouseOverride = false;
+			}
 
 
 
@@ -1202,6 +1218,7 @@ namespace WELVATO.CMSCreator2
 
 			this.pgProperties.SelectedObject = null;
 			site.CurrentSite.Dispose();
+			site.Reset();
 			this.bLoaded = false;
 			this.panel1.Visible = false;
 			this.conBarConfig.Visible = false;
@@ -1244,15 +1261,15 @@ namespace WELVATO.CMSCreator2
 			if (saveDlg.FileName != "")
 			{
 				System.IO.Stream myStream;
-				myStream = File.OpenWrite(saveDlg.FileName);
+				myStream = File.Create(saveDlg.FileName);
 
 				if(myStream != null)
 				{
+					site.CurrentSite.FilePath = saveDlg.FileName;
 					System.Runtime.Serialization.IFormatter brSave = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
 					brSave.Serialize(myStream, site.CurrentSite);
 					myStream.Close();
 					site.CurrentSite.NeedsSave = false;
-					site.CurrentSite.FilePath = saveDlg.FileName;
 				}
 			}
 
@@ -1527,7 +1544,7 @@ namespace WELVATO.CMSCreator2
 
 		private void UpdateTableList_Click(object sender, System.EventArgs e)
 		{
-			ScanForChanges();
+			buttonItem1_Activate(sender, e);
 		}
 
 		private void TestPage_Click(object sender, System.EventArgs e)
@@ -1705,11 +1722,11 @@ namespace WELVATO.CMSCreator2
 		private void ConfigureUsergroups_Click(object sender, System.EventArgs e)
 		{
 			string q = UserGroupBuilder.DoUserGroupBuilder(site.CurrentSite.ClassLoginConfig.SQLQueryUsergroups);
-			this.refreshUserGroups();
 			if (q != "")
 			{
 				site.CurrentSite.ClassLoginConfig.SQLQueryUsergroups = q;
 			}
+			this.refreshUserGroups();
 
 			this.pgProperties.Refresh();
 		}
@@ -1728,7 +1745,7 @@ namespace WELVATO.CMSCreator2
 			DialogResult dr = fb.ShowDialog();
 			if (dr == DialogResult.OK)
 			{
-				site.CurrentSite.PublishDirectory = fb.SelectedPath;
+				site.CurrentSite.PublishDirectory = fb.SelectedPath.TrimEnd('\\', '/') + "\\";
 			}
 			this.pgProperties.Refresh();
 		}
@@ -1790,14 +1807,18 @@ namespace WELVATO.CMSCreator2
 		{
 			site.classTable ct = (site.classTable)site.CurrentSite.arraylistAllTables[int.Parse(((TreeNode)tvDatabase2.SelectedNode).Tag.ToString())];
 			ct.IncludeInSite = false;
+			MouseOverride = true;
 			((TreeNode)tvDatabase2.SelectedNode).Checked =false;
+			MouseOverride = false;
 			this.pgProperties.Refresh();
 		}
 		private void IncludeInSite_Click(object sender, System.EventArgs e)
 		{
 			site.classTable ct = (site.classTable)site.CurrentSite.arraylistAllTables[int.Parse(((TreeNode)tvDatabase2.SelectedNode).Tag.ToString())];
 			ct.IncludeInSite = true;
+			MouseOverride = true;
 			((TreeNode)tvDatabase2.SelectedNode).Checked =true;
+			MouseOverride = false;
 			this.pgProperties.Refresh();
 		}
 		private void NoConfirmOnDelete_Click(object sender, System.EventArgs e)
@@ -1863,6 +1884,11 @@ namespace WELVATO.CMSCreator2
 		}
 		public void ServiceCallback(IAsyncResult ar)
 		{
+			if (InvokeRequired)
+			{
+				BeginInvoke(new AsyncCallback(ServiceCallback), ar);
+				return;
+			}
 			WELVATO.CMSCreator2.WELVATOWeb.WELVATO web = (WELVATO.CMSCreator2.WELVATOWeb.WELVATO)ar.AsyncState;
 
 			if (double.Parse(web.EndGetVersion(ar)) > site.CurrentSite.Version)
@@ -1957,7 +1983,7 @@ namespace WELVATO.CMSCreator2
 
 		private void menuItem3_Activate(object sender, System.EventArgs e)
 		{
-			System.Diagnostics.Process.Start(site.CurrentSite.InstallDirectory + @"\CMSCreator.chm");
+			System.Diagnostics.Process.Start("hh.exe", "\"" + site.CurrentSite.InstallDirectory + "\\CMSCreator.chm\"");
 		}
 
 		private void tvDatabase2_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)

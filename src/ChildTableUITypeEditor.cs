@@ -30,9 +30,8 @@ namespace WELVATO.CMSCreator2
 			// Call the function here...
 			ChildTables.DoChildTables(((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).ChildTables);
 
-			// The property value itself is always set to an empty string; the real result lives in
-			// the table's ChildTables.
-			return "";
+			// The list was edited in place, so the property keeps the same list.
+			return value;
 		}  
 	}  
 }

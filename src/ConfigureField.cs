@@ -256,13 +256,13 @@ namespace WELVATO.CMSCreator2 {
 				int x = 0;
 				foreach(classVars cv in ((ArrayList)New.alTempVars[0])) {
 					try {
-						// Load adds three controls per variable in the order name label, TextBox,
-						// help label, so the TextBox sits at x*3+1. For example, the third
-						// variable (x=2) is read from index 7. A wrong type or missing index, as
-						// when the panel holds only the placeholder label, is traced; the value
-						// stays unchanged and x is not advanced.
-						cv.VAR_VALUE = ((TextBox)New.pnlClientOptions.Controls[(x*3)+1]).Text.ToString();
-						x++;
+						// Load adds one placeholder label for an empty-named variable and three
+						// controls (name label, TextBox, help label) for each other one, so x
+						// counts controls and the TextBox sits at x+1. For example, after a
+						// placeholder the first named variable is read from index 2.
+						if(cv.VAR_NAME.ToString() == "") { x++; continue; }
+						cv.VAR_VALUE = ((TextBox)New.pnlClientOptions.Controls[x+1]).Text.ToString();
+						x += 3;
 					} catch(Exception) {
 						System.Diagnostics.Trace.WriteLine("BROKEN IN DOCONFIGURE");
 					}
@@ -270,8 +270,9 @@ namespace WELVATO.CMSCreator2 {
 				x = 0;
 				foreach(classVars cv in ((ArrayList)New.alTempVars[1])) {
 					try {
-						cv.VAR_VALUE = ((TextBox)New.pnlServerOptions.Controls[(x*3)+1]).Text.ToString();
-						x++;
+						if(cv.VAR_NAME.ToString() == "") { x++; continue; }
+						cv.VAR_VALUE = ((TextBox)New.pnlServerOptions.Controls[x+1]).Text.ToString();
+						x += 3;
 					} catch(Exception) {
 						System.Diagnostics.Trace.WriteLine("BROKEN IN DOCONFIGURE");
 					}
@@ -279,8 +280,9 @@ namespace WELVATO.CMSCreator2 {
 				x = 0;
 				foreach(classVars cv in ((ArrayList)New.alTempVars[2])) {
 					try {
-						cv.VAR_VALUE = ((TextBox)New.pnlStyle.Controls[(x*3)+1]).Text.ToString();
-						x++;
+						if(cv.VAR_NAME.ToString() == "") { x++; continue; }
+						cv.VAR_VALUE = ((TextBox)New.pnlStyle.Controls[x+1]).Text.ToString();
+						x += 3;
 					} catch(Exception) {
 						System.Diagnostics.Trace.WriteLine("BROKEN IN DOCONFIGURE");
 					}

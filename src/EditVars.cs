@@ -169,9 +169,9 @@ namespace WELVATO.CMSCreator2
 
 			// Value and Display both hold the variable name; delete matches XML elements against
 			// SelectedValue.
-			this.lbVars.DataSource = dtVars;
 			this.lbVars.DisplayMember = "Display";
 			this.lbVars.ValueMember = "Value";
+			this.lbVars.DataSource = dtVars;
 		}
 
 		private void EditVars_Load(object sender, System.EventArgs e)
@@ -228,10 +228,10 @@ namespace WELVATO.CMSCreator2
 					vari.InnerText = this.tbVar.Text.ToString();
 					child.AppendChild(vari);
 					XmlElement vari2 = xmlDoc.CreateElement("DefaultValue");
-					vari2.InnerText = this.tbVar.Text.ToString();
+					vari2.InnerText = "";
 					child.AppendChild(vari2);
 					XmlElement vari3 = xmlDoc.CreateElement("HelpText");
-					vari3.InnerText = this.tbVar.Text.ToString();
+					vari3.InnerText = "";
 					child.AppendChild(vari3);
 					break;
 				}
@@ -251,6 +251,7 @@ namespace WELVATO.CMSCreator2
 			drNew[1] = vNewVar.sVariable;
 			this.dtVars.Rows.Add(drNew);
 			this.lbVars.Refresh();
+			scriptEditor.Editor.bNeedsSave = true;
 		}
 
 		private void btnDelete_Click(object sender, System.EventArgs e)
@@ -317,6 +318,7 @@ namespace WELVATO.CMSCreator2
 				this.alVars.RemoveAt(this.lbVars.SelectedIndex);
 				this.dtVars.Rows.Remove(drTemp);
 				this.lbVars.Refresh();
+				scriptEditor.Editor.bNeedsSave = true;
 			}
 		}
 	}

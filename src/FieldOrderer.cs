@@ -156,6 +156,7 @@ namespace WELVATO.CMSCreator2
 			DataColumn dcDisplay = new DataColumn();
 
 			dcValue.ColumnName = "Value";
+			dcValue.DataType = typeof(int);
 			dcDisplay.ColumnName = "Display";
 			dtNames.Columns.Add(dcValue);
 			dtNames.Columns.Add(dcDisplay);

@@ -332,6 +332,7 @@ namespace WELVATO.CMSCreator2
 				lbValueColumn.SelectedValue = tQuery.sValueColumnName;
 				tbJoin.Text = tQuery.sJoin;
 				tbSelect.Text = tQuery.sSelect;
+				tbSelectElements.Text = tQuery.sSelectElements;
 				cbSimpleJoin.Checked = tQuery.bSimple;
 			}
 			else
@@ -391,7 +392,7 @@ namespace WELVATO.CMSCreator2
 				cColumn.EditAsFunction.FormatMethodIndex = site.CurrentSite.getDefault("CUSTOM SELECT", "EDIT", cColumn.ColumnName);
 				// The field's type is saved only when it is not already CUSTOM SELECT, so
 				// confirming twice keeps the first real type for unlinking to go back to.
-				if (cColumn.sBackupDataType != "CUSTOM SELECT")
+				if (cColumn.DataType != "CUSTOM SELECT")
 				{
 					cColumn.sBackupDataType = cColumn.DataType;
 				}

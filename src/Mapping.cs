@@ -274,13 +274,13 @@ namespace WELVATO.CMSCreator2
 				}
 			
 				}
-			lbAvailable.DataSource = dtAvailable;
 			lbAvailable.DisplayMember = "Display";
 			lbAvailable.ValueMember = "Value";
+			lbAvailable.DataSource = dtAvailable;
 
-			lbMapped.DataSource = dtMapped;
 			lbMapped.DisplayMember = "Display";
 			lbMapped.ValueMember = "Value";		
+			lbMapped.DataSource = dtMapped;
 		}
 
 		private void btnClose_Click(object sender, System.EventArgs e)
@@ -351,6 +351,7 @@ namespace WELVATO.CMSCreator2
 			dr1.Delete();
 			lbAvailable.Refresh();
 			lbMapped.Refresh();
+			scriptEditor.Editor.bNeedsSave = true;
 		
 	
 		}
@@ -439,6 +440,7 @@ namespace WELVATO.CMSCreator2
 			dr1.Delete();
 			lbAvailable.Refresh();
 			lbMapped.Refresh();
+			scriptEditor.Editor.bNeedsSave = true;
 	
 		}
 
@@ -508,6 +510,7 @@ namespace WELVATO.CMSCreator2
 					{
 						NDisplay.InnerText = "";
 					}
+					scriptEditor.Editor.bNeedsSave = true;
 					break;
 				}
 

@@ -168,7 +168,7 @@ namespace WELVATO.CMSCreator2
 			this.tbPreBody.Text = mq.SelectPreBody;
 			// The body is SelectBody, then ", expr" for each enabled custom column, then the table
 			// aliased as A, then each join. For example, with "A.Id" and one custom "B.Title" on
-			// table Items it becomes "A.Id , B.Title From Items A " followed by the join.
+			// table Items it becomes "A.Id , B.Title From [Items] A " followed by the join.
 			string master = mq.SelectBody + " ";
 			foreach (site.classColumns cols in ((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).Columns)
 			{
@@ -177,7 +177,7 @@ namespace WELVATO.CMSCreator2
 					master = master + ", " + cols.CustomQuery.sSelectElements.ToString();
 				}
 			}
-			master = master + " From " + ((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).TableName + " A ";
+			master = master + " From [" + ((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).TableName + "] A ";
 			foreach (site.classColumns cols in ((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).Columns)
 			{
 				if (cols.CustomQuery.bEnabled == true)
@@ -216,6 +216,9 @@ namespace WELVATO.CMSCreator2
 			t = t.Replace("  ", " ");
 			t = t.Replace(",,", ",");
 			t = t.Replace(", From", " From");
+			// As buildMasterQuery does, so the query tested is the query saved.
+			if (site.CurrentSite.ServerType == "MYSQL")
+				t = t.Replace("[", "").Replace("]", "");
 			this.lblQuery.Text = t;
 			QueryBuilder.bPassed = false;
 		}

@@ -423,6 +423,8 @@ namespace WELVATO.CMSCreator2
 		{
 			lbStyles.DataSource = site.CurrentSite.dtStyles;
 			lbStyles.DisplayMember = "stylename";
+			rbMySQL.Checked = (site.CurrentSite.ServerType == "MYSQL");
+			rbSQL.Checked = !rbMySQL.Checked;
 
 			// The form is filled from the current site only when it was created before. Otherwise
 			// the designer defaults stay.

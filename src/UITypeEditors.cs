@@ -154,6 +154,9 @@ namespace WELVATO.CMSCreator2
 				return value;
 			}
 			UserGroupBuilder.DoUserGroupBuilder((string)value);
+			// Mono does not activate the main window again when the dialog closes, so
+			// CMSManager_Activated would not refresh the groups under Users/ Groups.
+			((CMSManager)Application.OpenForms["CMSManager"]).refreshUserGroups();
 			return site.CurrentSite.ClassLoginConfig.SQLQueryUsergroups;
 		}
 	}

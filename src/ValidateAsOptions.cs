@@ -5,7 +5,7 @@ using CustomControls.ApplicationBlocks;
 namespace WELVATO.CMSCreator2 {
     //Start: Class ValidateAsOptions
     [TypeConverter(typeof(WELVATO.CMSCreator2.ValidateAsOptionsConverter))]
-    [Description("Expand to see the edit configuration options.")]
+    [Description("Expand to see the validate configuration options.")]
     [Serializable()]
     public class ValidateAsOptions : CustomControls.ApplicationBlocks.DynamicTypeDescriptor, IComponent {
         #region Constructor

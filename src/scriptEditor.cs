@@ -40,7 +40,7 @@ namespace WELVATO.CMSCreator2 {
 		private static bool bStyleChanged = false;
 		private static bool bHelpTextChanged = false;
 		private static bool bDefaultChanged = false;
-		private bool bNeedsSave = false;
+		internal bool bNeedsSave = false;
 		internal System.Collections.ArrayList alVars = new ArrayList();
 
 		[Serializable]
@@ -710,7 +710,9 @@ namespace WELVATO.CMSCreator2 {
 
 			for (int i = 0; i < pieces.Length; i++) {
 				// Colour and font are reset before every piece so that a keyword's blue bold style
-				// does not carry over to the text after it.
+				// does not carry over to the text after it. The caret is put back at the end
+				// first, since a piece that wraps the line can leave it before that piece.
+				rtbCode.SelectionStart = rtbCode.TextLength;
 				rtbCode.SelectionColor = Color.Black;
 				rtbCode.SelectionFont = new Font("Verdana", 9, FontStyle.Regular);
 				string[] keyWords = new string[] {
@@ -732,6 +734,7 @@ namespace WELVATO.CMSCreator2 {
 			}
 
 			// get end of line character into file, add new line to richtextbox
+			rtbCode.SelectionStart = rtbCode.TextLength;
 			rtbCode.SelectedText = "\r";
 		}
 
@@ -845,9 +848,9 @@ namespace WELVATO.CMSCreator2 {
 				tblVars.Rows.Add(r);
 			}
 
-			this.lbVars.DataSource = tblVars;
 			this.lbVars.DisplayMember = "Display";
 			this.lbVars.ValueMember = "Value";
+			this.lbVars.DataSource = tblVars;
 
 			tbDefault.Text = "";
 			tbHelpText.Text = "";
@@ -1325,9 +1328,9 @@ namespace WELVATO.CMSCreator2 {
 				int doesMaps1 = 0;
 				int doesMaps2 = 0;
 
-				// For each type, doesMaps1 is the position of that type's mapping list in a
-				// column-type entry and doesMaps2 the position of its single default-method
-				// element.
+				// For each type, doesMaps1 counts the moves from the start of a column-type entry
+				// to that type's mapping list (child 1, 2 or 3, as getDefault and Mapping read it)
+				// and doesMaps2 the moves to its single default-method element (child 4, 5 or 6).
 				switch (scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString().ToUpper()) {
 					case "DISPLAY":
 						doesMaps1 = 2;
@@ -1396,6 +1399,7 @@ namespace WELVATO.CMSCreator2 {
 					// delete from tree structure
 					scriptEditor.Editor.tvExplorer.SelectedNode.Remove();
 					scriptEditor.Editor.tvExplorer.Refresh();
+					scriptEditor.Editor.bNeedsSave = true;
 				}
 
 			}
@@ -1520,7 +1524,7 @@ namespace WELVATO.CMSCreator2 {
 
 		private void menuButtonItem1_Activate(object sender, System.EventArgs e) {
 			// open help
-			Process.Start(site.CurrentSite.InstallDirectory + "\\CMSCreator.chm");
+			Process.Start("hh.exe", "\"" + site.CurrentSite.InstallDirectory + "\\CMSCreator.chm\"");
 		}
 	}
 }

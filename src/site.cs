@@ -133,6 +133,18 @@ namespace WELVATO.CMSCreator2 {
 				Disposed (this,EventArgs.Empty);
 		}
 
+		/// <summary>
+		/// Close starts the next site from a fresh instance that keeps this copy's registration.
+		/// The constructor reloads the install folder's data.
+		/// </summary>
+		internal static void Reset()
+		{
+			site fresh = new site();
+			fresh.OwnerTitle = CurrentSite.OwnerTitle;
+			fresh.FullVersion = CurrentSite.FullVersion;
+			CurrentSite = fresh;
+		}
+
 
 		[Editor(typeof(ConnectionPickUITypeEditor),typeof(System.Drawing.Design.UITypeEditor))]
 		[DefaultValue("(none)")]
@@ -1534,7 +1546,7 @@ namespace WELVATO.CMSCreator2 {
 	
 			[Category("Access Settings")]
 			[DefaultValue("(none)")]
-			[Description("Whether the user can view a detail summary of a record from this table. The detail is dependant on viewing.")]
+			[Description("Whether the user can view this table or not. Editing, inserting, viewing detail and deleting are all dependant on viewing.")]
 			public bool View
 			{
 				get
@@ -1558,7 +1570,7 @@ namespace WELVATO.CMSCreator2 {
 	
 			[Category("Access Settings")]
 			[DefaultValue("(none)")]
-			[Description("Whether the user can view this table or not. Editing, inserting, viewing detail and deleting are all dependant on viewing.")]
+			[Description("Whether the user can view a detail summary of a record from this table. The detail is dependant on viewing.")]
 			public bool Detail
 			{
 				get
@@ -2147,7 +2159,7 @@ namespace WELVATO.CMSCreator2 {
 					bTooMuchInGridText = true;
 				columnStruct.ColumnInfo = this.getDataTypeInfo(columnStruct.DataType.ToUpper());
 				
-				if( drViewRow["IS_NULLABLE"].ToString() == "No " )
+				if( drViewRow["IS_NULLABLE"].ToString() == "NO" )
 				{
 					columnStruct.FieldIsNullable = false;
 				}
@@ -2313,11 +2325,11 @@ namespace WELVATO.CMSCreator2 {
 				if( drViewRow["Null"].ToString() == "YES" )
 				{
 					columnStruct.FieldIsNullable = true;
+					iNumberOfNullableFields++;
 				}
 				else
 				{
 					columnStruct.FieldIsNullable = false;
-					iNumberOfNullableFields++;
 				}
 				// The auto_increment column becomes the table's identity. When several qualify,
 				// the last one wins.
@@ -2403,7 +2415,8 @@ namespace WELVATO.CMSCreator2 {
 			conn.Close();
 			DataTable dtColumns = dsColumns.Tables[0];
 			DataView dvColumns = new DataView(dtColumns);
-			tableStruct.Columns = new System.Collections.ArrayList();
+			if (tableStruct.Columns == null)
+				tableStruct.Columns = new System.Collections.ArrayList();
 			tableStruct.ChildTables = new ArrayList();
 
 			site.classColumns columnStruct;
@@ -2431,8 +2444,10 @@ namespace WELVATO.CMSCreator2 {
 				}
 				if (drViewRow["CHARACTER_MAXIMUM_LENGTH"].ToString() != "")
 					columnStruct.MaxLength = drViewRow["CHARACTER_MAXIMUM_LENGTH"].ToString();
+				else if (drViewRow["NUMERIC_PRECISION"].ToString() != "")
+					columnStruct.MaxLength = drViewRow["NUMERIC_PRECISION"].ToString();
 				else
-					columnStruct.MaxLength = "50";
+					columnStruct.MaxLength = "0";
 				columnStruct.ColumnDefault = drViewRow["COLUMN_DEFAULT"].ToString();
 				columnStruct.ColumnName = drViewRow["COLUMN_NAME"].ToString();
 				if (iColumnID == -1)
@@ -2444,7 +2459,16 @@ namespace WELVATO.CMSCreator2 {
 				else
 					strPrevDataType = "";
 				columnStruct.DataType = drViewRow["DATA_TYPE"].ToString();
+				try
+				{
+					columnStruct.Precision = int.Parse(drViewRow["NUMERIC_PRECISION"].ToString());
+					columnStruct.Scale = int.Parse(drViewRow["NUMERIC_SCALE"].ToString());
+				}
+				catch (Exception e)
+				{}
 				columnStruct.sBackupDataType = drViewRow["DATA_TYPE"].ToString();
+				if (columnStruct.CustomQuery.bEnabled)
+					columnStruct.DataType = "CUSTOM SELECT";
 				strAllSelect = strAllSelect + "A.[" + columnStruct.ColumnName + "], ";
 				// New columns get the running order. Existing columns keep the order the user set.
 				if (iColumnID == -1)
@@ -2588,7 +2612,8 @@ namespace WELVATO.CMSCreator2 {
 			conn.Close();
 			DataTable dtColumns = dsColumns.Tables[0];
 			DataView dvColumns = new DataView(dtColumns);
-			tableStruct.Columns = new System.Collections.ArrayList();
+			if (tableStruct.Columns == null)
+				tableStruct.Columns = new System.Collections.ArrayList();
 			tableStruct.ChildTables = new ArrayList();
 
 			site.classColumns columnStruct;
@@ -2650,6 +2675,8 @@ namespace WELVATO.CMSCreator2 {
 					columnStruct.Scale = 0;
 				}
 				columnStruct.sBackupDataType = columnStruct.DataType;
+				if (columnStruct.CustomQuery.bEnabled)
+					columnStruct.DataType = "CUSTOM SELECT";
 				// Unlike getMySQLColumns, names are added without brackets. Time columns are not
 				// wrapped in TIME_FORMAT here.
 				strAllSelect = strAllSelect + "A." + columnStruct.ColumnName + ", ";
@@ -2801,7 +2828,8 @@ namespace WELVATO.CMSCreator2 {
 				foreach (site.classColumns oClassColumn in oClassTable.Columns)
 				{
 					// Only columns with a foreign key get a lookup query. All others get a
-					// disabled query, so every column ends with a non-null CustomQuery.
+					// disabled query, so every column ends with a non-null CustomQuery. A lookup
+					// already enabled (by the user, or by an earlier pass) is kept.
 					site.classDependencies oClassDependencies = getDependency(oClassTable, oClassColumn.ColumnName);
 					if (oClassDependencies != null)
 					{
@@ -2863,7 +2891,7 @@ namespace WELVATO.CMSCreator2 {
 						strQuery = "select A.[" + oCustomQuery.sValueColumnName + "] as DISPLAY_VALUE";
 						strQuery += ", A.[" + oCustomQuery.sDisplayColumnName + "] as DISPLAY_NAME";
 						strQuery += " from [" + oCustomQuery.sTableName + "] A";
-						if (_con.ServerType == "MYSQL")
+						if (CurrentSite.ServerType == "MYSQL")
 							strQuery = strQuery.Replace("[", "").Replace("]", "");
 						oCustomQuery.sSelect = strQuery;
 						
@@ -2875,7 +2903,7 @@ namespace WELVATO.CMSCreator2 {
 							" on A.[" + oClassDependencies.SourceColumnName + "]=" +
 							getAlias(iColumnCount) +
 							".[" + oClassDependencies.ForeignKeyColumn + "]";
-						if (_con.ServerType == "MYSQL")
+						if (CurrentSite.ServerType == "MYSQL")
 							strQuery = strQuery.Replace("[", "").Replace("]", "");
 						oCustomQuery.sJoin = strQuery;
 
@@ -2884,11 +2912,12 @@ namespace WELVATO.CMSCreator2 {
 						strQuery = getAlias(iColumnCount) + 
 							".[" + oCustomQuery.sDisplayColumnName + "] as REPLACE_" +
 							oClassDependencies.SourceColumnName.ToUpper();
-						if (_con.ServerType == "MYSQL")
+						if (CurrentSite.ServerType == "MYSQL")
 							strQuery = strQuery.Replace("[", "").Replace("]", "");
 						oCustomQuery.sSelectElements = strQuery;
 
-						oClassColumn.CustomQuery = oCustomQuery;
+						if (!oClassColumn.CustomQuery.bEnabled)
+							oClassColumn.CustomQuery = oCustomQuery;
 						oCustomQuery.bEnabled =  true;
 						// Methods are resolved for the "CUSTOM SELECT" type before DataType is
 						// overwritten below. The database type survives only in sBackupDataType.
@@ -2903,7 +2932,8 @@ namespace WELVATO.CMSCreator2 {
 						customQuery oCustomQueryOff = new customQuery();
 						oCustomQueryOff.bSimple = true;
 						oCustomQueryOff.bEnabled = false;
-						oClassColumn.CustomQuery = oCustomQueryOff;
+						if (!oClassColumn.CustomQuery.bEnabled)
+							oClassColumn.CustomQuery = oCustomQueryOff;
 					}
 					iColumnCount++;
 				}

@@ -170,9 +170,11 @@ namespace CustomControls.ApplicationBlocks
 				this.property = property;
 			}
 
+			// Mono's PropertyGrid drops a whole category when one of its properties is labelled
+			// with the category's name (Table Prefix, Column Prefix): a trailing space keeps both.
 			public override string DisplayName
 			{
-				get { return owner.GetLocalizedName(Name); }
+				get { return owner.GetLocalizedName(Name) == Category ? Category + " " : owner.GetLocalizedName(Name); }
 			}
 
 			public override string Description

@@ -89,13 +89,17 @@ namespace Raccoom.Windows.Forms
 			return new Rectangle(left, node.Bounds.Top + (node.Bounds.Height - 13) / 2, 13, 13);
 		}
 
+		// Mono's default text drawing leaves a selected node's label white on white, so the label
+		// is drawn here: highlighted while the tree has the focus, plain otherwise.
 		protected override void OnDrawNode(DrawTreeNodeEventArgs e)
 		{
-			e.DrawDefault = true;
 			if (e.Node is TreeNodeCheckBox)
 			{
 				ControlPaint.DrawCheckBox(e.Graphics, CheckBoxBounds(e.Node), e.Node.Checked ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
 			}
+			bool highlight = (e.State & TreeNodeStates.Selected) != 0 && Focused;
+			e.Graphics.FillRectangle(highlight ? SystemBrushes.Highlight : SystemBrushes.Window, e.Bounds);
+			TextRenderer.DrawText(e.Graphics, e.Node.Text, Font, e.Bounds, highlight ? SystemColors.HighlightText : ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix);
 			base.OnDrawNode(e);
 		}
 

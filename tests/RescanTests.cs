@@ -1,0 +1,160 @@
+using System.Collections;
+using System.Data.Odbc;
+using System.IO;
+using System.Windows.Forms;
+using WELVATO.CMSCreator2;
+using Xunit;
+
+namespace CMSCreator.Tests
+{
+	public class RescanTests
+	{
+		static void Sql(string sql)
+		{
+			using (OdbcConnection c = new OdbcConnection(Harness.Connection))
+			{
+				c.Open();
+				new OdbcCommand(sql, c).ExecuteNonQuery();
+			}
+		}
+
+		static TreeView Tree { get { return (TreeView)Harness.Get(Harness.Main, "tvDatabase2"); } }
+
+		static int TableID(string name) { return (int)Harness.Call(site.CurrentSite, "getTableID", name); }
+
+		static int ColumnID(string table, string column) { return (int)Harness.Call(site.CurrentSite, "getColumnID", column, Table(table)); }
+
+		static site.classTable Table(string name)
+		{
+			return TableID(name) == -1 ? null : (site.classTable)site.CurrentSite.arraylistAllTables[TableID(name)];
+		}
+
+		static site.classColumns Column(string table, string column)
+		{
+			int i = ColumnID(table, column);
+			return i == -1 ? null : (site.classColumns)((ArrayList)Harness.Get(Table(table), "Columns"))[i];
+		}
+
+		// Selects a column's node in the tree, as a click on it does.
+		static void Select(string table, string column)
+		{
+			foreach (TreeNode t in Tree.Nodes[0].Nodes[0].Nodes)
+				foreach (TreeNode c in t.Nodes)
+					if (t.Text == table && c.Text == column)
+						Tree.SelectedNode = c;
+		}
+
+		// Column context > Generate Select List: a simple link to categories.
+		static void Lookup(string column, string display)
+		{
+			Select("products", column);
+			Harness.Answer<Form>("JoinBuilder", f =>
+			{
+				((CheckBox)Harness.Find(f, "cbDisabled")).Checked = false;
+				((ListBox)Harness.Find(f, "lbTables")).SelectedValue = "categories";
+				((ListBox)Harness.Find(f, "lbValueColumn")).SelectedValue = "category_id";
+				((ListBox)Harness.Find(f, "lbDisplayColumn")).SelectedValue = display;
+				((Button)Harness.Find(f, "button2")).PerformClick();
+			});
+			Harness.Click("GenerateSelectList_Click");
+		}
+
+		static void AssertKept()
+		{
+			Assert.Single(Tree.Nodes);
+			Assert.Null(Table("rescan_old"));
+			Assert.NotNull(Column("rescan_new", "title"));
+			site.classTable p = Table("products");
+			Assert.Equal("Goods", p.ConfiguredName);
+			Assert.Equal(25, p.PageSize);
+			Assert.False(p.HasSearchTools);
+			Assert.NotNull(Column("products", "weight"));
+			site.classColumns price = Column("products", "price");
+			Assert.Equal("Cost", price.DisplayColumnAs);
+			Assert.False(price.IncludeOnViewPage);
+			Assert.False(price.IncludeOnDetailPage);
+			site.classColumns name = Column("products", "product_name");
+			Assert.True(name.CustomQuery.bEnabled);
+			Assert.Equal("categories", name.CustomQuery.sTableName);
+			Assert.Equal("CUSTOM SELECT", name.DataType);
+			Assert.Equal("category_id", Column("products", "category_id").CustomQuery.sDisplayColumnName);
+		}
+
+		[Fact]
+		public void RescanFromBothRoutesKeepsSettingsAndFollowsTheSchema()
+		{
+			Sql("CREATE OR REPLACE TABLE rescan_old (id INT PRIMARY KEY)");
+			try
+			{
+				Harness.Answer<Form>("SiteWizard", f =>
+				{
+					Harness.Find(f, "tbSiteName").Text = "rescan";
+					Harness.Find(f, "tbConnection").Text = Harness.Connection;
+					((TabControl)Harness.Find(f, "tabControl1")).SelectedIndex = 1;
+					Harness.Find(f, "tbDirectoryPre").Text = Path.Combine(Path.GetTempPath(), "rescan-site");
+					Harness.Find(f, "tbSiteURLPre").Text = "http://localhost/rescan/";
+					Harness.Answer<Form>("UserGroupBuilder", g =>
+					{
+						((CheckBox)Harness.Find(g, "cbSimpleUsergroups")).Checked = true;
+						((Button)Harness.Find(g, "button2")).PerformClick();
+					});
+					Harness.Answer<Form>("UserBuilder", g =>
+					{
+						((CheckBox)Harness.Find(g, "cbSimpleUsers")).Checked = true;
+						Harness.Find(g, "tbPassword").Text = "admin";
+						((Button)Harness.Find(g, "button2")).PerformClick();
+					});
+					((Button)Harness.Find(f, "btnCreateSite")).PerformClick();
+				});
+				// If New reports a failure (its wizard then reopens), the test fails instead of waiting.
+				string failed = null;
+				Timer guard = new Timer();
+				guard.Interval = 100;
+				guard.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms)
+						if (f.Visible && (f.GetType().Name == "MessageBoxForm" || (failed != null && f.GetType().Name == "SiteWizard")))
+						{
+							failed = failed ?? (string)Harness.Get(f, "msgbox_text");
+							f.Close();
+							return;
+						}
+				};
+				guard.Start();
+				Harness.Click("miNew_Click");
+				guard.Dispose();
+				Assert.Null(failed);
+				Assert.NotNull(Table("rescan_old"));
+
+				site.classTable p = Table("products");
+				p.ConfiguredName = "Goods";
+				p.PageSize = 25;
+				p.HasSearchTools = false;
+				Select("products", "price");
+				Column("products", "price").DisplayColumnAs = "Cost";
+				Harness.Click("ExcludeFromView_Click");
+				Harness.Click("ExcludeFromDetail_Click");
+				Lookup("product_name", "category_name");
+				Lookup("category_id", "category_id");
+
+				// Not as the last column: a new last column re-applies the table's page defaults.
+				Sql("ALTER TABLE products ADD COLUMN weight INT NULL AFTER price");
+				Sql("CREATE OR REPLACE TABLE rescan_new (id INT PRIMARY KEY, title VARCHAR(20))");
+				Sql("DROP TABLE rescan_old");
+				Harness.Click("buttonItem1_Activate");
+				AssertKept();
+				Tree.SelectedNode = Tree.Nodes[0];
+				Harness.Click("UpdateTableList_Click");
+				AssertKept();
+			}
+			finally
+			{
+				Sql("DROP TABLE IF EXISTS rescan_old, rescan_new");
+				Sql("ALTER TABLE products DROP COLUMN IF EXISTS weight");
+				if ((bool)Harness.Get(site.CurrentSite, "NeedsSave"))
+					Harness.Answer<Form>("Confirm", f => ((Button)Harness.Find(f, "btnOkay")).PerformClick());
+				Harness.Click("miClose_Click");
+			}
+		}
+	}
+}

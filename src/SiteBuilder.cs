@@ -473,12 +473,12 @@ namespace WELVATO.CMSCreator2
 				}
 				snippet=snippet+DerivedSnippet+"break;"+Environment.NewLine;
 				ControlContent=ControlContent.Replace("[REPLACE_PERMISSIONS_CODE]",snippet+"[REPLACE_PERMISSIONS_CODE]");
-				ControlContent=ControlContent.Replace("[REPLACE_DATABASETYPE]",site.CurrentSite.ServerType.ToUpper());
 				DerivedSnippet="";
 			}
 
 			#endregion
 			
+			ControlContent=ControlContent.Replace("[REPLACE_DATABASETYPE]",site.CurrentSite.ServerType.ToUpper());
 			ControlContent=ControlContent.Replace("[REPLACE_PERMISSIONS_CODE]","");//getting rid of spare one
 			WriteContent(Dest,ControlContent);
 		}
@@ -558,8 +558,8 @@ namespace WELVATO.CMSCreator2
 			CodeBehindFile=CodeBehindFile.Replace("[REPLACE_NAMESPACE]",myNamespace);
 			CodeBehindFile=MergeFields(CodeBehindFile,"",false);
 			CodeBehindFile=CodeBehindFile.Replace("[REPLACE_OVERRIDE_SECURITY]","true");	
-			WriteContent(@"Pages\default.aspx",ASPXfile);   
-			WriteContent(@"Pages\default.aspx.cs",CodeBehindFile); 
+			WriteContent(@"pages\default.aspx",ASPXfile);   
+			WriteContent(@"pages\default.aspx.cs",CodeBehindFile); 
 		}
 		/// <summary>
 		/// Writes the master default page
@@ -1576,7 +1576,7 @@ namespace WELVATO.CMSCreator2
 				{
 					if (!RestrictedTypes.Contains(ColumnClass.sBackupDataType.ToLower()) || ((site.CurrentSite.ServerType.ToUpper()=="MYSQL" && ColumnClass.sBackupDataType.ToLower()=="text")))
 					{// special thing because MYSQL TEXT is actually any size and there is no compile issue with mysql like in MSSQL
-						UpdateSQL=UpdateSQL+"["+ColumnClass.ColumnName+"]=? AND ";
+						UpdateSQL=UpdateSQL+(site.CurrentSite.ServerType=="MYSQL" ? ColumnClass.ColumnName : "["+ColumnClass.ColumnName+"]")+"=? AND ";
 					}
 				}
 				ControlClient=ControlClient.Replace("MaxLength=\"\"","");//replace blank controls

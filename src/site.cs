@@ -78,7 +78,7 @@ namespace WELVATO.CMSCreator2 {
 				if (System.IO.Directory.Exists(strEntry))
 				{
 					drStyle = dtStyles.NewRow();
-					drStyle["stylename"] = strEntry.Substring(strEntry.LastIndexOf("\\") + 1);
+					drStyle["stylename"] = System.IO.Path.GetFileName(strEntry);
 					dtStyles.Rows.Add(drStyle);
 				}
 			}

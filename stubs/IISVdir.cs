@@ -1,5 +1,5 @@
 // Plain stand-in for IIS's metabase, a host these machines lack: the folder becomes a virtual
-// directory of Mono's xsp4 web server through a .webapp file.
+// directory through a .webapp file, which `./cmscreator serve` reads.
 using System;
 using System.IO;
 using System.Security;

@@ -45,6 +45,7 @@ namespace CMSCreator.Tests
 			var prompts = new System.Collections.Generic.List<string>();
 			Harness.Answer<Form>("SiteWizard", f =>
 			{
+				Harness.Find(f, "tbSiteName").Text = "";
 				Harness.AnswerMessage(m => empty = m);
 				Press(f, "btnCreateSite");
 				Harness.Find(f, "tbSiteName").Text = "NewShop";

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
@@ -76,7 +77,9 @@ namespace CMSCreator.Tests
 			TreeView tree = Tree(w);
 			Assert.Single(tree.Nodes);
 			Assert.Equal("Site", tree.Nodes[0].Text);
-			Assert.Equal(4, tree.Nodes[0].Nodes[0].Nodes.Count);
+			TreeNodeCollection tables = tree.Nodes[0].Nodes[0].Nodes;
+			Assert.Equal(site.CurrentSite.arraylistAllTables.Count, tables.Count);
+			Assert.Contains(tables.Cast<TreeNode>(), n => n.Text == "products");
 			Assert.Equal("Administration", tree.Nodes[0].Nodes[1].Nodes[0].Text);
 			Assert.Same(site.CurrentSite, ((PropertyGrid)Harness.Get(w, "pgProperties")).SelectedObject);
 			Assert.Equal("shop", site.CurrentSite.SiteName);

@@ -6,6 +6,11 @@ namespace [REPLACE_NAMESPACE]
 	public class Global : HttpApplication
 	{
 		/// <summary>
+		/// The server type the site was generated for: SQL SERVER or MYSQL.
+		/// </summary>
+		public const string DatabaseType = "[REPLACE_DATABASETYPE]";
+
+		/// <summary>
 		/// The tables a user group may use, as generated from the site's user groups.
 		/// </summary>
 		public static ArrayList GetPermissions(string group)

@@ -6,7 +6,7 @@ namespace WELVATO.CMSCreator2
 {
 	// Property-grid converters: drop-down lists of styles and methods, and the one-line text of
 	// the method options and queries.
-	public class StyleConverter : StringConverter
+	public abstract class ListConverter : StringConverter
 	{
 		public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
 		{
@@ -17,68 +17,46 @@ namespace WELVATO.CMSCreator2
 		{
 			return true;
 		}
+	}
 
+	public class StyleConverter : ListConverter
+	{
 		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 		{
 			return new StandardValuesCollection(site.CurrentSite.strarrStyle);
 		}
 	}
 
-	public class DisplayAsConverter : StringConverter
+	// The methods of one kind that methods.xml maps to the selected column's type.
+	public abstract class MethodListConverter : ListConverter
 	{
-		public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
-		{
-			return true;
-		}
+		private string sMethodType;
 
-		public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
+		protected MethodListConverter(string methodType)
 		{
-			return true;
+			sMethodType = methodType;
 		}
 
 		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 		{
 			site.classColumns col = (site.classColumns)((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).Columns[site.CurrentSite.iCurrentColumnIndex];
-			return new StandardValuesCollection(site.CurrentSite.sAvailableMethods(col.DataType, "DISPLAY"));
+			return new StandardValuesCollection(site.CurrentSite.sAvailableMethods(col.DataType, sMethodType));
 		}
 	}
 
-	public class EditAsConverter : StringConverter
+	public class DisplayAsConverter : MethodListConverter
 	{
-		public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
-		{
-			return true;
-		}
-
-		public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
-		{
-			return true;
-		}
-
-		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
-		{
-			site.classColumns col = (site.classColumns)((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).Columns[site.CurrentSite.iCurrentColumnIndex];
-			return new StandardValuesCollection(site.CurrentSite.sAvailableMethods(col.DataType, "EDIT"));
-		}
+		public DisplayAsConverter() : base("DISPLAY") {}
 	}
 
-	public class ValidateAsConverter : StringConverter
+	public class EditAsConverter : MethodListConverter
 	{
-		public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
-		{
-			return true;
-		}
+		public EditAsConverter() : base("EDIT") {}
+	}
 
-		public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
-		{
-			return true;
-		}
-
-		public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
-		{
-			site.classColumns col = (site.classColumns)((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).Columns[site.CurrentSite.iCurrentColumnIndex];
-			return new StandardValuesCollection(site.CurrentSite.sAvailableMethods(col.DataType, "VALIDATE"));
-		}
+	public class ValidateAsConverter : MethodListConverter
+	{
+		public ValidateAsConverter() : base("VALIDATE") {}
 	}
 
 	public class DisplayAsOptionsConverter : ExpandableObjectConverter

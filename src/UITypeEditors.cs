@@ -8,7 +8,7 @@ using System.Windows.Forms.Design;
 namespace WELVATO.CMSCreator2
 {
 	// Property-grid "..." editors: each opens the dialog its context-menu twin in CMSManager opens.
-	public class ConnectionPickUITypeEditor : UITypeEditor
+	public abstract class ModalUITypeEditor : UITypeEditor
 	{
 		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
 		{
@@ -21,24 +21,25 @@ namespace WELVATO.CMSCreator2
 			{
 				return value;
 			}
+			return Edit(context, value);
+		}
+
+		protected abstract object Edit(ITypeDescriptorContext context, object value);
+	}
+
+	public class ConnectionPickUITypeEditor : ModalUITypeEditor
+	{
+		protected override object Edit(ITypeDescriptorContext context, object value)
+		{
 			string q = site.CurrentSite.ModifyConnection();
 			return q != "" ? q : value;
 		}
 	}
 
-	public class FilePickUITypeEditor : UITypeEditor
+	public class FilePickUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			FolderBrowserDialog fb = new FolderBrowserDialog();
 			fb.SelectedPath = (string)value;
 			fb.Description = "Please select the directory.";
@@ -50,109 +51,55 @@ namespace WELVATO.CMSCreator2
 		}
 	}
 
-	public class FieldOrderUITypeEditor : UITypeEditor
+	public class FieldOrderUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			FieldOrderer.DoFieldOrderer();
 			return value;
 		}
 	}
 
-	public class TableQueryUITypeEditor : UITypeEditor
+	public class TableQueryUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			QueryBuilder.DoQueryBuilder(((site.masterQuery)value).sMasterQuery, "", 3);
 			return value;
 		}
 	}
 
-	public class ForeignKeyCollectionUITypeEditor : UITypeEditor
+	public class ForeignKeyCollectionUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			collection.DoCollection((ArrayList)value);
 			return value;
 		}
 	}
 
-	public class CustomizeColumnQueryUITypeEditor : UITypeEditor
+	public class CustomizeColumnQueryUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			JoinBuilder.DoJoinBuilder();
 			return value;
 		}
 	}
 
-	public class UserAccessUITypeEditor : UITypeEditor
+	public class UserAccessUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			UserBuilder.DoUserBuilder((string)value);
 			return site.CurrentSite.ClassLoginConfig.SQLQueryUsers;
 		}
 	}
 
-	public class UserGroupUITypeEditor : UITypeEditor
+	public class UserGroupUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			UserGroupBuilder.DoUserGroupBuilder((string)value);
 			// Mono does not activate the main window again when the dialog closes, so
 			// CMSManager_Activated would not refresh the groups under Users/ Groups.
@@ -161,129 +108,66 @@ namespace WELVATO.CMSCreator2
 		}
 	}
 
-	public class AddMethodUITypeEditor : UITypeEditor
+	public class AddMethodUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			scriptEditor.method.addMethod();
 			return value;
 		}
 	}
 
-	public class MapsToUITypeEditor : UITypeEditor
+	public class MapsToUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			scriptEditor.method.mapsTo();
 			return value;
 		}
 	}
 
-	public class DeleteMethodUITypeEditor : UITypeEditor
+	public class DeleteMethodUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			scriptEditor.method.deleteMethod();
 			return value;
 		}
 	}
 
-	public class EditVariablesUITypeEditor : UITypeEditor
+	public class EditVariablesUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			scriptEditor.method.showVars();
 			return value;
 		}
 	}
 
-	public class ConfigureDisplayAsUITypeEditor : UITypeEditor
+	public class ConfigureDisplayAsUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			DisplayAsOptions o = (DisplayAsOptions)context.Instance;
 			o.aDisplayAsOptions = ConfigureField.DoConfigure(o.aDisplayAsOptions);
 			return value;
 		}
 	}
 
-	public class ConfigureEditAsUITypeEditor : UITypeEditor
+	public class ConfigureEditAsUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			EditAsOptions o = (EditAsOptions)context.Instance;
 			o.aEditAsOptions = ConfigureField.DoConfigure(o.aEditAsOptions);
 			return value;
 		}
 	}
 
-	public class ConfigureValidateAsUITypeEditor : UITypeEditor
+	public class ConfigureValidateAsUITypeEditor : ModalUITypeEditor
 	{
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		protected override object Edit(ITypeDescriptorContext context, object value)
 		{
-			return UITypeEditorEditStyle.Modal;
-		}
-
-		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-		{
-			if (provider.GetService(typeof(IWindowsFormsEditorService)) == null)
-			{
-				return value;
-			}
 			ValidateAsOptions o = (ValidateAsOptions)context.Instance;
 			o.aValidateAsOptions = ConfigureField.DoConfigure(o.aValidateAsOptions);
 			return value;

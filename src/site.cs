@@ -2485,7 +2485,7 @@ namespace WELVATO.CMSCreator2 {
 					bTooMuchInGridText = true;
 				columnStruct.ColumnInfo = this.getDataTypeInfo(columnStruct.DataType.ToUpper());
 				
-				if( drViewRow["IS_NULLABLE"].ToString() == "No " )
+				if( drViewRow["IS_NULLABLE"].ToString() == "NO" )
 				{
 					columnStruct.FieldIsNullable = false;
 				}
@@ -2697,11 +2697,11 @@ namespace WELVATO.CMSCreator2 {
 				if( drViewRow["Null"].ToString() == "YES" )
 				{
 					columnStruct.FieldIsNullable = true;
+					iNumberOfNullableFields++;
 				}
 				else
 				{
 					columnStruct.FieldIsNullable = false;
-					iNumberOfNullableFields++;
 				}
 				if (columnStruct.FieldIsNullable)
 				{

@@ -259,6 +259,8 @@ namespace WELVATO.CMSCreator2
                 // On failure the error text is shown under the substituted query, so the user sees
                 // exactly what was sent.
                 lblQuery.Text = strQuery + "\nError: " + err.Message;
+                // An empty table keeps the grid bound, since it fails when focus leaves it unbound.
+                ((DataGrid)pnlResults.Controls[0]).DataSource = new DataTable();
                 bPassed = false;
                 lblFailed.Visible = true;
             }

@@ -286,6 +286,14 @@ namespace WELVATO.CMSCreator2
 			// Okay!
 			if (cbSimpleUsergroups.Checked == true)
 			{
+				// Leaving table groups brings back the one Administration group that New sets up.
+				if (site.CurrentSite.ClassLoginConfig.bSimpleUsergroups == false)
+				{
+					bool bSimpleUsers = site.CurrentSite.ClassLoginConfig.bSimpleUsers;
+					site.CurrentSite.ClassUserGroups.UserGroups.Clear();
+					site.CurrentSite.initialSetup();
+					site.CurrentSite.ClassLoginConfig.bSimpleUsers = bSimpleUsers;
+				}
 				site.CurrentSite.ClassLoginConfig.SQLQueryUsergroups = "";
 				site.CurrentSite.ClassLoginConfig.sUsergroupTable = "";
 				site.CurrentSite.ClassLoginConfig.sUsergroupIDColumn = "";

@@ -1285,8 +1285,8 @@ namespace WELVATO.CMSCreator2 {
 			
 
 			if(bNeedsSave==false) {
-				site.CurrentSite.DocColumnTypes = this.DocColumnTypes;
-				site.CurrentSite.DocMethods = this.DocMethods;
+				site.CurrentSite.DocColumnTypes = (XmlDocument)this.DocColumnTypes.Clone();
+				site.CurrentSite.DocMethods = (XmlDocument)this.DocMethods.Clone();
 			}
 		}
 

@@ -2415,7 +2415,8 @@ namespace WELVATO.CMSCreator2 {
 			conn.Close();
 			DataTable dtColumns = dsColumns.Tables[0];
 			DataView dvColumns = new DataView(dtColumns);
-			if (tableStruct.Columns == null)
+			bool bNewTable = tableStruct.Columns == null;
+			if (bNewTable)
 				tableStruct.Columns = new System.Collections.ArrayList();
 			tableStruct.ChildTables = new ArrayList();
 
@@ -2479,7 +2480,7 @@ namespace WELVATO.CMSCreator2 {
 				if ((iColumnID == -1) || ((strPrevDataType != "") && (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper())))
 					columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "EDIT", columnStruct.ColumnName);
 				if (columnStruct.MaxLength.ToString() != "" && columnStruct.DataType.ToUpper().IndexOf("CHAR") != -1)
-					if (int.Parse(columnStruct.MaxLength) < 500)
+					if (int.Parse(columnStruct.MaxLength) < 500 && ((iColumnID == -1) || (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper())))
 						columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault("VARCHAR", "EDIT", columnStruct.ColumnName);
 				if (columnStruct.EditAsFunction.FormatMethodIndex == 10)
 					bTooMuchInGridText = true;
@@ -2548,9 +2549,7 @@ namespace WELVATO.CMSCreator2 {
 					tableStruct.Columns.Add(columnStruct);
 			}
 			
-			// iColumnID here belongs to the last column read, so the wide-table rule runs only
-			// when that column was new.
-			if (iOurTableColumns > 8 && iColumnID == -1)
+			if (iOurTableColumns > 8 && bNewTable)
 			{
 				if ((iOurTableColumns - iNumberOfNullableFields > 4) &&(iNumberOfNullableFields > 0))
 				{
@@ -2566,7 +2565,7 @@ namespace WELVATO.CMSCreator2 {
 				}
 			}
 			tableStruct.MasterQuery.SelectBody = strAllSelect.Substring(0, strAllSelect.Length - 2);
-			if (iColumnID == -1)
+			if (bNewTable)
 			{
 				tableStruct.InGridEditing = (iTableOrder < 5) && !bTooMuchInGridText;
 				tableStruct.HasDetailPage = iTableOrder > 4;
@@ -2612,7 +2611,8 @@ namespace WELVATO.CMSCreator2 {
 			conn.Close();
 			DataTable dtColumns = dsColumns.Tables[0];
 			DataView dvColumns = new DataView(dtColumns);
-			if (tableStruct.Columns == null)
+			bool bNewTable = tableStruct.Columns == null;
+			if (bNewTable)
 				tableStruct.Columns = new System.Collections.ArrayList();
 			tableStruct.ChildTables = new ArrayList();
 
@@ -2688,7 +2688,7 @@ namespace WELVATO.CMSCreator2 {
 				if ((iColumnID == -1) || ((strPrevDataType != "") && (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper())))
 					columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "EDIT", columnStruct.ColumnName);
 				if (columnStruct.MaxLength.ToString() != "" && columnStruct.DataType.ToUpper().IndexOf("CHAR") != -1)
-					if (int.Parse(columnStruct.MaxLength) < 500)
+					if (int.Parse(columnStruct.MaxLength) < 500 && ((iColumnID == -1) || (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper())))
 						columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault("VARCHAR", "EDIT", columnStruct.ColumnName);
 				if (columnStruct.EditAsFunction.FormatMethodIndex == 10)
 					bTooMuchInGridText = true;
@@ -2777,7 +2777,7 @@ namespace WELVATO.CMSCreator2 {
 					tableStruct.Columns.Add(columnStruct);
 			}
 			
-			if (iOurTableColumns > 8 && iColumnID == -1)
+			if (iOurTableColumns > 8 && bNewTable)
 			{
 				if ((iOurTableColumns - iNumberOfNullableFields > 4) &&(iNumberOfNullableFields > 0))
 				{
@@ -2793,7 +2793,7 @@ namespace WELVATO.CMSCreator2 {
 				}
 			}
 			tableStruct.MasterQuery.SelectBody = strAllSelect.Substring(0, strAllSelect.Length - 2);
-			if (iColumnID == -1)
+			if (bNewTable)
 			{
 				tableStruct.InGridEditing = (iTableOrder < 5) && !bTooMuchInGridText;
 				tableStruct.HasDetailPage = iTableOrder > 4;
@@ -2916,14 +2916,16 @@ namespace WELVATO.CMSCreator2 {
 							strQuery = strQuery.Replace("[", "").Replace("]", "");
 						oCustomQuery.sSelectElements = strQuery;
 
-						if (!oClassColumn.CustomQuery.bEnabled)
-							oClassColumn.CustomQuery = oCustomQuery;
 						oCustomQuery.bEnabled =  true;
-						// Methods are resolved for the "CUSTOM SELECT" type before DataType is
+						// A new lookup gets the "CUSTOM SELECT" methods, resolved before DataType is
 						// overwritten below. The database type survives only in sBackupDataType.
-						oClassColumn.DisplayAsFunction.FormatMethodIndex = CurrentSite.getDefault("CUSTOM SELECT", "DISPLAY", oClassColumn.ColumnName);
-						oClassColumn.ValidateAsFunction.FormatMethodIndex = CurrentSite.getDefault("CUSTOM SELECT", "VALIDATE", oClassColumn.ColumnName);
-						oClassColumn.EditAsFunction.FormatMethodIndex = CurrentSite.getDefault("CUSTOM SELECT", "EDIT", oClassColumn.ColumnName);
+						if (!oClassColumn.CustomQuery.bEnabled)
+						{
+							oClassColumn.CustomQuery = oCustomQuery;
+							oClassColumn.DisplayAsFunction.FormatMethodIndex = CurrentSite.getDefault("CUSTOM SELECT", "DISPLAY", oClassColumn.ColumnName);
+							oClassColumn.ValidateAsFunction.FormatMethodIndex = CurrentSite.getDefault("CUSTOM SELECT", "VALIDATE", oClassColumn.ColumnName);
+							oClassColumn.EditAsFunction.FormatMethodIndex = CurrentSite.getDefault("CUSTOM SELECT", "EDIT", oClassColumn.ColumnName);
+						}
 						oClassColumn.DataType = "CUSTOM SELECT";
 						oClassColumn.ColumnInfo = CurrentSite.getDataTypeInfo(oClassColumn.DataType.ToUpper());
 					}

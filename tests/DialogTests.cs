@@ -125,6 +125,33 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
+		public void AFailedTestClosesItsResultsAndLeavesTheEditorRefusingTheQuery()
+		{
+			string refused = null;
+			bool failed = false;
+			Node("Site", "Tables", "products");
+			On("QueryBuilder", f =>
+			{
+				Set(f, "tbPostQuery", "where A.bogus_col > 1");
+				On("QueryTest", q =>
+				{
+					failed = Harness.Find(q, "lblFailed").Visible;
+					// Focus leaves the results grid for Okay, as a click on it does.
+					Harness.Find(q, "dgResults").Focus();
+					Harness.Find(q, "btnClose").Focus();
+					Press(q, "btnClose");
+				});
+				Press(f, "btnTest");
+				Harness.AnswerMessage(m => refused = m);
+				Press(f, "button2");
+				f.Close();
+			});
+			Harness.Click("ConfigureTableQuery_Click");
+			Assert.True(failed);
+			Assert.Contains("successfully test", refused);
+		}
+
+		[Fact]
 		public void ViewDataShowsTheRowsAskingForEachParameter()
 		{
 			int all = 0, one = 0;
@@ -246,6 +273,10 @@ namespace CMSCreator.Tests
 			On("UserGroupBuilder", f => { Set(f, "tbWhereClause", "group_name = 'Editors'"); AnswerTest((p, r) => passed = p && r == 1); Press(f, "btnTest"); OkayIf(passed, f); });
 			GridButton("SQL query for usergroups");
 			Assert.Equal(new[] { "Editors" }, Children(groups));
+			On("UserGroupBuilder", f => { Check(f, "cbSimpleUsergroups", true); Press(f, "button2"); });
+			Harness.Click("ConfigureUsergroups_Click");
+			Assert.Equal(new[] { "Administration" }, Children(groups));
+			Assert.Equal(site.CurrentSite.arraylistAllTables.Count, groups.Nodes[0].Nodes.Count);
 		}
 
 		[Fact]

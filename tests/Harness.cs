@@ -7,9 +7,20 @@ using WELVATO.CMSCreator2;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestFramework("CMSCreator.Tests.LinkingFramework", "CMSCreator.Tests")]
 
 namespace CMSCreator.Tests
 {
+	// Runs Harness's static constructor before any test, whatever their order, since a test that
+	// touches site first would otherwise find no data files.
+	public class LinkingFramework : Xunit.Sdk.XunitTestFramework
+	{
+		public LinkingFramework(Xunit.Abstractions.IMessageSink sink) : base(sink)
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Harness).TypeHandle);
+		}
+	}
+
 	// Drives the program's own classes: private members by name, modal dialogs from a timer.
 	static class Harness
 	{

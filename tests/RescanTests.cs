@@ -78,6 +78,10 @@ namespace CMSCreator.Tests
 			Assert.Equal("categories", name.CustomQuery.sTableName);
 			Assert.Equal("CUSTOM SELECT", name.DataType);
 			Assert.Equal("category_id", Column("products", "category_id").CustomQuery.sDisplayColumnName);
+			Assert.Equal("Text box", Column("products", "category_id").EditAsFunction.FormatMethod);
+			Assert.Equal("Multi-line text box", Column("categories", "category_name").EditAsFunction.FormatMethod);
+			Assert.True(Table("rescan_new").HasSearchTools);
+			Assert.Equal("Text box", Column("rescan_new", "title").EditAsFunction.FormatMethod);
 		}
 
 		[Fact]
@@ -136,9 +140,10 @@ namespace CMSCreator.Tests
 				Harness.Click("ExcludeFromDetail_Click");
 				Lookup("product_name", "category_name");
 				Lookup("category_id", "category_id");
+				Column("products", "category_id").EditAsFunction.FormatMethod = "Text box";
+				Column("categories", "category_name").EditAsFunction.FormatMethod = "Multi-line text box";
 
-				// Not as the last column: a new last column re-applies the table's page defaults.
-				Sql("ALTER TABLE products ADD COLUMN weight INT NULL AFTER price");
+				Sql("ALTER TABLE products ADD COLUMN weight INT NULL");
 				Sql("CREATE OR REPLACE TABLE rescan_new (id INT PRIMARY KEY, title VARCHAR(20))");
 				Sql("DROP TABLE rescan_old");
 				Harness.Click("buttonItem1_Activate");

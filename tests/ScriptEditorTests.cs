@@ -138,6 +138,16 @@ namespace CMSCreator.Tests
 			Assert.Equal("g", m["VarsClient"]["DefaultValue"].InnerText);
 			Assert.Equal("color:red", m["VarsStyle"]["DefaultValue"].InnerText);
 			Assert.Equal("<b>[VAR_DATEFORMAT]</b>", Site("getMethodClientCode", 2));
+			// An edit closed without saving does not reach the site's scripts.
+			Open(() =>
+			{
+				Select("DISPLAY", "Date", "CLIENT");
+				Type("rtbCode", "DISCARDED");
+				Select("DISPLAY", "Text");
+				Reply("Confirm", null, null, "btnOkay");
+				Menu("menuItem3_Click");
+			});
+			Assert.Equal("<b>[VAR_DATEFORMAT]</b>", Site("getMethodClientCode", 2));
 		}
 
 		[Fact]

@@ -1,7 +1,7 @@
 -- Sample database for trying and testing the program: groups, users, categories, products.
-CREATE DATABASE IF NOT EXISTS cmssample;
+DROP DATABASE IF EXISTS cmssample;
+CREATE DATABASE cmssample;
 USE cmssample;
-DROP TABLE IF EXISTS products, users, categories, usergroups;
 CREATE TABLE usergroups (
 	group_id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
 	group_name VARCHAR(50) NOT NULL

@@ -54,9 +54,16 @@ namespace CMSCreator.Tests
 			foreach (string p in path)
 				n = n.Nodes.Cast<TreeNode>().First(c => c.Text == p);
 			n.EnsureVisible();
-			Harness.Call(Tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, n.Bounds.X + 4, n.Bounds.Y + 4, 0));
+			Click(new MouseEventArgs(MouseButtons.Right, 1, n.Bounds.X + 4, n.Bounds.Y + 4, 0));
 			Assert.Same(n, Tree.SelectedNode);
 			return n;
+		}
+
+		// A click on the tree: the button comes up again, since a tree left pressed fails on a later mouse move.
+		static void Click(MouseEventArgs e)
+		{
+			Harness.Call(Tree, "OnMouseDown", e);
+			Harness.Call(Tree, "OnMouseUp", e);
 		}
 
 		// Runs the item of the context menu that ctxtTree_BeforePopup builds for the selected node.
@@ -107,7 +114,7 @@ namespace CMSCreator.Tests
 			Set("Include in site", true);
 			Assert.True(products.Checked);
 			System.Drawing.Rectangle box = (System.Drawing.Rectangle)Harness.Call(Tree, "CheckBoxBounds", products);
-			Harness.Call(Tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, box.X + 4, box.Y + 4, 0));
+			Click(new MouseEventArgs(MouseButtons.Left, 1, box.X + 4, box.Y + 4, 0));
 			Assert.False(Table("products").IncludeInSite || products.Checked);
 			Menu("Include in Site");
 			Assert.True(Table("products").IncludeInSite && products.Checked);

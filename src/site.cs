@@ -2475,12 +2475,14 @@ namespace WELVATO.CMSCreator2 {
 				if (iColumnID == -1)
 					columnStruct.iOrder = iTableOrder;
 				iTableOrder++;
-				if ((iColumnID == -1) || ((strPrevDataType != "") && (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper())))
+				// A new column, or one whose type changed, gets the defaults; the rest keep the user's methods.
+				bool bNewOrRetyped = (iColumnID == -1) || ((strPrevDataType != "") && (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper()));
+				if (bNewOrRetyped)
 					columnStruct.DisplayAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "DISPLAY", columnStruct.ColumnName);
-				if ((iColumnID == -1) || ((strPrevDataType != "") && (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper())))
+				if (bNewOrRetyped)
 					columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "EDIT", columnStruct.ColumnName);
 				if (columnStruct.MaxLength.ToString() != "" && columnStruct.DataType.ToUpper().IndexOf("CHAR") != -1)
-					if (int.Parse(columnStruct.MaxLength) < 500 && ((iColumnID == -1) || (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper())))
+					if (int.Parse(columnStruct.MaxLength) < 500 && bNewOrRetyped)
 						columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault("VARCHAR", "EDIT", columnStruct.ColumnName);
 				if (columnStruct.EditAsFunction.FormatMethodIndex == 10)
 					bTooMuchInGridText = true;
@@ -2504,7 +2506,7 @@ namespace WELVATO.CMSCreator2 {
 				}
 				else
 				{
-					if ((iColumnID == -1) || ((strPrevDataType != "") && (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper())))
+					if (bNewOrRetyped)
 						columnStruct.ValidateAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "VALIDATE", columnStruct.ColumnName);
 				}
 				if (drViewRow["COLUMN_NAME"].ToString() == tableStruct.IdentityColumn || drViewRow["DATA_TYPE"].ToString().ToUpper() == "TIMESTAMP")
@@ -2683,12 +2685,14 @@ namespace WELVATO.CMSCreator2 {
 				if (iColumnID == -1)
 					columnStruct.iOrder = iTableOrder;
 				iTableOrder++;
-				if ((iColumnID == -1) || ((strPrevDataType != "") && (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper())))
+				// A new column, or one whose type changed, gets the defaults; the rest keep the user's methods.
+				bool bNewOrRetyped = (iColumnID == -1) || ((strPrevDataType != "") && (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper()));
+				if (bNewOrRetyped)
 					columnStruct.DisplayAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "DISPLAY", columnStruct.ColumnName);
-				if ((iColumnID == -1) || ((strPrevDataType != "") && (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper())))
+				if (bNewOrRetyped)
 					columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "EDIT", columnStruct.ColumnName);
 				if (columnStruct.MaxLength.ToString() != "" && columnStruct.DataType.ToUpper().IndexOf("CHAR") != -1)
-					if (int.Parse(columnStruct.MaxLength) < 500 && ((iColumnID == -1) || (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper())))
+					if (int.Parse(columnStruct.MaxLength) < 500 && bNewOrRetyped)
 						columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault("VARCHAR", "EDIT", columnStruct.ColumnName);
 				if (columnStruct.EditAsFunction.FormatMethodIndex == 10)
 					bTooMuchInGridText = true;
@@ -2712,7 +2716,7 @@ namespace WELVATO.CMSCreator2 {
 				}
 				else
 				{
-					if ((iColumnID == -1) || ((strPrevDataType != "") && (strPrevDataType.ToUpper() != columnStruct.DataType.ToUpper())))
+					if (bNewOrRetyped)
 						columnStruct.ValidateAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "VALIDATE", columnStruct.ColumnName);
 				}
 				if (drViewRow["Extra"].ToString().ToLower().IndexOf("auto_increment") != -1)

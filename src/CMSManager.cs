@@ -821,6 +821,7 @@ namespace WELVATO.CMSCreator2
 			//Read the file from disk
 			System.IO.Stream myStream = File.Open(FileName, System.IO.FileMode.Open);
 			System.Runtime.Serialization.Formatters.Binary.BinaryFormatter brLoad = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+			brLoad.Binder = new SiteFileBinder();
 			site running = site.CurrentSite;
 			try
 			{
@@ -1890,8 +1891,18 @@ namespace WELVATO.CMSCreator2
 				return;
 			}
 			WELVATO.CMSCreator2.WELVATOWeb.WELVATO web = (WELVATO.CMSCreator2.WELVATOWeb.WELVATO)ar.AsyncState;
+			string sVersion;
+			try
+			{
+				sVersion = web.EndGetVersion(ar);
+			}
+			catch (System.Exception)
+			{
+				MessageBox.Show("There was a problem checking for updates. Please try again later.");
+				return;
+			}
 
-			if (double.Parse(web.EndGetVersion(ar)) > site.CurrentSite.Version)
+			if (double.Parse(sVersion) > site.CurrentSite.Version)
 			{
 				 if (Confirm.DoConfirm("A new version is available. Do you want to download it?"))
 				{
@@ -2052,5 +2063,30 @@ namespace WELVATO.CMSCreator2
 		}
 
 
+	}
+
+	/// <summary>
+	/// Lets a site file make only the types that a site is made of.
+	/// </summary>
+	internal class SiteFileBinder : System.Runtime.Serialization.SerializationBinder
+	{
+		private static Type[] aSiteTypes = { typeof(ArrayList), typeof(Hashtable), typeof(System.Data.DataTable), typeof(Version), typeof(CustomControls.HelperClasses.PropertyCommands) };
+
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			Type t = typeof(site).Assembly.GetType(typeName);
+			foreach (Type st in aSiteTypes)
+			{
+				if (st.FullName == typeName)
+				{
+					t = st;
+				}
+			}
+			if (t == null)
+			{
+				throw new System.Runtime.Serialization.SerializationException("A site file can't hold " + typeName + ".");
+			}
+			return t;
+		}
 	}
 }

@@ -112,6 +112,20 @@ namespace CMSCreator.Tests
 			OpenFromMenu(other);
 			Assert.StartsWith("This file cannot be read.", seen);
 			Assert.Empty(Tree(Harness.Main).Nodes);
+			// A site file holding a type that no site is made of is refused too.
+			string foreign = MakeFile();
+			BinaryFormatter bf = new BinaryFormatter();
+			site held;
+			using (Stream st = File.OpenRead(foreign))
+				held = (site)bf.Deserialize(st);
+			held.ClassUserGroups.UserGroups.Add(new System.Text.StringBuilder("a group"));
+			using (Stream st = File.Create(foreign))
+				bf.Serialize(st, held);
+			seen = null;
+			Harness.AnswerMessage(m => seen = m);
+			OpenFromMenu(foreign);
+			Assert.StartsWith("This file cannot be read.", seen);
+			Assert.Empty(Tree(Harness.Main).Nodes);
 		}
 
 		[Fact]

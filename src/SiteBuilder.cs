@@ -133,7 +133,7 @@ namespace WELVATO.CMSCreator2
 		/// <exception cref="IOException">solution file does not exist.</exception>
 		public void OpenSolution()
 		{
-			System.Diagnostics.Process.Start("Devenv","/run "+SolutionPath+myNamespace+".sln");
+			System.Diagnostics.Process.Start("Devenv","/run \""+SolutionPath+myNamespace+".sln\"");
 		}
 		
 		/// <summary>
@@ -141,7 +141,7 @@ namespace WELVATO.CMSCreator2
 		/// </summary>
 		public void BuildSolution()
 		{
-			System.Diagnostics.Process.Start("Devenv",SolutionPath+myNamespace+".sln /build debug");
+			System.Diagnostics.Process.Start("Devenv","\""+SolutionPath+myNamespace+".sln\" /build debug");
 		}
 		
 		/// <summary>
@@ -513,7 +513,7 @@ namespace WELVATO.CMSCreator2
 		{
 			string content=GetContent(@"resources\web.config");
 			content=content.Replace("[REPLACE_CONNECTION_STRING]",site.CurrentSite.DatabaseConnectionString);
-			string test=site.CurrentSite.SiteURL.ToLower().Replace("http://","");
+			string test=site.CurrentSite.SiteURL.ToLower().Replace("http://","").Replace("https://","");
 			try
 			{
 				test=test.Substring(test.IndexOf("/"));
@@ -1038,7 +1038,7 @@ namespace WELVATO.CMSCreator2
 						#region Adding Delete Parameters
 						if (TableClass.IdentityColumn=="" && !RestrictedTypes.Contains(ColumnClass.sBackupDataType.ToLower()))
 						{
-							DeleteSQL=DeleteSQL+ColumnClass.ColumnName+"=? AND ";
+							DeleteSQL=DeleteSQL+(site.CurrentSite.ServerType=="MYSQL" ? ColumnClass.ColumnName : "["+ColumnClass.ColumnName+"]")+"=? AND ";
 							AdditionalCS=AdditionalCS+"					library.Current.AddParameter(OdbcType."+GetDBType(ColumnClass.sBackupDataType)+","+ColumnClass.FieldIsNullable.ToString().ToLower()+",\""+ColumnClass.DisplayColumnAs+"\",\""+ColumnClass.ColumnName+"\","+ColumnClass.Precision+","+ColumnClass.Scale+","+ColumnClass.MaxLength+", ref sqlCmd, ref Failed, ref Message,DV[iDeleteRow][\""+ColumnClass.ColumnName+"\"],true);\n";
 						}
 						#endregion
@@ -1090,7 +1090,7 @@ namespace WELVATO.CMSCreator2
 						#endregion
 						#region add to edit
 						ColumnText=ColumnClass.DisplayColumnAs;
-						if (ColumnClass.ValidateAsFunction.FormatMethodIndex!=27)//if checkbox - required field handled in validationcontrol
+						if (ColumnClass.ValidateAsFunction.FormatMethodIndex!=27 && !ColumnClass.FieldIsNullable)//if checkbox - required field handled in validationcontrol; a nullable field is not required
 						{
 							ColumnText+=" <span class=\"RequiredFieldFlag\">*</span>";
 						}
@@ -1124,7 +1124,7 @@ namespace WELVATO.CMSCreator2
 					ColumnHTML=ColumnHTML+@"<asp:TemplateColumn SortExpression="""" HeaderText="""+childTable.ColumnText+@"""><ItemTemplate>"+Newline;
 					string id=ControlName+"_"+MakeSafe(childTable.LinkedTableName)+"_"+MakeSafe(childTable.LinkedKeyColumn);
 					HTML=@"<asp:LinkButton CommandName=""ShowChild_"+MakeSafe(childTable.LinkedTableName)+@""" id="""+id+childTable.SourceKeyColumnName+@""" runat=""server"">";
-					HTML=HTML+@"<span class=""ChildTableLink"" onClick=""" + ControlName + @"SetChildQuery('"+childTable.LinkedKeyColumn.Replace("'","''")+@"','<%#DataBinder.Eval(Container, "+@"""DataItem."+childTable.SourceKeyColumnName+@""").ToString().Replace(""'"",""''"") %>'"+",'"+childTable.LinkedTableName.Replace("'","''")+@"')"">";
+					HTML=HTML+@"<span class=""ChildTableLink"" onClick=""" + ControlName + @"SetChildQuery('"+childTable.LinkedKeyColumn.Replace("'","''")+@"','<%#System.Web.HttpUtility.HtmlAttributeEncode(DataBinder.Eval(Container, "+@"""DataItem."+childTable.SourceKeyColumnName+@""").ToString().Replace(""\\"",""\\\\"").Replace(""'"",""\\'"")) %>'"+",'"+childTable.LinkedTableName.Replace("'","''")+@"')"">";
 					HTML=HTML+childTable.ColumnText;
 					HTML=HTML+@"</span>";
 					HTML=HTML+@"</asp:LinkButton>";

@@ -429,6 +429,7 @@ namespace WELVATO.CMSCreator2
 			QueryTest tForm = new QueryTest();
 			tForm.setQuery = strQuery;
 			tForm.ShowDialog();
+			tForm.Dispose();
 		}
 
 		/// <summary>

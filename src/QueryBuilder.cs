@@ -252,6 +252,7 @@ namespace WELVATO.CMSCreator2
 			// The test runs the assembled preview text, not the separate parts.
 			qt.setQuery = this.lblQuery.Text;
 			qt.ShowDialog();
+			qt.Dispose();
 		}
 
 		private void tbPreBody_TextChanged(object sender, System.EventArgs e)

@@ -198,7 +198,7 @@ namespace WELVATO.CMSCreator2
                     // whole token including its brackets, for example "[PARAM_ID]".
                     for(;qt<strQuery.Length-x;qt++)
                     {
-                        if(strQuery.Substring(qt+x-1,1)=="]")
+                        if(qt>0 && strQuery.Substring(qt+x-1,1)=="]")
                             break;
                         PName = PName + strQuery.Substring(qt+x,1);
                     }
@@ -238,11 +238,11 @@ namespace WELVATO.CMSCreator2
 
             OdbcDataAdapter objDa = new OdbcDataAdapter(qstr, objConn);
 
-            // The connection opens before the try block, so a failure to connect escapes this
-            // handler and the failed label is not shown.
-            objConn.Open();
+            // The connection opens inside the try block, so a failure to connect shows the failed
+            // label too.
             try
             {
+                objConn.Open();
                 objDa.Fill(ds);
 
                 lblQuery.Text = strQuery;
@@ -254,7 +254,7 @@ namespace WELVATO.CMSCreator2
                 ((DataGrid)pnlResults.Controls[0]).ReadOnly = true;
                 lblFailed.Visible = false;
             }
-            catch(OdbcException err)
+            catch(Exception err)
             {
                 // On failure the error text is shown under the substituted query, so the user sees
                 // exactly what was sent.

@@ -432,8 +432,9 @@ namespace WELVATO.CMSCreator2
 			{
 				lbStyles.SelectedValue = site.CurrentSite.StyleName;
 				tbConnection.Text = site.CurrentSite.DatabaseConnectionString;
-				tbDirectory.Text = site.CurrentSite.PublishDirectory;
+				// The name goes first, since its change handler sets the automatic directory.
 				tbSiteName.Text = site.CurrentSite.SiteName;
+				tbDirectory.Text = site.CurrentSite.PublishDirectory;
 				
 			}
 		}

@@ -408,6 +408,7 @@ namespace WELVATO.CMSCreator2
 			QueryTest iQueryTest = new QueryTest();
 			iQueryTest.setQuery = this.strQuery;
 			iQueryTest.ShowDialog();
+			iQueryTest.Dispose();
 		}
 
 		private void lbTables_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -477,9 +478,9 @@ namespace WELVATO.CMSCreator2
 
 					if (site.CurrentSite.ClassLoginConfig.sUsergroupWhereClause.Trim() != "")
 					{
-						// The saved clause is uppercased and every WHERE is removed, so a clause
-						// of "where active=1" becomes " and (ACTIVE=1)".
-						this.strQuery = this.strQuery + " and (" + site.CurrentSite.ClassLoginConfig.sUsergroupWhereClause.ToUpper().Replace("WHERE", "") + ")";
+						// A leading WHERE of the saved clause is removed, so a clause of
+						// "where active=1" becomes " and (active=1)".
+						this.strQuery = this.strQuery + " and (" + System.Text.RegularExpressions.Regex.Replace(site.CurrentSite.ClassLoginConfig.sUsergroupWhereClause, "^\\s*where\\s", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase) + ")";
 					}
 				}
 				else
@@ -560,6 +561,8 @@ namespace WELVATO.CMSCreator2
 				{
 					lbUserGroupIDColumn.Enabled=false;
 				}	
+				// The query follows the group column, which was disabled while users were simple.
+				setQuery();
 			}
 		}
 

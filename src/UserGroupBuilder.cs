@@ -335,6 +335,7 @@ namespace WELVATO.CMSCreator2
 			QueryTest qt = new QueryTest();
 			qt.setQuery = this.strQuery;
 			qt.ShowDialog();
+			qt.Dispose();
 		}
 
 		private void lbTables_SelectedIndexChanged(object sender, System.EventArgs e)

@@ -666,7 +666,13 @@ namespace WELVATO.CMSCreator2 {
 			Editor.DocColumnTypes.Load(sXmlDirectory + "\\columnTypes.xml");
 			Editor.DocMethods.Load(sXmlDirectory + "\\methods.xml");
 
-			// wire-up stuff
+			// wire-up stuff; the editor is opened again and again, so handlers from an earlier
+			// opening are taken off first
+			Editor.rtbCode.LostFocus -= new EventHandler(rtbCode_LostFocus);
+			Editor.tbStyle.LostFocus -= new EventHandler(tbStyle_LostFocus);
+			Editor.tbDefault.LostFocus -= new EventHandler(tbDefault_LostFocus);
+			Editor.tbHelpText.LostFocus -= new EventHandler(tbHelpText_LostFocus);
+			Editor.lbVars.GotFocus -= new EventHandler(lbVars_GotFocus);
 			Editor.rtbCode.LostFocus += new EventHandler(rtbCode_LostFocus);
 			Editor.tbStyle.LostFocus += new EventHandler(tbStyle_LostFocus);
 			Editor.tbDefault.LostFocus += new EventHandler(tbDefault_LostFocus);
@@ -692,10 +698,12 @@ namespace WELVATO.CMSCreator2 {
 			foreach (string iCounter in strLines)
 				this.ParseLine(iCounter);
 
-			// This trims a local copy after the text has already been written, so the box contents
-			// do not change; the catch absorbs the exception an empty string would cause.
+			// The line break ParseLine put after the last line is taken off the box, so code that
+			// is shown and saved again does not grow a blank line each time; the catch absorbs the
+			// exception an empty box would cause.
 			try {
-				strCode = strCode.Substring(0, strCode.Length - 1);
+				rtbCode.Select(rtbCode.TextLength - 1, 1);
+				rtbCode.SelectedText = "";
 			} catch (Exception) {
 			}
 		}
@@ -792,8 +800,8 @@ namespace WELVATO.CMSCreator2 {
 
 					}
 
-					// This is also reached for a plain method node, so the editors are enabled
-					// there too, right after disableEditors ran.
+					// Only a code node reaches this, so a plain method node keeps the editors
+					// that disableEditors turned off.
 					enableEditors();
 				}
 			}
@@ -1293,6 +1301,7 @@ namespace WELVATO.CMSCreator2 {
 		private void lbVars_DoubleClick(object sender, System.EventArgs e) {
 			// insert var at end of code
 			rtbCode.Text = this.rtbCode.Text + lbVars.SelectedValue.ToString();
+			bCodeChanged = true;
 		}
 
 		private void rtbCode_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e) {

@@ -127,8 +127,8 @@ namespace CMSCreator.Tests
 		[Fact]
 		public void AFailedTestClosesItsResultsAndLeavesTheEditorRefusingTheQuery()
 		{
-			string refused = null;
-			bool failed = false;
+			string refused = null, refusedAgain = null;
+			bool failed = false, passed = false, unreachable = false;
 			Node("Site", "Tables", "products");
 			On("QueryBuilder", f =>
 			{
@@ -144,11 +144,23 @@ namespace CMSCreator.Tests
 				Press(f, "btnTest");
 				Harness.AnswerMessage(m => refused = m);
 				Press(f, "button2");
+				// A database that can't be opened fails the test too, after one that passed.
+				Set(f, "tbPostQuery", "");
+				AnswerTest((p, rows) => passed = p);
+				Press(f, "btnTest");
+				site.CurrentSite.DatabaseConnectionString = Harness.Connection.Replace("cmssample", "nosuchdb");
+				AnswerTest((p, rows) => unreachable = !p);
+				Press(f, "btnTest");
+				site.CurrentSite.DatabaseConnectionString = Harness.Connection;
+				Harness.AnswerMessage(m => refusedAgain = m);
+				Press(f, "button2");
 				f.Close();
 			});
 			Harness.Click("ConfigureTableQuery_Click");
 			Assert.True(failed);
 			Assert.Contains("successfully test", refused);
+			Assert.True(passed && unreachable);
+			Assert.Equal(refused, refusedAgain);
 		}
 
 		[Fact]

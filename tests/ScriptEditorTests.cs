@@ -131,7 +131,7 @@ namespace CMSCreator.Tests
 				Select("DISPLAY", "Text");
 				SaveAndClose();
 			});
-			Assert.Equal(shipped + "\r", code);
+			Assert.Equal(shipped, code);
 			Assert.Equal("d", def);
 			XmlNode m = Method("Date");
 			Assert.Equal("<b>[VAR_DATEFORMAT]</b>", m["MethodCodeClient"].InnerText);
@@ -148,6 +148,17 @@ namespace CMSCreator.Tests
 				Menu("menuItem3_Click");
 			});
 			Assert.Equal("<b>[VAR_DATEFORMAT]</b>", Site("getMethodClientCode", 2));
+			// A variable double-clicked into the code is saved as typed code is.
+			string variable = null;
+			Open(() =>
+			{
+				Select("DISPLAY", "Date", "CLIENT");
+				variable = ((ListBox)Harness.Get(Ed, "lbVars")).SelectedValue.ToString();
+				Harness.Call(Ed, "lbVars_DoubleClick", null, EventArgs.Empty);
+				Select("DISPLAY", "Text");
+				SaveAndClose();
+			});
+			Assert.EndsWith("</b>" + variable, Method("Date")["MethodCodeClient"].InnerText);
 		}
 
 		[Fact]

@@ -2105,8 +2105,14 @@ namespace WELVATO.CMSCreator2 {
 			OdbcDataAdapter daColumns = new OdbcDataAdapter(strColumnSQL, conn);
 			daColumns.SelectCommand.Parameters.AddWithValue("@Table_Name", sTableName);
 			conn.Open();
-			daColumns.Fill(dsColumns);
-			conn.Close();
+			try
+			{
+				daColumns.Fill(dsColumns);
+			}
+			finally
+			{
+				conn.Close();
+			}
 			DataTable dtColumns = dsColumns.Tables[0];
 			DataView dvColumns = new DataView(dtColumns);
 			tableStruct.Columns = new System.Collections.ArrayList();
@@ -2254,8 +2260,14 @@ namespace WELVATO.CMSCreator2 {
 			string strColumnSQL = "SHOW FULL COLUMNS FROM `" + sTableName.Replace("`", "``") + "`";
 			OdbcDataAdapter daColumns = new OdbcDataAdapter(strColumnSQL, conn);
 			conn.Open();
-			daColumns.Fill(dsColumns);
-			conn.Close();
+			try
+			{
+				daColumns.Fill(dsColumns);
+			}
+			finally
+			{
+				conn.Close();
+			}
 			DataTable dtColumns = dsColumns.Tables[0];
 			DataView dvColumns = new DataView(dtColumns);
 			tableStruct.Columns = new System.Collections.ArrayList();
@@ -2411,8 +2423,14 @@ namespace WELVATO.CMSCreator2 {
 			OdbcDataAdapter daColumns = new OdbcDataAdapter(strColumnSQL, conn);
 			daColumns.SelectCommand.Parameters.AddWithValue("@Table_Name", sTableName);
 			conn.Open();
-			daColumns.Fill(dsColumns);
-			conn.Close();
+			try
+			{
+				daColumns.Fill(dsColumns);
+			}
+			finally
+			{
+				conn.Close();
+			}
 			DataTable dtColumns = dsColumns.Tables[0];
 			DataView dvColumns = new DataView(dtColumns);
 			bool bNewTable = tableStruct.Columns == null;
@@ -2609,8 +2627,14 @@ namespace WELVATO.CMSCreator2 {
 			string strColumnSQL = "SHOW FULL COLUMNS FROM `" + sTableName.Replace("`", "``") + "`";
 			OdbcDataAdapter daColumns = new OdbcDataAdapter(strColumnSQL, conn);
 			conn.Open();
-			daColumns.Fill(dsColumns);
-			conn.Close();
+			try
+			{
+				daColumns.Fill(dsColumns);
+			}
+			finally
+			{
+				conn.Close();
+			}
 			DataTable dtColumns = dsColumns.Tables[0];
 			DataView dvColumns = new DataView(dtColumns);
 			bool bNewTable = tableStruct.Columns == null;
@@ -2956,9 +2980,9 @@ namespace WELVATO.CMSCreator2 {
 			string[] strAliases = new string[] {"A", "B", "C", "D", "E", "F", "G", "H", "I", 
 				"J", "K", "L", "M", "N", "O", "P", "Q", "R", "S", "T", "U", "V", "W", "X", "Y", "Z"};
 			// Alias index i is shifted by one, so column 0 gets "B" and "A" stays free for the
-			// main table. Example: getAlias(0) is "B" and getAlias(2) is "D". Any i of 25 or more
-			// runs past "Z" and throws IndexOutOfRangeException.
-			return strAliases[i+1].ToString();
+			// main table. Example: getAlias(0) is "B" and getAlias(2) is "D". Past "Z", from i of
+			// 25 on, the alias is "A" and the number, as getAlias(25) is "A26".
+			return i+1 < strAliases.Length ? strAliases[i+1].ToString() : "A" + (i+1).ToString();
 
 		}
 
@@ -3072,7 +3096,7 @@ namespace WELVATO.CMSCreator2 {
 				dvPriways = new DataView(dtPrimaryInfo);
 				// Only the first primary-key row is used, so a composite key keeps a single
 				// column.
-				dvPriways.RowFilter = "Table_Name='" + oClassTable.TableName + "'";
+				dvPriways.RowFilter = "Table_Name='" + oClassTable.TableName.Replace("'", "''") + "'";
 				if (dvPriways.Count != 0)
 				{
 					oClassTable.PrimaryKeyColumn = dvPriways[0]["PrimaryKeyColumn"].ToString();
@@ -3084,7 +3108,7 @@ namespace WELVATO.CMSCreator2 {
 
 				pbLoadSQL.lblTask.Text = oClassTable.TableName + ": Parsing Identities";
 				dvIdentity = new DataView(dtIdentityInfo);
-				dvIdentity.RowFilter = "Table_Name='" + oClassTable.TableName + "'";
+				dvIdentity.RowFilter = "Table_Name='" + oClassTable.TableName.Replace("'", "''") + "'";
 				if (dvIdentity.Count != 0)
 				{
 					oClassTable.IdentityColumn = dvIdentity[0]["IdentityColumn"].ToString();
@@ -3120,6 +3144,7 @@ namespace WELVATO.CMSCreator2 {
 			}
 			catch (System.Exception e)
 			{
+				conn.Close();
 				throw e;
 			}
 
@@ -3252,6 +3277,7 @@ namespace WELVATO.CMSCreator2 {
 			}
 			catch (System.Exception e)
 			{
+				conn.Close();
 				throw e;
 			}
 
@@ -3386,7 +3412,7 @@ namespace WELVATO.CMSCreator2 {
 				}
 				pbLoadSQL.lblTask.Text = oClassTable.TableName + ": Parsing Primaries";
 				dvPriways = new DataView(dtPrimaryInfo);
-				dvPriways.RowFilter = "Table_Name='" + oClassTable.TableName + "'";
+				dvPriways.RowFilter = "Table_Name='" + oClassTable.TableName.Replace("'", "''") + "'";
 				if (dvPriways.Count != 0)
 				{
 					oClassTable.PrimaryKeyColumn = dvPriways[0]["PrimaryKeyColumn"].ToString();
@@ -3398,7 +3424,7 @@ namespace WELVATO.CMSCreator2 {
 
 				pbLoadSQL.lblTask.Text = oClassTable.TableName + ": Parsing Identities";
 				dvIdentity = new DataView(dtIdentityInfo);
-				dvIdentity.RowFilter = "Table_Name='" + oClassTable.TableName + "'";
+				dvIdentity.RowFilter = "Table_Name='" + oClassTable.TableName.Replace("'", "''") + "'";
 				if (dvIdentity.Count != 0)
 				{
 					oClassTable.IdentityColumn = dvIdentity[0]["IdentityColumn"].ToString();
@@ -3432,9 +3458,6 @@ namespace WELVATO.CMSCreator2 {
 				pbLoadSQL.lblTask.Text = "Retrieving schema: " + oClassTable.TableName;
 				this.updateColumnsSQL(oClassTable);
 				pbLoadSQL.pb.PerformStep();
-				// buildMasterQuery reads the table at iCurrentTableIndex, not oClassTable, so that
-				// index decides which table's query is rebuilt here.
-				oClassTable.MasterQuery.buildMasterQuery();
 				if (iColumnID == -1)
 				{
 					arraylistAllTables.Add(oClassTable);
@@ -3447,10 +3470,15 @@ namespace WELVATO.CMSCreator2 {
 						uGroupInfo.alTableAccess.Add(oClassTableAccess);
 					}
 				}
+				// buildMasterQuery reads the table at iCurrentTableIndex, so the index is pointed
+				// at this table, once it is in the list, before its query is rebuilt.
+				CurrentSite.iCurrentTableIndex = arraylistAllTables.IndexOf(oClassTable);
+				oClassTable.MasterQuery.buildMasterQuery();
 			}
 			}
 			catch (System.Exception e)
 			{
+				conn.Close();
 				throw e;
 			}
 
@@ -3583,7 +3611,6 @@ namespace WELVATO.CMSCreator2 {
 					pbLoadSQL.lblTask.Text = "Retrieving schema: " + oClassTable.TableName;
 					this.updateColumnsMySQL(oClassTable);
 					pbLoadSQL.pb.PerformStep();
-					oClassTable.MasterQuery.buildMasterQuery();
 					if (iColumnID == -1)
 					{
 						arraylistAllTables.Add(oClassTable);
@@ -3594,10 +3621,15 @@ namespace WELVATO.CMSCreator2 {
 							uGroupInfo.alTableAccess.Add(oClassTableAccess);
 						}
 					}
+					// buildMasterQuery reads the table at iCurrentTableIndex, so the index is pointed
+					// at this table, once it is in the list, before its query is rebuilt.
+					CurrentSite.iCurrentTableIndex = arraylistAllTables.IndexOf(oClassTable);
+					oClassTable.MasterQuery.buildMasterQuery();
 				}
 			}
 			catch (System.Exception e)
 			{
+				conn.Close();
 				throw e;
 			}
 

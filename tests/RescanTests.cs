@@ -82,12 +82,18 @@ namespace CMSCreator.Tests
 			Assert.Equal("Multi-line text box", Column("categories", "category_name").EditAsFunction.FormatMethod);
 			Assert.True(Table("rescan_new").HasSearchTools);
 			Assert.Equal("Text box", Column("rescan_new", "title").EditAsFunction.FormatMethod);
+			// A foreign key past the 25th column gets an alias of its own, and the query runs.
+			Assert.Equal("left join categories A27 on A.category_id=A27.category_id", Column("rescan_new", "category_id").CustomQuery.sJoin.Trim());
+			Sql(Table("rescan_new").MasterQuery.sMasterQuery);
 		}
 
 		[Fact]
 		public void RescanFromBothRoutesKeepsSettingsAndFollowsTheSchema()
 		{
 			Sql("CREATE OR REPLACE TABLE rescan_old (id INT PRIMARY KEY)");
+			// If New or a rescan reports a failure (New's wizard then reopens), the test fails instead of waiting.
+			string failed = null;
+			Timer guard = new Timer();
 			try
 			{
 				Harness.Answer<Form>("SiteWizard", f =>
@@ -110,9 +116,6 @@ namespace CMSCreator.Tests
 					});
 					((Button)Harness.Find(f, "btnCreateSite")).PerformClick();
 				});
-				// If New reports a failure (its wizard then reopens), the test fails instead of waiting.
-				string failed = null;
-				Timer guard = new Timer();
 				guard.Interval = 100;
 				guard.Tick += delegate
 				{
@@ -126,7 +129,6 @@ namespace CMSCreator.Tests
 				};
 				guard.Start();
 				Harness.Click("miNew_Click");
-				guard.Dispose();
 				Assert.Null(failed);
 				Assert.NotNull(Table("rescan_old"));
 
@@ -144,16 +146,19 @@ namespace CMSCreator.Tests
 				Column("categories", "category_name").EditAsFunction.FormatMethod = "Multi-line text box";
 
 				Sql("ALTER TABLE products ADD COLUMN weight INT NULL");
-				Sql("CREATE OR REPLACE TABLE rescan_new (id INT PRIMARY KEY, title VARCHAR(20))");
+				Sql("CREATE OR REPLACE TABLE rescan_new (id INT PRIMARY KEY, title VARCHAR(20), c1 INT, c2 INT, c3 INT, c4 INT, c5 INT, c6 INT, c7 INT, c8 INT, c9 INT, c10 INT, c11 INT, c12 INT, "
+					+ "c13 INT, c14 INT, c15 INT, c16 INT, c17 INT, c18 INT, c19 INT, c20 INT, c21 INT, c22 INT, c23 INT, c24 INT, category_id INT, FOREIGN KEY (category_id) REFERENCES categories (category_id))");
 				Sql("DROP TABLE rescan_old");
 				Harness.Click("buttonItem1_Activate");
 				AssertKept();
 				Tree.SelectedNode = Tree.Nodes[0];
 				Harness.Click("UpdateTableList_Click");
+				Assert.Null(failed);
 				AssertKept();
 			}
 			finally
 			{
+				guard.Dispose();
 				Sql("DROP TABLE IF EXISTS rescan_old, rescan_new");
 				Sql("ALTER TABLE products DROP COLUMN IF EXISTS weight");
 				if ((bool)Harness.Get(site.CurrentSite, "NeedsSave"))

@@ -220,7 +220,7 @@ namespace CMSCreator.Tests
 			Assert.Equal("width:300px", ((site.classVars)Vars(col.EditAsFunction, "aEditAsOptions", 2)[0]).VAR_VALUE);
 			Assert.Equal("color:red", ((site.classVars)Vars(col.DisplayAsFunction, "aDisplayAsOptions", 2)[0]).VAR_VALUE);
 			Assert.True(validate);
-			// S13: a method made by Add Method starts with a variable with no name, shown as one label.
+			// A method made by Add Method starts with a variable with no name, shown as one label.
 			site.classVars named = new site.classVars { VAR_NAME = "[VAR_ROWS]", VAR_VALUE = "3" };
 			Vars(col.DisplayAsFunction, "aDisplayAsOptions", 0).AddRange(new[] { new site.classVars { VAR_NAME = "" }, named });
 			On("ConfigureField", f => { Harness.Find(f, "pnlClientOptions").Controls.OfType<TextBox>().Single().Text = "7"; Press(f, "btnOkay"); });

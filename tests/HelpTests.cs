@@ -86,7 +86,7 @@ namespace CMSCreator.Tests
 		}
 
 		// The update service answers its own current version (stubs/UpdateService/web.config).
-		// Its reply comes on a pool thread; the dialogs it leads to open on the window's thread (S23).
+		// Its reply comes on a pool thread; the dialogs it leads to open on the window's thread.
 		[Fact]
 		public void CheckForUpdatesSaysLatestOrOffersTheDownload()
 		{

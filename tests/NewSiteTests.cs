@@ -36,7 +36,7 @@ namespace CMSCreator.Tests
 			return null;
 		}
 
-		// J2: File > New on the sample database with a typed connection string, groups and users from tables.
+		// File > New on the sample database with a typed connection string, groups and users from tables.
 		[Fact]
 		public void NewBuildsTheTreeWithLookupsGroupsAndUsers()
 		{
@@ -135,7 +135,7 @@ namespace CMSCreator.Tests
 			return s;
 		}
 
-		// J3: the wizard's "..." builds the connection in Connect, picking server and database.
+		// The wizard's "..." builds the connection in Connect, picking server and database.
 		[Fact]
 		public void ConnectBuildsTheConnectionStringForEitherServerType()
 		{
@@ -179,7 +179,7 @@ namespace CMSCreator.Tests
 			Assert.Equal("MYSQL", type);
 		}
 
-		// S30: the wizard's server-type buttons show the server type the site already has.
+		// The wizard's server-type buttons show the server type the site already has.
 		[Fact]
 		public void WizardShowsTheCurrentServerType()
 		{
@@ -196,7 +196,7 @@ namespace CMSCreator.Tests
 			Assert.True(shown);
 		}
 
-		// S3, S4: NOT NULL columns on both server types, and wide tables hide only their nullable columns.
+		// NOT NULL columns on both server types, and wide tables hide only their nullable columns.
 		[Fact]
 		public void NotNullColumnsAndTheWideTableRule()
 		{

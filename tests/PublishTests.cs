@@ -105,7 +105,7 @@ namespace CMSCreator.Tests
 			Assert.Equal(other, File.GetLastWriteTimeUtc(Pub + "pages/categories_view.aspx"));
 		}
 
-		// S27 with no user groups, and the update's WHERE for a table without identity, on MySQL.
+		// Global.asax names the database type with no user groups, and the update's WHERE for a table without identity, on MySQL.
 		[Fact]
 		public void GeneratedCodeFollowsMySqlWithoutGroupsOrIdentity()
 		{

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace CMSCreator.Tests
 {
-	// Edit > Edit Scripts (J30-J35): the script editor, its grid buttons and dialogs, and File > Save.
+	// Edit > Edit Scripts: the script editor, its grid buttons and dialogs, and File > Save.
 	public class ScriptEditorTests : IDisposable
 	{
 		static readonly string Methods = Path.Combine(Application.StartupPath, "methods.xml");
@@ -117,7 +117,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J30_EditsCodeVariableAndStyleAndSavesThem()
+		public void EditsCodeVariableAndStyleAndSavesThem()
 		{
 			string code = null, def = null, shipped = Method("Date")["MethodCodeClient"].InnerText;
 			Open(() =>
@@ -162,7 +162,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J31_AddMethodTakesItsNameFromGetValueAndAnEmptyNameAddsNothing()
+		public void AddMethodTakesItsNameFromGetValueAndAnEmptyNameAddsNothing()
 		{
 			int before = 0, after = 0;
 			Open(() =>
@@ -183,9 +183,9 @@ namespace CMSCreator.Tests
 			Assert.Equal(28, Site("getMethodIndex", "Bold text", "DISPLAY"));
 		}
 
-		// The mappings go at the positions getDefault and Mapping read (gaps.md 4.5).
+		// The mappings go at the positions getDefault and Mapping read.
 		[Fact]
-		public void J32_DeleteMethodAfterConfirmDropsItAndItsMappings()
+		public void DeleteMethodAfterConfirmDropsItAndItsMappings()
 		{
 			string prompt = null;
 			Open(() =>
@@ -209,7 +209,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J33_GridRenamesAMethodAndSetsItsColumnNameFlag()
+		public void GridRenamesAMethodAndSetsItsColumnNameFlag()
 		{
 			bool renamed = false;
 			Open(() =>
@@ -228,7 +228,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J34_MappingMapsUnmapsAndMakesATypesDefault()
+		public void MappingMapsUnmapsAndMakesATypesDefault()
 		{
 			Open(() =>
 			{
@@ -255,9 +255,9 @@ namespace CMSCreator.Tests
 			Assert.Equal(new[] { "Text" }, Site("sAvailableMethods", "DATE", "DISPLAY"));
 		}
 
-		// S19: a new variable's default value and help text start empty in the XML too.
+		// A new variable's default value and help text start empty in the XML too.
 		[Fact]
-		public void J35_VariablesAddsAndDeletesInputVariablesWithEmptyDefaultAndHelp()
+		public void VariablesAddsAndDeletesInputVariablesWithEmptyDefaultAndHelp()
 		{
 			object listed = null;
 			Open(() =>
@@ -280,9 +280,9 @@ namespace CMSCreator.Tests
 			Assert.Equal("[VAR_COLS]", Harness.Get(((ArrayList)((ArrayList)Site("getVars", 10))[0])[0], "VAR_NAME"));
 		}
 
-		// S18: Delete Method, Mapping and Variables changes are unsaved changes: closing asks first.
+		// Delete Method, Mapping and Variables changes are unsaved changes: closing asks first.
 		[Fact]
-		public void S18_DeleteMappingAndVariablesChangesAskBeforeClosing()
+		public void DeleteMappingAndVariablesChangesAskBeforeClosing()
 		{
 			int asked = 0;
 			Action[] changes =

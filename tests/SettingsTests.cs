@@ -106,7 +106,7 @@ namespace CMSCreator.Tests
 		static site.classColumns Column(string table, string name) { return Columns(table).Cast<site.classColumns>().First(c => c.ColumnName == name); }
 
 		[Fact]
-		public void J9_TablesInOrOutBySiteMenuCheckBoxAndGrid()
+		public void TablesInOrOutBySiteMenuCheckBoxAndGrid()
 		{
 			TreeNode products = Select("Tables", "products");
 			Menu("Exclude from Site");
@@ -130,7 +130,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J10_SiteSettingsStyleListAndConnectDialog()
+		public void SiteSettingsStyleListAndConnectDialog()
 		{
 			Select();
 			Set("SiteURL", "http://example.test/cms/");
@@ -154,9 +154,9 @@ namespace CMSCreator.Tests
 			Assert.Equal(Harness.Connection, S.DatabaseConnectionString);
 		}
 
-		// S11: Publish To... keeps the trailing separator that SiteBuilder appends names to.
+		// Publish To... keeps the trailing separator that SiteBuilder appends names to.
 		[Fact]
-		public void J11_PublishToFromMenuAndGridEndsWithASeparator()
+		public void PublishToFromMenuAndGridEndsWithASeparator()
 		{
 			Select();
 			foreach (string route in new string[] { "menu", "grid" })
@@ -170,7 +170,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J12_WelcomeHtmlFromMenuAndGrid()
+		public void WelcomeHtmlFromMenuAndGrid()
 		{
 			Select();
 			foreach (string route in new string[] { "menu", "grid" })
@@ -182,7 +182,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J13_TableAndColumnPrefixesAreStripped()
+		public void TableAndColumnPrefixesAreStripped()
 		{
 			Select("Tables");
 			Set("Table Prefix", "user");
@@ -193,7 +193,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J14_TableOptionsFromMenuAndGrid()
+		public void TableOptionsFromMenuAndGrid()
 		{
 			site.classTable t = Table("categories");
 			Select("Tables", "categories");
@@ -237,7 +237,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J15_FieldOrderFromMenuAndGrid()
+		public void FieldOrderFromMenuAndGrid()
 		{
 			Select("Tables", "products");
 			string before = Order("products");
@@ -247,7 +247,7 @@ namespace CMSCreator.Tests
 			Assert.Equal(before, Order("products"));
 		}
 
-		// S14: past ten fields the list sorts by number, and the last field stays on the pages.
+		// Past ten fields the list sorts by number, and the last field stays on the pages.
 		[Fact]
 		public void FieldOrderOfAWideTable()
 		{
@@ -274,7 +274,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J16_ChildTableLinkTextFromMenuAndGridIsKeptInTheList()
+		public void ChildTableLinkTextFromMenuAndGridIsKeptInTheList()
 		{
 			ArrayList links = Table("categories").ChildTables;
 			Select("Tables", "categories");
@@ -291,7 +291,7 @@ namespace CMSCreator.Tests
 				if (route == "menu") Menu("Configure Child Tables..."); else Button("Child Tables");
 				Assert.Equal("products " + route, ((site.classChildTables)links[0]).LinkedTableName + " " + ((site.classChildTables)links[0]).ColumnText);
 			}
-			// S22: the grid's editor hands back the list it edited, not a string.
+			// The grid's editor hands back the list it edited, not a string.
 			Harness.Answer<Form>("ChildTables", f => Click(f, "btnCancel"));
 			Assert.Same(links, new ChildTableUITypeEditor().EditValue((ITypeDescriptorContext)Item("Child Tables"), new GridServices(), links));
 		}
@@ -302,7 +302,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J17_ForeignKeysShowInCollection()
+		public void ForeignKeysShowInCollection()
 		{
 			Select("Tables", "products");
 			string shown = null;
@@ -317,7 +317,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J20_ColumnPagesAndSearchFromMenuAndGrid()
+		public void ColumnPagesAndSearchFromMenuAndGrid()
 		{
 			site.classColumns price = Column("products", "price");
 			Select("Tables", "products", "price");
@@ -345,7 +345,7 @@ namespace CMSCreator.Tests
 		}
 
 		[Fact]
-		public void J22_MethodsOfTheColumnTypeArePickedWithTheirOptions()
+		public void MethodsOfTheColumnTypeArePickedWithTheirOptions()
 		{
 			Select("Tables", "products", "added");
 			foreach (string use in new string[] { "display", "edit/insert", "validate" })
@@ -363,7 +363,7 @@ namespace CMSCreator.Tests
 			}
 		}
 
-		// S29: a grid change on a node that is not a table leaves the tables alone, even with none.
+		// A grid change on a node that is not a table leaves the tables alone, even with none.
 		[Fact]
 		public void SiteSettingChangesWithoutTables()
 		{

@@ -37,13 +37,13 @@ namespace WELVATO.CMSCreator2
 		private TD.SandBar.MenuButtonItem miSave;
 		private TD.SandBar.MenuButtonItem miSaveAs;
 		private TD.SandBar.MenuButtonItem miClose;
-		private TD.SandBar.MenuBarItem menuItem8;
-		private TD.SandBar.MenuButtonItem menuItem9;
-		private TD.SandBar.MenuBarItem menuItem1;
-		private TD.SandBar.MenuButtonItem menuItem3;
-		private TD.SandBar.MenuButtonItem menuItem4;
-		private TD.SandBar.MenuButtonItem menuItem6;
-		private TD.SandBar.MenuButtonItem menuItem2;
+		private TD.SandBar.MenuBarItem miEdit;
+		private TD.SandBar.MenuButtonItem miEditScripts;
+		private TD.SandBar.MenuBarItem miHelp;
+		private TD.SandBar.MenuButtonItem miHelpFile;
+		private TD.SandBar.MenuButtonItem miFeedback;
+		private TD.SandBar.MenuButtonItem miWebsite;
+		private TD.SandBar.MenuButtonItem miAbout;
 		private TD.SandBar.MenuButtonItem menuItem11;
 		private TD.SandBar.ToolBar tbMain;
 		private TD.SandBar.ButtonItem tbNew;
@@ -64,14 +64,14 @@ namespace WELVATO.CMSCreator2
 		private TD.SandBar.MenuButtonItem menuButtonItem5;
 		private TD.SandBar.MenuButtonItem menuButtonItem6;
 		private TD.SandBar.MenuButtonItem menuButtonItem7;
-		private TD.SandBar.MenuButtonItem menuButtonItem8;
+		private TD.SandBar.MenuButtonItem miCheckForUpdates;
 		private TD.SandBar.ButtonItem tbScanForChanges;
 		private System.Windows.Forms.PropertyGrid pgProperties;
 		private System.Windows.Forms.Splitter splitter5;
 		private Raccoom.Windows.Forms.TreeViewRadioBox tvDatabase2;
 		private System.Windows.Forms.Panel pnlTree;
-		private TD.SandBar.MenuButtonItem menuButtonItem9;
-		private TD.SandBar.MenuButtonItem menuButtonItem10;
+		private TD.SandBar.MenuButtonItem miShowTips;
+		private TD.SandBar.MenuButtonItem miVideoDemonstration;
 
 		public CMSManager()
 		{
@@ -151,15 +151,15 @@ namespace WELVATO.CMSCreator2
 			this.miSave = new TD.SandBar.MenuButtonItem();
 			this.miSaveAs = new TD.SandBar.MenuButtonItem();
 			this.miClose = new TD.SandBar.MenuButtonItem();
-			this.menuItem8 = new TD.SandBar.MenuBarItem();
-			this.menuItem9 = new TD.SandBar.MenuButtonItem();
-			this.menuItem1 = new TD.SandBar.MenuBarItem();
-			this.menuItem3 = new TD.SandBar.MenuButtonItem();
-			this.menuButtonItem9 = new TD.SandBar.MenuButtonItem();
-			this.menuItem2 = new TD.SandBar.MenuButtonItem();
-			this.menuItem6 = new TD.SandBar.MenuButtonItem();
-			this.menuItem4 = new TD.SandBar.MenuButtonItem();
-			this.menuButtonItem8 = new TD.SandBar.MenuButtonItem();
+			this.miEdit = new TD.SandBar.MenuBarItem();
+			this.miEditScripts = new TD.SandBar.MenuButtonItem();
+			this.miHelp = new TD.SandBar.MenuBarItem();
+			this.miHelpFile = new TD.SandBar.MenuButtonItem();
+			this.miShowTips = new TD.SandBar.MenuButtonItem();
+			this.miAbout = new TD.SandBar.MenuButtonItem();
+			this.miWebsite = new TD.SandBar.MenuButtonItem();
+			this.miFeedback = new TD.SandBar.MenuButtonItem();
+			this.miCheckForUpdates = new TD.SandBar.MenuButtonItem();
 			this.menuItem11 = new TD.SandBar.MenuButtonItem();
 			this.ilStandard = new System.Windows.Forms.ImageList(this.components);
 			this.cpnlBlue = new CSharpCustomPanelControl.CustomPanel();
@@ -171,7 +171,7 @@ namespace WELVATO.CMSCreator2
 			this.menuButtonItem6 = new TD.SandBar.MenuButtonItem();
 			this.menuButtonItem7 = new TD.SandBar.MenuButtonItem();
 			this.splitter5 = new System.Windows.Forms.Splitter();
-			this.menuButtonItem10 = new TD.SandBar.MenuButtonItem();
+			this.miVideoDemonstration = new TD.SandBar.MenuButtonItem();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanel1)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanel2)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanel3)).BeginInit();
@@ -414,14 +414,14 @@ namespace WELVATO.CMSCreator2
 			// 
 			this.tbScanForChanges.ImageIndex = 4;
 			this.tbScanForChanges.Text = "Scan For Changes";
-			this.tbScanForChanges.Activate += new System.EventHandler(this.buttonItem1_Activate);
+			this.tbScanForChanges.Activate += new System.EventHandler(this.tbScanForChanges_Activate);
 			// 
 			// menuBar1
 			// 
 			this.menuBar1.Buttons.AddRange(new TD.SandBar.ToolbarItemBase[] {
 																																	this.miFile,
-																																	this.menuItem8,
-																																	this.menuItem1,
+																																	this.miEdit,
+																																	this.miHelp,
 																																	this.ctxtTree});
 			this.menuBar1.Guid = new System.Guid("9e7f87d9-d4f2-4e55-a1d0-7f444c15f783");
 			this.menuBar1.ImageList = this.ilStandard;
@@ -473,63 +473,63 @@ namespace WELVATO.CMSCreator2
 			this.miClose.Text = "&Close";
 			this.miClose.Activate += new System.EventHandler(this.miClose_Click);
 			// 
-			// menuItem8
+			// miEdit
 			// 
-			this.menuItem8.MenuItems.AddRange(new TD.SandBar.MenuButtonItem[] {
-																																				this.menuItem9});
-			this.menuItem8.Text = "Edit";
+			this.miEdit.MenuItems.AddRange(new TD.SandBar.MenuButtonItem[] {
+																																				this.miEditScripts});
+			this.miEdit.Text = "Edit";
 			// 
-			// menuItem9
+			// miEditScripts
 			// 
-			this.menuItem9.ImageIndex = 5;
-			this.menuItem9.Text = "Edit Scripts";
-			this.menuItem9.Activate += new System.EventHandler(this.menuItem9_Click);
+			this.miEditScripts.ImageIndex = 5;
+			this.miEditScripts.Text = "Edit Scripts";
+			this.miEditScripts.Activate += new System.EventHandler(this.miEditScripts_Click);
 			// 
-			// menuItem1
+			// miHelp
 			// 
-			this.menuItem1.MenuItems.AddRange(new TD.SandBar.MenuButtonItem[] {
-																																				this.menuItem3,
-																																				this.menuButtonItem9,
-																																				this.menuButtonItem10,
-																																				this.menuItem2,
-																																				this.menuItem6,
-																																				this.menuItem4,
-																																				this.menuButtonItem8,
+			this.miHelp.MenuItems.AddRange(new TD.SandBar.MenuButtonItem[] {
+																																				this.miHelpFile,
+																																				this.miShowTips,
+																																				this.miVideoDemonstration,
+																																				this.miAbout,
+																																				this.miWebsite,
+																																				this.miFeedback,
+																																				this.miCheckForUpdates,
 																																				this.menuItem11});
-			this.menuItem1.Text = "Help";
+			this.miHelp.Text = "Help";
 			// 
-			// menuItem3
+			// miHelpFile
 			// 
-			this.menuItem3.Text = "&Help";
-			this.menuItem3.Activate += new System.EventHandler(this.menuItem3_Activate);
+			this.miHelpFile.Text = "&Help";
+			this.miHelpFile.Activate += new System.EventHandler(this.miHelpFile_Activate);
 			// 
-			// menuButtonItem9
+			// miShowTips
 			// 
-			this.menuButtonItem9.Text = "Show Tips";
-			this.menuButtonItem9.Activate += new System.EventHandler(this.menuButtonItem9_Activate);
+			this.miShowTips.Text = "Show Tips";
+			this.miShowTips.Activate += new System.EventHandler(this.miShowTips_Activate);
 			// 
-			// menuItem2
+			// miAbout
 			// 
-			this.menuItem2.BeginGroup = true;
-			this.menuItem2.Text = "&About";
-			this.menuItem2.Activate += new System.EventHandler(this.menuItem2_Click);
+			this.miAbout.BeginGroup = true;
+			this.miAbout.Text = "&About";
+			this.miAbout.Activate += new System.EventHandler(this.miAbout_Click);
 			// 
-			// menuItem6
+			// miWebsite
 			// 
-			this.menuItem6.BeginGroup = true;
-			this.menuItem6.Text = "&Website";
-			this.menuItem6.Activate += new System.EventHandler(this.menuItem6_Activate);
+			this.miWebsite.BeginGroup = true;
+			this.miWebsite.Text = "&Website";
+			this.miWebsite.Activate += new System.EventHandler(this.miWebsite_Activate);
 			// 
-			// menuItem4
+			// miFeedback
 			// 
-			this.menuItem4.Text = "&Feedback";
-			this.menuItem4.Activate += new System.EventHandler(this.menuItem4_Activate);
+			this.miFeedback.Text = "&Feedback";
+			this.miFeedback.Activate += new System.EventHandler(this.miFeedback_Activate);
 			// 
-			// menuButtonItem8
+			// miCheckForUpdates
 			// 
-			this.menuButtonItem8.BeginGroup = true;
-			this.menuButtonItem8.Text = "&Check for Updates";
-			this.menuButtonItem8.Activate += new System.EventHandler(this.menuButtonItem8_Activate);
+			this.miCheckForUpdates.BeginGroup = true;
+			this.miCheckForUpdates.Text = "&Check for Updates";
+			this.miCheckForUpdates.Activate += new System.EventHandler(this.miCheckForUpdates_Activate);
 			// 
 			// menuItem11
 			// 
@@ -597,10 +597,10 @@ namespace WELVATO.CMSCreator2
 			this.splitter5.TabIndex = 6;
 			this.splitter5.TabStop = false;
 			// 
-			// menuButtonItem10
+			// miVideoDemonstration
 			// 
-			this.menuButtonItem10.Text = "Video Demonstration";
-			this.menuButtonItem10.Activate += new System.EventHandler(this.menuButtonItem10_Activate);
+			this.miVideoDemonstration.Text = "Video Demonstration";
+			this.miVideoDemonstration.Activate += new System.EventHandler(this.miVideoDemonstration_Activate);
 			// 
 			// CMSManager
 			// 
@@ -737,9 +737,9 @@ namespace WELVATO.CMSCreator2
                     					this.tbScanForChanges.Enabled = true;
 					this.bLoaded = true;
 				}
-				catch (System.Exception raise)
+				catch (System.Exception ex)
 				{
-					MessageBox.Show(raise.ToString());
+					MessageBox.Show(ex.ToString());
 					site.CurrentSite.NeedsSave = false;
 					this.miClose_Click(this, new EventArgs());
 				}
@@ -803,14 +803,14 @@ namespace WELVATO.CMSCreator2
 			miClose_Click(this, new EventArgs());
 			if (site.CurrentSite.NeedsSave)
 				return;
-			OpenFileDialog saveDlg = new OpenFileDialog();
-			saveDlg.Filter = "CMSCreator config files (*.cms)|*.cms";
-			saveDlg.Title = "Open a CMS Configuration File";
-			saveDlg.ShowDialog();
+			OpenFileDialog openDlg = new OpenFileDialog();
+			openDlg.Filter = "CMSCreator config files (*.cms)|*.cms";
+			openDlg.Title = "Open a CMS Configuration File";
+			openDlg.ShowDialog();
 
-			if (saveDlg.FileName != "")
+			if (openDlg.FileName != "")
 			{
-				LoadInSite(saveDlg.FileName);
+				LoadInSite(openDlg.FileName);
 			}
 
 
@@ -1115,14 +1115,13 @@ namespace WELVATO.CMSCreator2
 
 
 
-			Raccoom.Windows.Forms.TreeViewRadioBox tvDatabase = tvDatabase2;
-			tvDatabase.BeginUpdate();
+			tvDatabase2.BeginUpdate();
 			Raccoom.Windows.Forms.TreeNodeGroup sitenode = new Raccoom.Windows.Forms.TreeNodeGroup("Site");
 			sitenode.SelectedImageIndex = 4;
 			sitenode.ImageIndex = 4;
 			sitenode.UserData = "site";
 
-			tvDatabase.Nodes.Add(sitenode);
+			tvDatabase2.Nodes.Add(sitenode);
 			//Make the groups and folders
 			Raccoom.Windows.Forms.TreeNodeGroup tablenode = new Raccoom.Windows.Forms.TreeNodeGroup("Tables");
 			
@@ -1163,8 +1162,8 @@ namespace WELVATO.CMSCreator2
 				}
 
 			}
-			tvDatabase.SelectedNode = tvDatabase.Nodes[0];
-			tvDatabase.EndUpdate();
+			tvDatabase2.SelectedNode = tvDatabase2.Nodes[0];
+			tvDatabase2.EndUpdate();
 			foreach (Raccoom.Windows.Forms.TreeNodeCheckBox tn in tvDatabase2.Nodes[0].Nodes[0].Nodes)
 			{
 				tn.Collapse();
@@ -1278,13 +1277,13 @@ namespace WELVATO.CMSCreator2
 
 
 
-		private void menuItem9_Click(object sender, System.EventArgs e)
+		private void miEditScripts_Click(object sender, System.EventArgs e)
 		{
 			scriptEditor.DoScriptEditor();
 		}
 
 
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void miAbout_Click(object sender, System.EventArgs e)
 		{
 			About.DoAbout();
 		}
@@ -1399,9 +1398,9 @@ namespace WELVATO.CMSCreator2
 
 		private void ctxtTree_BeforePopup(object sender, TD.SandBar.MenuPopupEventArgs e)
 		{
-			Raccoom.Windows.Forms.TreeNodeBase eSource = (Raccoom.Windows.Forms.TreeNodeBase)tvDatabase2.SelectedNode;
+			Raccoom.Windows.Forms.TreeNodeBase selectedNode = tvDatabase2.SelectedNode;
 			((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Clear();
-			if (eSource.UserData.ToString() == "site")
+			if (selectedNode.UserData.ToString() == "site")
 			{
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Configure Connection...", new EventHandler(this.ConfigureConnection_Click));
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Publish To...", new EventHandler(this.PublishTo_Click));
@@ -1409,25 +1408,25 @@ namespace WELVATO.CMSCreator2
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Publish Site", new EventHandler(this.PublishSite_Click));
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Rescan Database", new EventHandler(this.UpdateTableList_Click));
 			}
-			if (eSource.UserData.ToString() == "tables")
+			if (selectedNode.UserData.ToString() == "tables")
 			{
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Exclude all Tables", new EventHandler(this.ExcludeAllTables_Click));
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Include all Tables", new EventHandler(this.IncludeAllTables_Click));
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Collapse all Tables", new EventHandler(this.CollapseAllTables_Click));
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Expand all Tables", new EventHandler(this.ExpandAllTables_Click));
 			}
-			if (eSource.UserData.ToString() == "usergroups")
+			if (selectedNode.UserData.ToString() == "usergroups")
 			{
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Configure Users...", new EventHandler(this.ConfigureLogins_Click));
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Configure Usergroups...", new EventHandler(this.ConfigureUsergroups_Click));
 			}
-			if (eSource.UserData.ToString() == "usergroup")
+			if (selectedNode.UserData.ToString() == "usergroup")
 			{
 
 			}
-			if (eSource.UserData.ToString() == "tableaccess")
+			if (selectedNode.UserData.ToString() == "tableaccess")
 			{
-				site.classTableAccess tableaccess = (site.classTableAccess)((site.UserGroup)site.CurrentSite.ClassUserGroups.UserGroups[int.Parse(((TreeNode)eSource).Parent.Tag.ToString())]).alTableAccess[int.Parse(((TreeNode)eSource).Tag.ToString())];
+				site.classTableAccess tableaccess = (site.classTableAccess)((site.UserGroup)site.CurrentSite.ClassUserGroups.UserGroups[int.Parse(((TreeNode)selectedNode).Parent.Tag.ToString())]).alTableAccess[int.Parse(((TreeNode)selectedNode).Tag.ToString())];
 				if (tableaccess.View)
 				{
 					((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Deny View", new System.EventHandler(this.DenyView_Click));
@@ -1478,10 +1477,10 @@ namespace WELVATO.CMSCreator2
 				}
 
 			}
-			if (eSource.UserData.ToString() == "column")
+			if (selectedNode.UserData.ToString() == "column")
 			{
 				this.tbPreviewPage.Enabled = true;
-				site.classColumns cCol = (site.classColumns)((site.classTable)site.CurrentSite.arraylistAllTables[int.Parse(((TreeNode)eSource).Parent.Tag.ToString())]).Columns[int.Parse(((TreeNode)eSource).Tag.ToString())];
+				site.classColumns cCol = (site.classColumns)((site.classTable)site.CurrentSite.arraylistAllTables[int.Parse(((TreeNode)selectedNode).Parent.Tag.ToString())]).Columns[int.Parse(((TreeNode)selectedNode).Tag.ToString())];
 				
 				if (cCol.IncludeOnViewPage)
 				{
@@ -1513,9 +1512,9 @@ namespace WELVATO.CMSCreator2
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Configure Edit As Options", new System.EventHandler(updateEditAs));
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Configure Validate As Options", new System.EventHandler(updateValidateAs));
 			}
-			if (eSource.UserData.ToString() == "table")
+			if (selectedNode.UserData.ToString() == "table")
 			{
-				site.classTable cTable = (site.classTable)site.CurrentSite.arraylistAllTables[int.Parse(((TreeNode)eSource).Tag.ToString())];
+				site.classTable cTable = (site.classTable)site.CurrentSite.arraylistAllTables[int.Parse(((TreeNode)selectedNode).Tag.ToString())];
 
 				if (cTable.IncludeInSite)
 				{
@@ -1538,14 +1537,14 @@ namespace WELVATO.CMSCreator2
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Configure Child Tables...", new System.EventHandler(this.ConfigureChildTables_Click));
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Configure Table Query...", new System.EventHandler(this.ConfigureTableQuery_Click));
 				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("Write Page", new System.EventHandler(this.TestPage_Click));
-				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("View Data", new System.EventHandler(this.ViewTableDate_Click));
+				((TD.SandBar.MenuItemBase)ctxtTree).MenuItems.Add("View Data", new System.EventHandler(this.ViewTableData_Click));
 
 			}
 		}
 
 		private void UpdateTableList_Click(object sender, System.EventArgs e)
 		{
-			buttonItem1_Activate(sender, e);
+			tbScanForChanges_Activate(sender, e);
 		}
 
 		private void TestPage_Click(object sender, System.EventArgs e)
@@ -1570,7 +1569,7 @@ namespace WELVATO.CMSCreator2
 
 		}
 
-		private void ViewTableDate_Click(object sender, System.EventArgs e)
+		private void ViewTableData_Click(object sender, System.EventArgs e)
 		{
 			QueryTest qTest = new WELVATO.CMSCreator2.QueryTest();
 			site.classTable cTable = (site.classTable)site.CurrentSite.arraylistAllTables[int.Parse(((TreeNode)tvDatabase2.SelectedNode).Tag.ToString())];
@@ -1869,7 +1868,7 @@ namespace WELVATO.CMSCreator2
 		private void ctxtTree_Activate(object sender, System.EventArgs e)
 		{
 		}
-		private void menuButtonItem8_Activate(object sender, System.EventArgs e)
+		private void miCheckForUpdates_Activate(object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -1916,7 +1915,7 @@ namespace WELVATO.CMSCreator2
 			}
 
 		}
-		private void buttonItem1_Activate(object sender, System.EventArgs e)
+		private void tbScanForChanges_Activate(object sender, System.EventArgs e)
 		{
 			tvDatabase2.BeginUpdate();
             tvDatabase2.Nodes.Clear();
@@ -1957,7 +1956,6 @@ namespace WELVATO.CMSCreator2
 		private void updateDisplayAs(object sender, System.EventArgs e)
 		{
 
-			site.classTable cTable = (site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex];
 			site.classColumns cColumn = (site.classColumns)((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).Columns[site.CurrentSite.iCurrentColumnIndex];
 
 			cColumn.DisplayAsFunction.aDisplayAsOptions = ConfigureField.DoConfigure(cColumn.DisplayAsFunction.aDisplayAsOptions); //gets the current display options for the field and opens configure dialog
@@ -1967,7 +1965,6 @@ namespace WELVATO.CMSCreator2
 
 		private void updateEditAs(object sender, System.EventArgs e)
 		{
-			site.classTable cTable = (site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex];
 			site.classColumns cColumn = (site.classColumns)((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).Columns[site.CurrentSite.iCurrentColumnIndex];
 			cColumn.EditAsFunction.aEditAsOptions = ConfigureField.DoConfigure(cColumn.EditAsFunction.aEditAsOptions); //gets the current edit options for the field and opens configure dialog
 			this.pgProperties.Refresh();
@@ -1975,24 +1972,23 @@ namespace WELVATO.CMSCreator2
 
 		private void updateValidateAs(object sender, System.EventArgs e)
 		{
-			site.classTable cTable = (site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex];
 			site.classColumns cColumn = (site.classColumns)((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).Columns[site.CurrentSite.iCurrentColumnIndex];
 			cColumn.ValidateAsFunction.aValidateAsOptions = ConfigureField.DoConfigure(cColumn.ValidateAsFunction.aValidateAsOptions); //gets the current validate options for the field and opens configure dialog
 			this.pgProperties.Refresh();
 		}
 
-		private void menuItem6_Activate(object sender, System.EventArgs e)
+		private void miWebsite_Activate(object sender, System.EventArgs e)
 		{
             System.Diagnostics.Process.Start("IExplore.exe", "http://www.vendor.example/?from=application");
 		}
 
 
-		private void menuItem4_Activate(object sender, System.EventArgs e)
+		private void miFeedback_Activate(object sender, System.EventArgs e)
 		{
             System.Diagnostics.Process.Start("IExplore.exe", "http://www.vendor.example/contact.aspx?from=application");
 		}
 
-		private void menuItem3_Activate(object sender, System.EventArgs e)
+		private void miHelpFile_Activate(object sender, System.EventArgs e)
 		{
 			System.Diagnostics.Process.Start("hh.exe", "\"" + site.CurrentSite.InstallDirectory + "\\CMSCreator.chm\"");
 		}
@@ -2052,12 +2048,12 @@ namespace WELVATO.CMSCreator2
 		
 		}
 
-		private void menuButtonItem9_Activate(object sender, System.EventArgs e)
+		private void miShowTips_Activate(object sender, System.EventArgs e)
 		{
 			Tips.DoTips();
 		}
 
-		private void menuButtonItem10_Activate(object sender, System.EventArgs e)
+		private void miVideoDemonstration_Activate(object sender, System.EventArgs e)
 		{
 			System.Diagnostics.Process.Start("IExplore.exe", "http://www.vendor.example/videodemonstration.aspx?product=cmscreator&thisversion=" + site.CurrentSite.Version.ToString());
 		}

@@ -170,10 +170,10 @@ namespace CMSCreator.Tests
 			string asked = null;
 			Node("Site", "Tables", "products");
 			AnswerTest((p, rows) => all = rows);
-			Harness.Click("ViewTableDate_Click");
+			Harness.Click("ViewTableData_Click");
 			Products.MasterQuery.sMasterQuery = "select A.product_id from products A where A.product_name=[PARAM_NAME]";
 			On("GetValue", g => { asked = Harness.Find(g, "lblPrompt").Text; Set(g, "tbValue", "Atlas"); AnswerTest((p, rows) => one = rows); Press(g, "btnOkay"); });
-			Harness.Click("ViewTableDate_Click");
+			Harness.Click("ViewTableData_Click");
 			Assert.Equal(2, all);
 			Assert.Equal("[PARAM_NAME]", asked);
 			Assert.Equal(1, one);

@@ -60,7 +60,7 @@ namespace CMSCreator.Tests
 			Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
 			try
 			{
-				Harness.Click("menuItem3_Activate");
+				Harness.Click("miHelpFile_Activate");
 				Assert.Equal(chm, WaitForFile(seen, 1).Trim());
 				Assert.StartsWith("ITSF", File.ReadAllText(chm).Substring(0, 4));
 			}
@@ -76,9 +76,9 @@ namespace CMSCreator.Tests
 		{
 			string log = Browse(3, () =>
 			{
-				Harness.Click("menuItem6_Activate");
-				Harness.Click("menuItem4_Activate");
-				Harness.Click("menuButtonItem10_Activate");
+				Harness.Click("miWebsite_Activate");
+				Harness.Click("miFeedback_Activate");
+				Harness.Click("miVideoDemonstration_Activate");
 			});
 			Assert.Contains("http://www.vendor.example/?from=application", log);
 			Assert.Contains("http://www.vendor.example/contact.aspx?from=application", log);
@@ -102,7 +102,7 @@ namespace CMSCreator.Tests
 					latest = (string)Harness.Get(f, "msgbox_text");
 					f.Close();
 				});
-				Harness.Click("menuButtonItem8_Activate");
+				Harness.Click("miCheckForUpdates_Activate");
 				PumpUntil(() => latest != null);
 				Assert.Equal("You have the latest version of this software.", latest);
 
@@ -117,7 +117,7 @@ namespace CMSCreator.Tests
 						Harness.AnswerMessage(m => advice = m);
 						((Button)Harness.Find(f, "btnOkay")).PerformClick();
 					});
-					Harness.Click("menuButtonItem8_Activate");
+					Harness.Click("miCheckForUpdates_Activate");
 					PumpUntil(() => advice != null);
 				});
 				Assert.Equal("A new version is available. Do you want to download it?", offer);

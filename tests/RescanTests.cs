@@ -149,7 +149,7 @@ namespace CMSCreator.Tests
 				Sql("CREATE OR REPLACE TABLE rescan_new (id INT PRIMARY KEY, title VARCHAR(20), c1 INT, c2 INT, c3 INT, c4 INT, c5 INT, c6 INT, c7 INT, c8 INT, c9 INT, c10 INT, c11 INT, c12 INT, "
 					+ "c13 INT, c14 INT, c15 INT, c16 INT, c17 INT, c18 INT, c19 INT, c20 INT, c21 INT, c22 INT, c23 INT, c24 INT, category_id INT, FOREIGN KEY (category_id) REFERENCES categories (category_id))");
 				Sql("DROP TABLE rescan_old");
-				Harness.Click("buttonItem1_Activate");
+				Harness.Click("tbScanForChanges_Activate");
 				AssertKept();
 				Tree.SelectedNode = Tree.Nodes[0];
 				Harness.Click("UpdateTableList_Click");

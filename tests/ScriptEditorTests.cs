@@ -30,7 +30,7 @@ namespace CMSCreator.Tests
 		static void Open(Action act)
 		{
 			Harness.Answer<Form>("scriptEditor", f => act());
-			Harness.Click("menuItem9_Click");
+			Harness.Click("miEditScripts_Click");
 		}
 
 		static void Menu(string handler)

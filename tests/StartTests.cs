@@ -20,9 +20,9 @@ namespace CMSCreator.Tests
 		{
 			bool tips = false, about = false;
 			Harness.Answer<Form>("Tips", f => { tips = true; f.Close(); });
-			Harness.Click("menuButtonItem9_Activate");
+			Harness.Click("miShowTips_Activate");
 			Harness.Answer<Form>("About", f => { about = f.Controls.Find("lblVersion", true)[0].Text.Contains("2.4"); f.Close(); });
-			Harness.Click("menuItem2_Click");
+			Harness.Click("miAbout_Click");
 			Assert.True(tips);
 			Assert.True(about);
 		}

@@ -426,7 +426,7 @@ namespace WELVATO.CMSCreator2 {
 				get
 				{
 					int i = 0;
-					foreach (site.classTable oClassTable in (System.Collections.ArrayList)CurrentSite.arraylistAllTables)
+					foreach (site.classTable oClassTable in CurrentSite.arraylistAllTables)
 					{
 						if (oClassTable.IncludeInSite)
 							i++;
@@ -451,7 +451,7 @@ namespace WELVATO.CMSCreator2 {
 				}
 				set
 				{
-					foreach (site.classTable oClassTable in (System.Collections.ArrayList)CurrentSite.arraylistAllTables)
+					foreach (site.classTable oClassTable in CurrentSite.arraylistAllTables)
 					{
 						// The prefix is removed once, ignoring case, and only from names longer
 						// than it, so a name never becomes empty. Example: "cms_orders" with
@@ -1868,7 +1868,7 @@ namespace WELVATO.CMSCreator2 {
 				IEnumerator enumerator = xmlScanAll.GetEnumerator();
 				enumerator.MoveNext();
 				XmlNode xmlSource = (XmlNode)enumerator.Current;
-				if (xmlSource.InnerText.ToString() == iMethodID.ToString())
+				if (xmlSource.InnerText == iMethodID.ToString())
 				{
 					// Five moves from the ID reach child index 5, which holds the settable
 					// variables. The static variables follow at index 6 and the log variables at
@@ -1883,13 +1883,13 @@ namespace WELVATO.CMSCreator2 {
 					{
 						XmlNode xmlThisNode2 = (XmlNode)enumer.Current;
 						site.classVars oClassVars = new site.classVars();
-						oClassVars.VAR_NAME = xmlThisNode2.InnerText.ToString();
+						oClassVars.VAR_NAME = xmlThisNode2.InnerText;
 						enumer.MoveNext();
 						xmlThisNode2 = (XmlNode)enumer.Current;
-						oClassVars.VAR_VALUE = xmlThisNode2.InnerText.ToString();
+						oClassVars.VAR_VALUE = xmlThisNode2.InnerText;
 						enumer.MoveNext();
 						xmlThisNode2 = (XmlNode)enumer.Current;
-						oClassVars.VAR_HELPTEXT = xmlThisNode2.InnerText.ToString();
+						oClassVars.VAR_HELPTEXT = xmlThisNode2.InnerText;
 						alSettableVars.Add(oClassVars);
 					}
 
@@ -1900,13 +1900,13 @@ namespace WELVATO.CMSCreator2 {
 					{
 						XmlNode xmlThisNode2 = (XmlNode)enumer.Current;
 						site.classVars oClassVars = new site.classVars();
-						oClassVars.VAR_NAME = xmlThisNode2.InnerText.ToString();
+						oClassVars.VAR_NAME = xmlThisNode2.InnerText;
 						enumer.MoveNext();
 						xmlThisNode2 = (XmlNode)enumer.Current;
-						oClassVars.VAR_VALUE = xmlThisNode2.InnerText.ToString();
+						oClassVars.VAR_VALUE = xmlThisNode2.InnerText;
 						enumer.MoveNext();
 						xmlThisNode2 = (XmlNode)enumer.Current;
-						oClassVars.VAR_HELPTEXT = xmlThisNode2.InnerText.ToString();
+						oClassVars.VAR_HELPTEXT = xmlThisNode2.InnerText;
 						alStaticVars.Add (oClassVars);
 					}
 
@@ -1917,13 +1917,13 @@ namespace WELVATO.CMSCreator2 {
 					{
 						XmlNode xmlThisNode2 = (XmlNode)enumer.Current;
 						site.classVars oClassVars = new site.classVars();
-						oClassVars.VAR_NAME = xmlThisNode2.InnerText.ToString();
+						oClassVars.VAR_NAME = xmlThisNode2.InnerText;
 						enumer.MoveNext();
 						xmlThisNode2 = (XmlNode)enumer.Current;
-						oClassVars.VAR_VALUE = xmlThisNode2.InnerText.ToString();
+						oClassVars.VAR_VALUE = xmlThisNode2.InnerText;
 						enumer.MoveNext();
 						xmlThisNode2 = (XmlNode)enumer.Current;
-						oClassVars.VAR_HELPTEXT = xmlThisNode2.InnerText.ToString();
+						oClassVars.VAR_HELPTEXT = xmlThisNode2.InnerText;
 						alLogVars.Add (oClassVars);
 					}
 
@@ -1970,7 +1970,7 @@ namespace WELVATO.CMSCreator2 {
 				IEnumerator enumerator = xmlDataType.GetEnumerator();
 				enumerator.MoveNext();
 				XmlNode xmlSource = (XmlNode)enumerator.Current;
-				if (xmlSource.InnerText.ToString() == strColumnType)
+				if (xmlSource.InnerText == strColumnType)
 				{
 					// The loop starts at 1, so DISPLAY (2) moves one node to child index 1, EDIT
 					// to index 2 and VALIDATE to index 3. An unrecognised method type leaves the
@@ -1985,14 +1985,14 @@ namespace WELVATO.CMSCreator2 {
 						XmlNode xmlThisNode2 = (XmlNode)enumer.Current;
 						try
 						{
-							string strColumnNameFlag = GetColumnNameFlag(int.Parse(xmlThisNode2.InnerText.ToString()));
+							string strColumnNameFlag = GetColumnNameFlag(int.Parse(xmlThisNode2.InnerText));
 							// This matches when the upper-cased column name ends with the method's
 							// flag. Example: column "Email_Address" with flag "ADDRESS" matches. A
 							// flag longer than the name makes Substring throw, which the catch
 							// swallows, so that method is skipped. An empty flag never matches.
 							if ((strColumnName.ToUpper().Substring(strColumnName.Length-strColumnNameFlag.Length, strColumnNameFlag.Length) == strColumnNameFlag) && strColumnNameFlag != "")
 							{
-								iReturn = int.Parse(xmlThisNode2.InnerText.ToString());
+								iReturn = int.Parse(xmlThisNode2.InnerText);
 								return iReturn;
 							}
 						}
@@ -2007,7 +2007,7 @@ namespace WELVATO.CMSCreator2 {
 					try
 					{
 						xmlThisNode = (XmlNode)enumerator.Current;
-						iReturn = int.Parse(xmlThisNode.InnerText.ToString());
+						iReturn = int.Parse(xmlThisNode.InnerText);
 					}
 					catch (Exception e)
 					{
@@ -2030,7 +2030,7 @@ namespace WELVATO.CMSCreator2 {
 					IEnumerator enumerator = xmlScanAll.GetEnumerator();
 					enumerator.MoveNext();
 					XmlNode xmlSource = (XmlNode)enumerator.Current;
-					if (xmlSource.InnerText.ToString() == iMethodID.ToString())
+					if (xmlSource.InnerText == iMethodID.ToString())
 					{
 						// The name-suffix flag sits at child index 8 of the method record. It is
 						// upper-cased so it can compare with the upper-cased column name in
@@ -2076,14 +2076,14 @@ namespace WELVATO.CMSCreator2 {
 				IEnumerator enumerator = xmlDataType.GetEnumerator();
 				enumerator.MoveNext();
 				XmlNode xmlSource = (XmlNode)enumerator.Current;
-				if (xmlSource.InnerText.ToString() == strColumnType)
+				if (xmlSource.InnerText == strColumnType)
 				{
 					// Child index 7 of the column-type record holds the help text shown as
 					// ColumnInfo.
 					for (int iX = 0; iX < 7; iX++)
 						enumerator.MoveNext();
 					xmlSource = (XmlNode)enumerator.Current;
-					return xmlSource.InnerText.ToString();
+					return xmlSource.InnerText;
 				
 				}
 			}
@@ -2156,7 +2156,7 @@ namespace WELVATO.CMSCreator2 {
 				columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "EDIT", columnStruct.ColumnName);
 				// Character columns shorter than 500 use the VARCHAR edit method whatever their
 				// exact type. A longer char or text column keeps its own type's method.
-				if (columnStruct.MaxLength.ToString() != "" && columnStruct.DataType.ToUpper().IndexOf("CHAR") != -1)
+				if (columnStruct.MaxLength != "" && columnStruct.DataType.ToUpper().IndexOf("CHAR") != -1)
 					if (int.Parse(columnStruct.MaxLength) < 500)
 						columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault("VARCHAR", "EDIT", columnStruct.ColumnName);
 				// An edit method of 10 on any column turns off in-grid editing for the whole
@@ -2299,8 +2299,8 @@ namespace WELVATO.CMSCreator2 {
 					{
 						try
 						{
-							columnStruct.Precision = int.Parse(columnStruct.MaxLength.Split(",".ToCharArray())[0].ToString());
-							columnStruct.Scale = int.Parse(columnStruct.MaxLength.Split(",".ToCharArray())[1].ToString());
+							columnStruct.Precision = int.Parse(columnStruct.MaxLength.Split(",".ToCharArray())[0]);
+							columnStruct.Scale = int.Parse(columnStruct.MaxLength.Split(",".ToCharArray())[1]);
 							// A size that does not parse as two integers leaves MaxLength as the
 							// raw text between the parentheses.
 							columnStruct.MaxLength = (columnStruct.Precision + columnStruct.Scale).ToString();
@@ -2327,7 +2327,7 @@ namespace WELVATO.CMSCreator2 {
 				iTableOrder++;
 				columnStruct.DisplayAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "DISPLAY", columnStruct.ColumnName);
 				columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "EDIT", columnStruct.ColumnName);
-				if (columnStruct.MaxLength.ToString() != "" && columnStruct.DataType.ToUpper().IndexOf("CHAR") != -1)
+				if (columnStruct.MaxLength != "" && columnStruct.DataType.ToUpper().IndexOf("CHAR") != -1)
 					if (int.Parse(columnStruct.MaxLength) < 500)
 						columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault("VARCHAR", "EDIT", columnStruct.ColumnName);
 				if (columnStruct.EditAsFunction.FormatMethodIndex == 10)
@@ -2446,13 +2446,13 @@ namespace WELVATO.CMSCreator2 {
 			int iOurTableColumns = 0;
 			int iColumnID = 0;
 			string strPrevDataType = "";
-			string strConfiguredColumnNames = "|";
+			string strDatabaseColumnNames = "|";
 			foreach( System.Data.DataRowView drViewRow in dvColumns)
 			{
 				// An existing column is matched by exact, case-sensitive name, and its user
 				// settings are kept.
 				iColumnID = getColumnID(drViewRow["COLUMN_NAME"].ToString(), tableStruct);
-				strConfiguredColumnNames += drViewRow["COLUMN_NAME"].ToString() + "|";
+				strDatabaseColumnNames += drViewRow["COLUMN_NAME"].ToString() + "|";
 				if (iColumnID == -1)
 				{
 					columnStruct = new site.classColumns();
@@ -2499,7 +2499,7 @@ namespace WELVATO.CMSCreator2 {
 					columnStruct.DisplayAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "DISPLAY", columnStruct.ColumnName);
 				if (bNewOrRetyped)
 					columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "EDIT", columnStruct.ColumnName);
-				if (columnStruct.MaxLength.ToString() != "" && columnStruct.DataType.ToUpper().IndexOf("CHAR") != -1)
+				if (columnStruct.MaxLength != "" && columnStruct.DataType.ToUpper().IndexOf("CHAR") != -1)
 					if (int.Parse(columnStruct.MaxLength) < 500 && bNewOrRetyped)
 						columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault("VARCHAR", "EDIT", columnStruct.ColumnName);
 				if (columnStruct.EditAsFunction.FormatMethodIndex == 10)
@@ -2602,7 +2602,7 @@ namespace WELVATO.CMSCreator2 {
 				{
 					// Names are wrapped in "|" so a column such as "id" cannot match inside
 					// "userid". The comparison ignores case.
-					if (strConfiguredColumnNames.ToLower().IndexOf("|" + sOurColumn.ColumnName.ToLower() + "|") == -1)
+					if (strDatabaseColumnNames.ToLower().IndexOf("|" + sOurColumn.ColumnName.ToLower() + "|") == -1)
 					{
 						tableStruct.Columns.Remove(sOurColumn);
 						bHasCompletedCheck = false;
@@ -2650,7 +2650,7 @@ namespace WELVATO.CMSCreator2 {
 			int iOurTableColumns = 0;
 			int iColumnID = 0;
 			string strPrevDataType = "";
-			string strConfiguredColumnNames = "|";
+			string strDatabaseColumnNames = "|";
 			string strWorkingString = "";
 			// The identity is cleared first so that a removed auto_increment column does not stay
 			// the identity.
@@ -2658,7 +2658,7 @@ namespace WELVATO.CMSCreator2 {
 			foreach( System.Data.DataRowView drViewRow in dvColumns)
 			{
 				iColumnID = getColumnID(drViewRow["Field"].ToString(), tableStruct);
-				strConfiguredColumnNames += drViewRow["Field"].ToString() + "|";
+				strDatabaseColumnNames += drViewRow["Field"].ToString() + "|";
 				if (iColumnID == -1)
 				{
 					columnStruct = new site.classColumns();
@@ -2685,8 +2685,8 @@ namespace WELVATO.CMSCreator2 {
 					{
 						try
 						{
-							columnStruct.Precision = int.Parse(columnStruct.MaxLength.Split(",".ToCharArray())[0].ToString());
-							columnStruct.Scale = int.Parse(columnStruct.MaxLength.Split(",".ToCharArray())[1].ToString());
+							columnStruct.Precision = int.Parse(columnStruct.MaxLength.Split(",".ToCharArray())[0]);
+							columnStruct.Scale = int.Parse(columnStruct.MaxLength.Split(",".ToCharArray())[1]);
 							columnStruct.MaxLength = (columnStruct.Precision + columnStruct.Scale).ToString();
 						}
 						catch	(Exception e)
@@ -2715,7 +2715,7 @@ namespace WELVATO.CMSCreator2 {
 					columnStruct.DisplayAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "DISPLAY", columnStruct.ColumnName);
 				if (bNewOrRetyped)
 					columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault(columnStruct.DataType.ToUpper(), "EDIT", columnStruct.ColumnName);
-				if (columnStruct.MaxLength.ToString() != "" && columnStruct.DataType.ToUpper().IndexOf("CHAR") != -1)
+				if (columnStruct.MaxLength != "" && columnStruct.DataType.ToUpper().IndexOf("CHAR") != -1)
 					if (int.Parse(columnStruct.MaxLength) < 500 && bNewOrRetyped)
 						columnStruct.EditAsFunction.FormatMethodIndex = this.getDefault("VARCHAR", "EDIT", columnStruct.ColumnName);
 				if (columnStruct.EditAsFunction.FormatMethodIndex == 10)
@@ -2834,7 +2834,7 @@ namespace WELVATO.CMSCreator2 {
 				bHasCompletedCheck = true;
 				foreach (site.classColumns sOurColumn in tableStruct.Columns)
 				{
-					if (strConfiguredColumnNames.ToLower().IndexOf("|" + sOurColumn.ColumnName.ToLower() + "|") == -1)
+					if (strDatabaseColumnNames.ToLower().IndexOf("|" + sOurColumn.ColumnName.ToLower() + "|") == -1)
 					{
 						tableStruct.Columns.Remove(sOurColumn);
 						bHasCompletedCheck = false;
@@ -2982,7 +2982,7 @@ namespace WELVATO.CMSCreator2 {
 			// Alias index i is shifted by one, so column 0 gets "B" and "A" stays free for the
 			// main table. Example: getAlias(0) is "B" and getAlias(2) is "D". Past "Z", from i of
 			// 25 on, the alias is "A" and the number, as getAlias(25) is "A26".
-			return i+1 < strAliases.Length ? strAliases[i+1].ToString() : "A" + (i+1).ToString();
+			return i+1 < strAliases.Length ? strAliases[i+1] : "A" + (i+1).ToString();
 
 		}
 
@@ -3012,12 +3012,12 @@ namespace WELVATO.CMSCreator2 {
 			pcmd.Connection = conn;
 			icmd.Connection = conn;
 
-			System.Data.DataSet dsTableInfo = new System.Data.DataSet();
+			System.Data.DataSet dsDependencyInfo = new System.Data.DataSet();
 			System.Data.DataSet dsPrimaryInfo = new System.Data.DataSet();
 			System.Data.DataSet dsIdentityInfo = new System.Data.DataSet();
 			
-			System.Data.DataView dvTableInfo = new DataView();
-			System.Data.DataView dvPriways = new DataView();
+			System.Data.DataView dvDependencyInfo = new DataView();
+			System.Data.DataView dvPrimaryInfo = new DataView();
 			System.Data.DataView dvIdentity = new DataView();
 
 			string dependencyQuery = "";
@@ -3040,9 +3040,9 @@ namespace WELVATO.CMSCreator2 {
 				throw e;
 			}
 			pbLoadSQL.lblTask.Text = "Loading Dependencies";
-			dda.Fill(dsTableInfo);
+			dda.Fill(dsDependencyInfo);
 			conn.Close();
-			DataTable dtTableInfo = dsTableInfo.Tables[0];			
+			DataTable dtDependencyInfo = dsDependencyInfo.Tables[0];			
 
 			string strPrimaryKeys = "select c.column_name as PrimaryKeyColumn, c.Table_Name from INFORMATION_SCHEMA.TABLE_CONSTRAINTS " +
 				"pk , INFORMATION_SCHEMA.KEY_COLUMN_USAGE c where CONSTRAINT_TYPE = 'PRIMARY KEY' " +
@@ -3093,13 +3093,13 @@ namespace WELVATO.CMSCreator2 {
 				oClassTable.TableName = dr["Table_Name"].ToString();
 				oClassTable.ConfiguredName = oClassTable.TableName;
 				pbLoadSQL.lblTask.Text = oClassTable.TableName + ": Parsing Primaries";
-				dvPriways = new DataView(dtPrimaryInfo);
+				dvPrimaryInfo = new DataView(dtPrimaryInfo);
 				// Only the first primary-key row is used, so a composite key keeps a single
 				// column.
-				dvPriways.RowFilter = "Table_Name='" + oClassTable.TableName.Replace("'", "''") + "'";
-				if (dvPriways.Count != 0)
+				dvPrimaryInfo.RowFilter = "Table_Name='" + oClassTable.TableName.Replace("'", "''") + "'";
+				if (dvPrimaryInfo.Count != 0)
 				{
-					oClassTable.PrimaryKeyColumn = dvPriways[0]["PrimaryKeyColumn"].ToString();
+					oClassTable.PrimaryKeyColumn = dvPrimaryInfo[0]["PrimaryKeyColumn"].ToString();
 				}
 				else
 				{
@@ -3121,11 +3121,11 @@ namespace WELVATO.CMSCreator2 {
 				// get the dependencies
 				pbLoadSQL.lblTask.Text = oClassTable.TableName + ": Parsing Foreign Keys";
 				oClassTable.ForeignKeys = new System.Collections.ArrayList();
-				dvTableInfo = new DataView(dtTableInfo);
+				dvDependencyInfo = new DataView(dtDependencyInfo);
 				// Single quotes are doubled so table names containing them do not break the
 				// RowFilter expression.
-				dvTableInfo.RowFilter = "SourceTableName='" + oClassTable.TableName.Replace("'", "''") + "'";
-				foreach (System.Data.DataRowView drViewRow in dvTableInfo)
+				dvDependencyInfo.RowFilter = "SourceTableName='" + oClassTable.TableName.Replace("'", "''") + "'";
+				foreach (System.Data.DataRowView drViewRow in dvDependencyInfo)
 				{
 					oClassDependencies = new site.classDependencies();
 					oClassDependencies.ForeignTableName = drViewRow["ForeignTableName"].ToString();
@@ -3188,13 +3188,13 @@ namespace WELVATO.CMSCreator2 {
 			dcmd.Connection = conn;
 			conn.Open();
 			System.Data.DataSet dsTableInfo = new System.Data.DataSet();
-			System.Data.DataSet dsTableColumns = new System.Data.DataSet();
+			System.Data.DataSet dsCreateTable = new System.Data.DataSet();
 			cmd.CommandText = "SHOW TABLES";
 			pbLoadSQL.lblTask.Text = "Loading Tables";
-			OdbcDataAdapter oleda = new OdbcDataAdapter();
-			OdbcDataAdapter olecreatetable = new OdbcDataAdapter();
-			oleda.SelectCommand = cmd;
-			oleda.Fill(dsTableInfo);
+			OdbcDataAdapter daTables = new OdbcDataAdapter();
+			OdbcDataAdapter daCreateTable = new OdbcDataAdapter();
+			daTables.SelectCommand = cmd;
+			daTables.Fill(dsTableInfo);
 			int iRowCount = dsTableInfo.Tables[0].Rows.Count;
 			pbLoadSQL.pb.Maximum = iRowCount;
 			pbLoadSQL.pb.Minimum = 0;
@@ -3205,7 +3205,7 @@ namespace WELVATO.CMSCreator2 {
 			site.classTable oClassTable;
 			site.classDependencies oClassDependencies;
 			string strCreate = "";
-			string strPrimaryKeyBit = "";
+			string strCreateLine = "";
 			string strWorkingString = "";
 			string[] strCreatePieces;
 
@@ -3222,10 +3222,10 @@ namespace WELVATO.CMSCreator2 {
 				// get create statement
 				pbLoadSQL.lblTask.Text = oClassTable.TableName + ": Parsing MySQL Configuration";
 				dcmd.CommandText = "SHOW CREATE TABLE `" + oClassTable.TableName.Replace("`", "``") + "`";
-				olecreatetable.SelectCommand = dcmd;
-				dsTableColumns.Tables.Clear();
-				olecreatetable.Fill(dsTableColumns);
-				strCreate = dsTableColumns.Tables[0].Rows[0][1].ToString();
+				daCreateTable.SelectCommand = dcmd;
+				dsCreateTable.Tables.Clear();
+				daCreateTable.Fill(dsCreateTable);
+				strCreate = dsCreateTable.Tables[0].Rows[0][1].ToString();
 				// The create statement is split on CR and on LF separately. The empty pieces this
 				// produces match neither test below.
 				strCreatePieces = strCreate.Split(System.Environment.NewLine.ToCharArray());
@@ -3235,23 +3235,23 @@ namespace WELVATO.CMSCreator2 {
 				oClassTable.ChildTables = new System.Collections.ArrayList();
 				foreach(string s in strCreatePieces)
 				{
-					strPrimaryKeyBit = s.Trim();
-					if (strPrimaryKeyBit.StartsWith("PRIMARY KEY"))
+					strCreateLine = s.Trim();
+					if (strCreateLine.StartsWith("PRIMARY KEY"))
 					{
 						// The key is taken as the text between the first "(`" and the next "`)".
 						// Example: "PRIMARY KEY (`id`)" gives id.
-						strWorkingString = strPrimaryKeyBit.Substring(strPrimaryKeyBit.IndexOf("(`")+2);
+						strWorkingString = strCreateLine.Substring(strCreateLine.IndexOf("(`")+2);
 						strWorkingString = strWorkingString.Substring(0, strWorkingString.IndexOf("`)"));
 						oClassTable.PrimaryKeyColumn = strWorkingString;
 					}
-					if (strPrimaryKeyBit.IndexOf(" FOREIGN KEY ") != -1)
+					if (strCreateLine.IndexOf(" FOREIGN KEY ") != -1)
 					{
 						oClassDependencies = new site.classDependencies();
 						oClassDependencies.SourceTableName = oClassTable.TableName;
 						// 13 and 12 are the lengths of " FOREIGN KEY " and " REFERENCES ".
 						// Example: "CONSTRAINT `fk` FOREIGN KEY (`cust_id`) REFERENCES `customers`
 						// (`id`)" gives source cust_id, table customers and key id.
-						strWorkingString = strPrimaryKeyBit.Substring(strPrimaryKeyBit.IndexOf(" FOREIGN KEY ")+13);
+						strWorkingString = strCreateLine.Substring(strCreateLine.IndexOf(" FOREIGN KEY ")+13);
 						string s2 = strWorkingString.Substring(0, strWorkingString.IndexOf(" REFERENCES "));
 						s2 = s2.Substring(s2.IndexOf("(`")+2);
 						s2 = s2.Substring(0, s2.IndexOf("`)"));
@@ -3321,12 +3321,12 @@ namespace WELVATO.CMSCreator2 {
 			pcmd.Connection = conn;
 			icmd.Connection = conn;
 
-			System.Data.DataSet dsTableInfo = new System.Data.DataSet();
+			System.Data.DataSet dsDependencyInfo = new System.Data.DataSet();
 			System.Data.DataSet dsPrimaryInfo = new System.Data.DataSet();
 			System.Data.DataSet dsIdentityInfo = new System.Data.DataSet();
 			
-			System.Data.DataView dvTableInfo = new DataView();
-			System.Data.DataView dvPriways = new DataView();
+			System.Data.DataView dvDependencyInfo = new DataView();
+			System.Data.DataView dvPrimaryInfo = new DataView();
 			System.Data.DataView dvIdentity = new DataView();
 
 			string dependencyQuery = "";
@@ -3347,9 +3347,9 @@ namespace WELVATO.CMSCreator2 {
 				throw e;
 			}
 			pbLoadSQL.lblTask.Text = "Loading Dependencies";
-			dda.Fill(dsTableInfo);
+			dda.Fill(dsDependencyInfo);
 			conn.Close();
-			DataTable dtTableInfo = dsTableInfo.Tables[0];			
+			DataTable dtDependencyInfo = dsDependencyInfo.Tables[0];			
 
 			string strPrimaryKeys = "select c.column_name as PrimaryKeyColumn, c.Table_Name from INFORMATION_SCHEMA.TABLE_CONSTRAINTS " +
 				"pk , INFORMATION_SCHEMA.KEY_COLUMN_USAGE c where CONSTRAINT_TYPE = 'PRIMARY KEY' " +
@@ -3381,28 +3381,28 @@ namespace WELVATO.CMSCreator2 {
 			site.classTable oClassTable;
 			site.classDependencies oClassDependencies;
 			int iRowCount = 0;
-			int iColumnID;
+			int iTableID;
 			pbLoadSQL.pb.Minimum = 0;
 			pbLoadSQL.pb.Step = 1;
-			string strConfiguredTableNames = "|";
+			string strDatabaseTableNames = "|";
 			try
 			{
 			while (dr.Read())
 			{
-				strConfiguredTableNames += dr["Table_Name"].ToString() + "|";
+				strDatabaseTableNames += dr["Table_Name"].ToString() + "|";
 				iRowCount = int.Parse(dr["numrows"].ToString());
 				pbLoadSQL.pb.Maximum = iRowCount;
 
 				// A table already in the site keeps its configuration. Only new tables get the
 				// default name, page size and flags.
-				iColumnID = CurrentSite.getTableID(dr["Table_Name"].ToString());
-				if (iColumnID != -1)
+				iTableID = CurrentSite.getTableID(dr["Table_Name"].ToString());
+				if (iTableID != -1)
 				{
-					oClassTable = (site.classTable)CurrentSite.arraylistAllTables[iColumnID];
+					oClassTable = (site.classTable)CurrentSite.arraylistAllTables[iTableID];
 				}
 				else
 					oClassTable = new site.classTable();
-				if (iColumnID == -1)
+				if (iTableID == -1)
 				{
 					oClassTable.IncludeInSite = true;
 					oClassTable.ConfirmDelete = true;
@@ -3411,11 +3411,11 @@ namespace WELVATO.CMSCreator2 {
 					oClassTable.PageSize = 10;
 				}
 				pbLoadSQL.lblTask.Text = oClassTable.TableName + ": Parsing Primaries";
-				dvPriways = new DataView(dtPrimaryInfo);
-				dvPriways.RowFilter = "Table_Name='" + oClassTable.TableName.Replace("'", "''") + "'";
-				if (dvPriways.Count != 0)
+				dvPrimaryInfo = new DataView(dtPrimaryInfo);
+				dvPrimaryInfo.RowFilter = "Table_Name='" + oClassTable.TableName.Replace("'", "''") + "'";
+				if (dvPrimaryInfo.Count != 0)
 				{
-					oClassTable.PrimaryKeyColumn = dvPriways[0]["PrimaryKeyColumn"].ToString();
+					oClassTable.PrimaryKeyColumn = dvPrimaryInfo[0]["PrimaryKeyColumn"].ToString();
 				}
 				else
 				{
@@ -3437,16 +3437,16 @@ namespace WELVATO.CMSCreator2 {
 				// get the dependencies
 				pbLoadSQL.lblTask.Text = oClassTable.TableName + ": Parsing Foreign Keys";
 				oClassTable.ForeignKeys = new System.Collections.ArrayList();
-				dvTableInfo = new DataView(dtTableInfo);
-				dvTableInfo.RowFilter = "SourceTableName='" + oClassTable.TableName.Replace("'", "''") + "'";
+				dvDependencyInfo = new DataView(dtDependencyInfo);
+				dvDependencyInfo.RowFilter = "SourceTableName='" + oClassTable.TableName.Replace("'", "''") + "'";
 				// Keys and child links of an existing table are cleared, because the pass after
 				// the loop rebuilds every child link from the fresh foreign keys.
-				if (iColumnID != -1)
+				if (iTableID != -1)
 				{
 					oClassTable.ForeignKeys.Clear();
 					oClassTable.ChildTables.Clear();
 				}
-				foreach (System.Data.DataRowView drViewRow in dvTableInfo)
+				foreach (System.Data.DataRowView drViewRow in dvDependencyInfo)
 				{
 					oClassDependencies = new site.classDependencies();
 					oClassDependencies.ForeignTableName = drViewRow["ForeignTableName"].ToString();
@@ -3458,7 +3458,7 @@ namespace WELVATO.CMSCreator2 {
 				pbLoadSQL.lblTask.Text = "Retrieving schema: " + oClassTable.TableName;
 				this.updateColumnsSQL(oClassTable);
 				pbLoadSQL.pb.PerformStep();
-				if (iColumnID == -1)
+				if (iTableID == -1)
 				{
 					arraylistAllTables.Add(oClassTable);
 					// New tables get an access entry in every existing user group. Those entries
@@ -3508,7 +3508,7 @@ namespace WELVATO.CMSCreator2 {
 			}
 			// Runs last, so tables and access entries whose names were not seen in this pass are
 			// dropped. Names are matched ignoring case.
-			RemoveDeletedTables(strConfiguredTableNames);
+			RemoveDeletedTables(strDatabaseTableNames);
 			return true;
 		}
 
@@ -3522,13 +3522,13 @@ namespace WELVATO.CMSCreator2 {
 			dcmd.Connection = conn;
 			conn.Open();
 			System.Data.DataSet dsTableInfo = new System.Data.DataSet();
-			System.Data.DataSet dsTableColumns = new System.Data.DataSet();
+			System.Data.DataSet dsCreateTable = new System.Data.DataSet();
 			cmd.CommandText = "SHOW TABLES";
 			pbLoadSQL.lblTask.Text = "Loading Tables";
-			OdbcDataAdapter oleda = new OdbcDataAdapter();
-			OdbcDataAdapter olecreatetable = new OdbcDataAdapter();
-			oleda.SelectCommand = cmd;
-			oleda.Fill(dsTableInfo);
+			OdbcDataAdapter daTables = new OdbcDataAdapter();
+			OdbcDataAdapter daCreateTable = new OdbcDataAdapter();
+			daTables.SelectCommand = cmd;
+			daTables.Fill(dsTableInfo);
 			int iRowCount = dsTableInfo.Tables[0].Rows.Count;
 			pbLoadSQL.pb.Maximum = iRowCount;
 			pbLoadSQL.pb.Minimum = 0;
@@ -3536,12 +3536,12 @@ namespace WELVATO.CMSCreator2 {
 
 			site.classTable oClassTable;
 			site.classDependencies oClassDependencies;
-			int iColumnID = 0;
+			int iTableID = 0;
 			pbLoadSQL.pb.Minimum = 0;
 			pbLoadSQL.pb.Step = 1;
-			string strConfiguredTableNames = "|";
+			string strDatabaseTableNames = "|";
 			string strCreate = "";
-			string strPrimaryKeyBit = "";
+			string strCreateLine = "";
 			string strWorkingString = "";
 			string[] strCreatePieces;
 
@@ -3549,15 +3549,15 @@ namespace WELVATO.CMSCreator2 {
 			{
 				foreach (System.Data.DataRow drDataRow in dsTableInfo.Tables[0].Rows)
 				{
-					strConfiguredTableNames += drDataRow[0].ToString() + "|";
-					iColumnID = CurrentSite.getTableID(drDataRow[0].ToString());
-					if (iColumnID != -1)
+					strDatabaseTableNames += drDataRow[0].ToString() + "|";
+					iTableID = CurrentSite.getTableID(drDataRow[0].ToString());
+					if (iTableID != -1)
 					{
-						oClassTable = (site.classTable)CurrentSite.arraylistAllTables[iColumnID];
+						oClassTable = (site.classTable)CurrentSite.arraylistAllTables[iTableID];
 					}
 					else
 						oClassTable = new site.classTable();
-					if (iColumnID == -1)
+					if (iTableID == -1)
 					{
 						oClassTable.IncludeInSite = true;
 						oClassTable.ConfirmDelete = true;
@@ -3570,10 +3570,10 @@ namespace WELVATO.CMSCreator2 {
 					pbLoadSQL.lblTask.Text = oClassTable.TableName + ": Parsing MySQL Configuration";
 					// Backticks are doubled so the table name stays one quoted identifier.
 					dcmd.CommandText = "SHOW CREATE TABLE `" + oClassTable.TableName.Replace("`", "``") + "`";
-					olecreatetable.SelectCommand = dcmd;
-					dsTableColumns.Tables.Clear();
-					olecreatetable.Fill(dsTableColumns);
-					strCreate = dsTableColumns.Tables[0].Rows[0][1].ToString();
+					daCreateTable.SelectCommand = dcmd;
+					dsCreateTable.Tables.Clear();
+					daCreateTable.Fill(dsCreateTable);
+					strCreate = dsCreateTable.Tables[0].Rows[0][1].ToString();
 					strCreatePieces = strCreate.Split(System.Environment.NewLine.ToCharArray());
 					oClassTable.IdentityColumn = "";
 					oClassTable.PrimaryKeyColumn = "";
@@ -3581,18 +3581,18 @@ namespace WELVATO.CMSCreator2 {
 					oClassTable.ChildTables = new System.Collections.ArrayList();
 					foreach(string s in strCreatePieces)
 					{
-						strPrimaryKeyBit = s.Trim();
-						if (strPrimaryKeyBit.StartsWith("PRIMARY KEY"))
+						strCreateLine = s.Trim();
+						if (strCreateLine.StartsWith("PRIMARY KEY"))
 						{
-							strWorkingString = strPrimaryKeyBit.Substring(strPrimaryKeyBit.IndexOf("(`")+2);
+							strWorkingString = strCreateLine.Substring(strCreateLine.IndexOf("(`")+2);
 							strWorkingString = strWorkingString.Substring(0, strWorkingString.IndexOf("`)"));
 							oClassTable.PrimaryKeyColumn = strWorkingString;
 						}
-						if (strPrimaryKeyBit.IndexOf(" FOREIGN KEY ") != -1)
+						if (strCreateLine.IndexOf(" FOREIGN KEY ") != -1)
 						{
 							oClassDependencies = new site.classDependencies();
 							oClassDependencies.SourceTableName = oClassTable.TableName;
-							strWorkingString = strPrimaryKeyBit.Substring(strPrimaryKeyBit.IndexOf(" FOREIGN KEY ")+13);
+							strWorkingString = strCreateLine.Substring(strCreateLine.IndexOf(" FOREIGN KEY ")+13);
 							string s2 = strWorkingString.Substring(0, strWorkingString.IndexOf(" REFERENCES "));
 							s2 = s2.Substring(s2.IndexOf("(`")+2);
 							s2 = s2.Substring(0, s2.IndexOf("`)"));
@@ -3611,7 +3611,7 @@ namespace WELVATO.CMSCreator2 {
 					pbLoadSQL.lblTask.Text = "Retrieving schema: " + oClassTable.TableName;
 					this.updateColumnsMySQL(oClassTable);
 					pbLoadSQL.pb.PerformStep();
-					if (iColumnID == -1)
+					if (iTableID == -1)
 					{
 						arraylistAllTables.Add(oClassTable);
 						foreach (site.UserGroup uGroupInfo in CurrentSite.ClassUserGroups.UserGroups)
@@ -3656,7 +3656,7 @@ namespace WELVATO.CMSCreator2 {
 					}
 				}
 			}
-			RemoveDeletedTables(strConfiguredTableNames);
+			RemoveDeletedTables(strDatabaseTableNames);
 			return true;
 		}
 
@@ -3748,7 +3748,7 @@ namespace WELVATO.CMSCreator2 {
 						{
 							// Entries that are not integers are skipped silently. Only resolvable
 							// names reach the list.
-							strBack += this.getMethodName(int.Parse(xmlThisNode.InnerXml.ToString())) + "|";
+							strBack += this.getMethodName(int.Parse(xmlThisNode.InnerXml)) + "|";
 						}
 						catch (Exception e)
 						{}
@@ -3781,12 +3781,12 @@ namespace WELVATO.CMSCreator2 {
 				IEnumerator enumerator = xmlScanAll.GetEnumerator();
 				enumerator.MoveNext();
 				XmlNode xmlSource = (XmlNode)enumerator.Current;
-				if (xmlSource.InnerText.ToString() == iMethodID.ToString())
+				if (xmlSource.InnerText == iMethodID.ToString())
 				{
 					// The method's display name is child index 1, right after the ID.
 					enumerator.MoveNext();
 					xmlSource = (XmlNode)enumerator.Current;
-					return xmlSource.InnerText.ToString();
+					return xmlSource.InnerText;
 				
 				}
 			}
@@ -3803,13 +3803,13 @@ namespace WELVATO.CMSCreator2 {
 					IEnumerator enumerator = xmlScanAll.GetEnumerator();
 					enumerator.MoveNext();
 					XmlNode xmlSource = (XmlNode)enumerator.Current;
-					if (xmlSource.InnerText.ToString() == iMethodID.ToString())
+					if (xmlSource.InnerText == iMethodID.ToString())
 					{
 						// Client code is child index 3 of the method record.
 						for (int i = 0; i < 3; i++)
 							enumerator.MoveNext();
 						xmlSource = (XmlNode)enumerator.Current;
-						strRet = xmlSource.InnerText.ToString();
+						strRet = xmlSource.InnerText;
 					
 						break;
 					}
@@ -3827,13 +3827,13 @@ namespace WELVATO.CMSCreator2 {
 					IEnumerator enumerator = xmlScanAll.GetEnumerator();
 					enumerator.MoveNext();
 					XmlNode xmlSource = (XmlNode)enumerator.Current;
-					if (xmlSource.InnerText.ToString() == iMethodID.ToString())
+					if (xmlSource.InnerText == iMethodID.ToString())
 					{
 						// Server code is child index 4 of the method record.
 						for (int i = 0; i < 4; i++)
 							enumerator.MoveNext();
 						xmlSource = (XmlNode)enumerator.Current;
-						strRet = xmlSource.InnerText.ToString();
+						strRet = xmlSource.InnerText;
 					
 						break;
 					}
@@ -3851,7 +3851,7 @@ namespace WELVATO.CMSCreator2 {
 					IEnumerator enumerator = xmlScanAll.GetEnumerator();
 					enumerator.MoveNext();
 					XmlNode xmlSource = (XmlNode)enumerator.Current;
-					if (xmlSource.InnerText.ToString() == iMethodID.ToString())
+					if (xmlSource.InnerText == iMethodID.ToString())
 					{
 						// The style node is child index 7, and its text is taken from that node's
 						// second child. A missing node makes the cast or enumeration throw, which
@@ -3865,7 +3865,7 @@ namespace WELVATO.CMSCreator2 {
 							enumerator2.MoveNext();
 							enumerator2.MoveNext();
 							xmlSource = (XmlNode)enumerator2.Current;
-							strRet = xmlSource.InnerText.ToString();
+							strRet = xmlSource.InnerText;
 						}
 						catch (Exception e)
 						{
@@ -3895,7 +3895,7 @@ namespace WELVATO.CMSCreator2 {
 				enumerator.MoveNext();
 				XmlNode xmlType = (XmlNode)enumerator.Current;
 				if (xmlMethodName.InnerText.ToUpper() == strMethod.ToUpper() && strMethodType.ToUpper() == xmlType.InnerText.ToUpper())
-					return int.Parse(xmlSource.InnerText.ToString());
+					return int.Parse(xmlSource.InnerText);
 			}
 			return 0;
 

@@ -195,32 +195,30 @@ namespace WELVATO.CMSCreator2
 			this.btnPublish.Enabled = false;
 			this.btnCancel.Enabled= true;
 
-			SiteBuilder ss = new SiteBuilder();
-			ss.SolutionPathPostFix = "";
-			ss.GenerateChildren = this.cbGenerateChild.Checked;
+			SiteBuilder sb = new SiteBuilder();
+			sb.SolutionPathPostFix = "";
+			sb.GenerateChildren = this.cbGenerateChild.Checked;
 			rtbOutput.AppendAndScrollToBottom("Preparing site");
-			ss.PrepareSite();
+			sb.PrepareSite();
 			rtbOutput.AppendAndScrollToBottom("Writing root web.config");
-			ss.WriteRootWebConfig();
+			sb.WriteRootWebConfig();
 
 			// Only one table is published, so a single PerformStep fills the bar.
 			int MaxWork=1;
-			int WorkDone=0;
 			pbTasks.Minimum = 0;
 			pbTasks.Maximum = MaxWork;
 			pbTasks.Step = 1;
 
 
 			rtbOutput.AppendAndScrollToBottom("Writing menu.ascx");
-			ss.WriteMenuControl();
+			sb.WriteMenuControl();
 			rtbOutput.AppendAndScrollToBottom("Writing default.aspx ");
-			ss.WriteDefaultPage();
+			sb.WriteDefaultPage();
 
 			rtbOutput.AppendAndScrollToBottom("Generating controls for table " +
 				((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]).TableName);
-			ss.GeneratePage((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]);
+			sb.GeneratePage((site.classTable)site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex]);
 			Application.DoEvents();
-			WorkDone++;
 			pbTasks.PerformStep();
 
 			rtbOutput.AppendAndScrollToBottom("Page and control added. ");
@@ -233,7 +231,7 @@ namespace WELVATO.CMSCreator2
 				rtbOutput.AppendAndScrollToBottom("Launching Visual Studio");
 				try
 				{
-					ss.OpenSolution();
+					sb.OpenSolution();
 				}
 				catch(Exception)
 				{
@@ -246,7 +244,7 @@ namespace WELVATO.CMSCreator2
 				rtbOutput.AppendAndScrollToBottom("Building Solution");
 				try
 				{
-					ss.BuildSolution();
+					sb.BuildSolution();
 				}
 				catch(Exception)
 				{

@@ -234,7 +234,6 @@ namespace WELVATO.CMSCreator2
 			// The bar's maximum is the count of included tables, and it steps once per included
 			// table, so it is full when every page is generated.
 			int i = site.CurrentSite.ClassDatabaseInformation.IncludeInSite;
-			int j = 0;
 			pbTasks.Minimum = 0;
 			pbTasks.Maximum = i;
 			pbTasks.Step = 1;
@@ -252,7 +251,6 @@ namespace WELVATO.CMSCreator2
 					// repaints be handled between tables. Without it, bCancelled could not change
 					// until the loop ended.
 					Application.DoEvents();
-					j++;
 					pbTasks.PerformStep();
 				}
 				// This is checked after every table, included or not. Returning here skips

@@ -13,7 +13,7 @@ namespace WELVATO.CMSCreator2
 	public class SiteBuilder
 	{
 		string Dir=string.Empty;
-		private ArrayList ControlsGenerated;
+		private ArrayList DependantControlsToGenerate;
 		//Read all the generic code/content snippets - should read from resources instead of seperate files?
 		string ASPXPageContainer_ASPX = string.Empty;
 		string ASPXPageContainer_ASPX_CS = string.Empty;
@@ -65,8 +65,7 @@ namespace WELVATO.CMSCreator2
 			myAssemblyName=MakeSafe(site.CurrentSite.SiteName.ToLower()+"_assembly");
 
 			Dir=site.CurrentSite.InstallDirectory;
-			ControlsGenerated=new ArrayList();
-			DataSet resultSet=new DataSet();
+			DependantControlsToGenerate=new ArrayList();
 			TrialVersionCode="			if (PreventCompilerWarning) {ltlSQLError.Text=\"Feature disabled in in trial version. Please register.\"; return;}";
 			RestrictedTypes = new ArrayList();
 			RestrictedTypes.Add("ntext");
@@ -513,16 +512,16 @@ namespace WELVATO.CMSCreator2
 		{
 			string content=GetContent(@"resources\web.config");
 			content=content.Replace("[REPLACE_CONNECTION_STRING]",site.CurrentSite.DatabaseConnectionString);
-			string test=site.CurrentSite.SiteURL.ToLower().Replace("http://","").Replace("https://","");
+			string sitePath=site.CurrentSite.SiteURL.ToLower().Replace("http://","").Replace("https://","");
 			try
 			{
-				test=test.Substring(test.IndexOf("/"));
+				sitePath=sitePath.Substring(sitePath.IndexOf("/"));
 			}
 			catch(Exception)
 			{
-				test="/";
+				sitePath="/";
 			}
-			content=content.Replace("[REPLACE_SITEURL]",test);
+			content=content.Replace("[REPLACE_SITEURL]",sitePath);
 			WriteContent(@"web.config",content);
 		}
 		
@@ -757,7 +756,7 @@ namespace WELVATO.CMSCreator2
 		private string GetContent(string Src)
 		{
 			StreamReader FileRead=File.OpenText(Dir+"/"+Src);
-			string returnVal=FileRead.ReadToEnd().ToString();
+			string returnVal=FileRead.ReadToEnd();
 			FileRead.Close();
 			return returnVal;
 		}
@@ -826,21 +825,21 @@ namespace WELVATO.CMSCreator2
 		}
 		private void LoadResources()
 		{
-			string DIR=@"\Resources\styles\"+site.CurrentSite.StyleName.ToString()+"\\";
-			ASPXPageContainer_ASPX=GetContent(DIR+"ASPXPageContainer.aspx");
-			ASPXPageContainer_ASPX_CS=GetContent(DIR+"ASPXPageContainer.aspx.cs");
-			ASPXPageContainerSimple_ASPX=GetContent(DIR+"ASPXPageContainerSimple.aspx");
-			ASPXPageContainerSimple_ASPX_CS=GetContent(DIR+"ASPXPageContainerSimple.aspx.cs");
-			ASCXControlTemplate_ASCX=GetContent(DIR+"ASCXControlTemplate.ascx");
-			ASCXControlTemplate_ASCX_CS=GetContent(DIR+"ASCXControlTemplate.ascx.cs");
-			HTMLBody_ASPX=GetContent(DIR+"HTMLBody.aspx");
-			HTMLBody_ASPX_CS=GetContent(DIR+"HTMLBody.aspx.cs");
-			HTMLError_ASPX=GetContent(DIR+"HTMLError.aspx");
-			HTMLError_ASPX_CS=GetContent(DIR+"HTMLError.aspx.cs");
-			HTMLLogin_ASPX=GetContent(DIR+"HTMLLogin.aspx");
-			HTMLLogin_ASPX_CS=GetContent(DIR+"HTMLLogin.aspx.cs");
-			HTMLLoginSimple_ASPX=GetContent(DIR+"HTMLLoginSimple.aspx");
-			HTMLLoginSimple_ASPX_CS=GetContent(DIR+"HTMLLoginSimple.aspx.cs");
+			string StyleDir=@"\Resources\styles\"+site.CurrentSite.StyleName.ToString()+"\\";
+			ASPXPageContainer_ASPX=GetContent(StyleDir+"ASPXPageContainer.aspx");
+			ASPXPageContainer_ASPX_CS=GetContent(StyleDir+"ASPXPageContainer.aspx.cs");
+			ASPXPageContainerSimple_ASPX=GetContent(StyleDir+"ASPXPageContainerSimple.aspx");
+			ASPXPageContainerSimple_ASPX_CS=GetContent(StyleDir+"ASPXPageContainerSimple.aspx.cs");
+			ASCXControlTemplate_ASCX=GetContent(StyleDir+"ASCXControlTemplate.ascx");
+			ASCXControlTemplate_ASCX_CS=GetContent(StyleDir+"ASCXControlTemplate.ascx.cs");
+			HTMLBody_ASPX=GetContent(StyleDir+"HTMLBody.aspx");
+			HTMLBody_ASPX_CS=GetContent(StyleDir+"HTMLBody.aspx.cs");
+			HTMLError_ASPX=GetContent(StyleDir+"HTMLError.aspx");
+			HTMLError_ASPX_CS=GetContent(StyleDir+"HTMLError.aspx.cs");
+			HTMLLogin_ASPX=GetContent(StyleDir+"HTMLLogin.aspx");
+			HTMLLogin_ASPX_CS=GetContent(StyleDir+"HTMLLogin.aspx.cs");
+			HTMLLoginSimple_ASPX=GetContent(StyleDir+"HTMLLoginSimple.aspx");
+			HTMLLoginSimple_ASPX_CS=GetContent(StyleDir+"HTMLLoginSimple.aspx.cs");
 			//TEMPLATES.............
 			CSProjFile=GetContent(@"\resources\code\namespace.csproj.txt");
 			WebInfoFile=GetContent(@"\resources\code\namespace.csproj.webinfo.txt");
@@ -858,9 +857,9 @@ namespace WELVATO.CMSCreator2
 		{
 			foreach (site.classChildTables childTable in tableStruct.ChildTables)
 			{
-				if (!ControlsGenerated.Contains(childTable.LinkedTableName))
+				if (!DependantControlsToGenerate.Contains(childTable.LinkedTableName))
 				{
-					ControlsGenerated.Add(childTable.LinkedTableName);
+					DependantControlsToGenerate.Add(childTable.LinkedTableName);
 					GetDependantControls((site.classTable)(site.CurrentSite.arraylistAllTables[site.CurrentSite.getTableID(childTable.LinkedTableName)]));
 				}
 			}
@@ -875,11 +874,11 @@ namespace WELVATO.CMSCreator2
 		{
 			foreach (site.classChildTables childTable in TableClass.ChildTables)
 			{
-				if (ControlsGenerated.Contains(childTable.LinkedTableName) && !MasterControlsGenerated.Contains(childTable.LinkedTableName))
+				if (DependantControlsToGenerate.Contains(childTable.LinkedTableName) && !MasterControlsGenerated.Contains(childTable.LinkedTableName))
 				{
 					WritePage((site.classTable)(site.CurrentSite.arraylistAllTables[site.CurrentSite.getTableID(childTable.LinkedTableName)]));
 					WriteDependantControls((site.classTable)(site.CurrentSite.arraylistAllTables[site.CurrentSite.getTableID(childTable.LinkedTableName)]));//recursive to control dependant upon new table
-					ControlsGenerated.Remove(childTable.LinkedTableName);//remove table preventing a table's pages from being generated twice.
+					DependantControlsToGenerate.Remove(childTable.LinkedTableName);//remove table preventing a table's pages from being generated twice.
 				}
 			}
 		}
@@ -892,10 +891,10 @@ namespace WELVATO.CMSCreator2
 		internal string GetValidationClientCode(site.classColumns ColumnClass)
 		{			
 			//textbox - specification of either validation
-			string Java=site.CurrentSite.getMethodClientCode(ColumnClass.ValidateAsFunction.FormatMethodIndex);
+			string ClientCode=site.CurrentSite.getMethodClientCode(ColumnClass.ValidateAsFunction.FormatMethodIndex);
 			//set these variables - before setting statics
-			Java=MergeCustomSettings(Java,(ArrayList)ColumnClass.ValidateAsFunction.aValidateAsOptions[0]);
-			return Java;
+			ClientCode=MergeCustomSettings(ClientCode,(ArrayList)ColumnClass.ValidateAsFunction.aValidateAsOptions[0]);
+			return ClientCode;
 		}		
 		
 		internal string GetValidationServerCode(site.classColumns ColumnClass)
@@ -990,11 +989,11 @@ namespace WELVATO.CMSCreator2
 			ControlASCX=ControlASCX.Replace("[REPLACE_CLASSNAME]",ControlName);
 			#endregion
 			//->ITERATE_COLUMNS
-			string ColumnHTMLAttributes="";
+			string ParsedColumnName="";
 			string ColumnText="";
 			string ColumnHTML="";
-			string ColumnCS="";
-			string AdditionalCS="";
+			string SearchHTML="";
+			string DeleteParametersCS="";
 			int iColumnCount=0;
 			int viewDetailCount=0;
 			int editColumnCount=0;
@@ -1028,18 +1027,18 @@ namespace WELVATO.CMSCreator2
 						#region get column name - inc aliases and functions
 						if (TableClass.MasterQuery.sMasterQuery.ToUpper().IndexOf("REPLACE_"+ColumnClass.ColumnName.ToUpper()+" ")==-1 &&  TableClass.MasterQuery.sMasterQuery.ToUpper().IndexOf("REPLACE_"+ColumnClass.ColumnName.ToUpper()+",")==-1)
 						{
-							ColumnHTMLAttributes="["+ColumnClass.ColumnName+"]";
+							ParsedColumnName="["+ColumnClass.ColumnName+"]";
 						}
 						else
 						{
-							ColumnHTMLAttributes="REPLACE_"+ColumnClass.ColumnName;						
+							ParsedColumnName="REPLACE_"+ColumnClass.ColumnName;						
 						}
 						#endregion
 						#region Adding Delete Parameters
 						if (TableClass.IdentityColumn=="" && !RestrictedTypes.Contains(ColumnClass.sBackupDataType.ToLower()))
 						{
 							DeleteSQL=DeleteSQL+(site.CurrentSite.ServerType=="MYSQL" ? ColumnClass.ColumnName : "["+ColumnClass.ColumnName+"]")+"=? AND ";
-							AdditionalCS=AdditionalCS+"					library.Current.AddParameter(OdbcType."+GetDBType(ColumnClass.sBackupDataType)+","+ColumnClass.FieldIsNullable.ToString().ToLower()+",\""+ColumnClass.DisplayColumnAs+"\",\""+ColumnClass.ColumnName+"\","+ColumnClass.Precision+","+ColumnClass.Scale+","+ColumnClass.MaxLength+", ref sqlCmd, ref Failed, ref Message,DV[iDeleteRow][\""+ColumnClass.ColumnName+"\"],true);\n";
+							DeleteParametersCS=DeleteParametersCS+"					library.Current.AddParameter(OdbcType."+GetDBType(ColumnClass.sBackupDataType)+","+ColumnClass.FieldIsNullable.ToString().ToLower()+",\""+ColumnClass.DisplayColumnAs+"\",\""+ColumnClass.ColumnName+"\","+ColumnClass.Precision+","+ColumnClass.Scale+","+ColumnClass.MaxLength+", ref sqlCmd, ref Failed, ref Message,DV[iDeleteRow][\""+ColumnClass.ColumnName+"\"],true);\n";
 						}
 						#endregion
 						#region general printing in Grids
@@ -1047,13 +1046,13 @@ namespace WELVATO.CMSCreator2
 						{
 							if (ColumnClass.DataType.ToUpper()!="IMAGE" && ColumnClass.DataType.ToUpper().IndexOf("BINARY")==-1)
 							{
-								ColumnHTML=ColumnHTML+@"<asp:TemplateColumn SortExpression="""+ColumnHTMLAttributes+@""" HeaderText="""+ColumnClass.DisplayColumnAs+@""">"+Newline;
+								ColumnHTML=ColumnHTML+@"<asp:TemplateColumn SortExpression="""+ParsedColumnName+@""" HeaderText="""+ColumnClass.DisplayColumnAs+@""">"+Newline;
 							}
 							else
 							{
 								ColumnHTML=ColumnHTML+@"<asp:TemplateColumn SortExpression="""" HeaderText="""+ColumnClass.DisplayColumnAs+@""">"+Newline;
 							}
-							ColumnHTML=ColumnHTML+@"<ItemTemplate>"+GetDisplayMethod(ColumnClass,ref ControlCS,ColumnHTMLAttributes)+@"</ItemTemplate>"+Newline;
+							ColumnHTML=ColumnHTML+@"<ItemTemplate>"+GetDisplayMethod(ColumnClass,ref ControlCS,ParsedColumnName)+@"</ItemTemplate>"+Newline;
 							if (TableClass.InGridEditing)
 								{
 									ColumnHTML=ColumnHTML+@"<EditItemTemplate><span style=""white-space:nowrap;"">"+GetUpdateMethod(ColumnClass,ref ControlCS,TableClass)+@"</span></EditItemTemplate>"+Newline;									
@@ -1065,17 +1064,16 @@ namespace WELVATO.CMSCreator2
 						{
 							if (searchColumnCount==0) //if no columns have been added yet, the group is not complete
 							{
-								ColumnCS=ColumnCS+"<tr class=\"searchrow\">";
+								SearchHTML=SearchHTML+"<tr class=\"searchrow\">";
 							}
 							string ControlHTML=GetSearchMethod(ColumnClass,ref ControlCS,TableClass);
 							if (ControlHTML!="")//if valid
 							{
-								string DispText=ColumnClass.DisplayColumnAs;
-								ColumnCS=ColumnCS+@"<td class=""searchcolumn"">"+DispText+@"</td><td class=""searchinput"">"+ControlHTML+@"</td>";
+								SearchHTML=SearchHTML+@"<td class=""searchcolumn"">"+ColumnClass.DisplayColumnAs+@"</td><td class=""searchinput"">"+ControlHTML+@"</td>";
 								searchColumnCount=searchColumnCount+1;
 								if (searchColumnCount==site.CurrentSite.SearchPanelWidth)//searcg panel width - if reach row width, new row
 								{
-									ColumnCS=ColumnCS+@"</tr>";
+									SearchHTML=SearchHTML+@"</tr>";
 									searchColumnCount=0;
 								}
 							}
@@ -1084,7 +1082,7 @@ namespace WELVATO.CMSCreator2
 						#region add to view page
 						if (TableClass.HasDetailPage && ColumnClass.IncludeOnDetailPage)
 						{
-							viewHTML=viewHTML+@"<tr class=""detailrow""><td width=20% nowrap>"+ColumnClass.DisplayColumnAs+@"</td><td>"+GetViewMethod(ColumnClass,ref ControlCS,ColumnHTMLAttributes)+@"</td></tr>";
+							viewHTML=viewHTML+@"<tr class=""detailrow""><td width=20% nowrap>"+ColumnClass.DisplayColumnAs+@"</td><td>"+GetViewMethod(ColumnClass,ref ControlCS,ParsedColumnName)+@"</td></tr>";
 							viewDetailCount=viewDetailCount+1;
 						}						
 						#endregion
@@ -1173,55 +1171,55 @@ namespace WELVATO.CMSCreator2
 			DeleteSQL=DeleteSQL.Replace("AND |||","");
 			DeleteSQL=DeleteSQL.Replace("|||","");
 			
-			string[] tempArray=UpdateSQL.Split(@"=".ToCharArray());
-			string tmpStr=@"			strSQL="""";"+Newline;//set SQL to blank string! required first
-			for (int tableIndex=0;tableIndex<tempArray.Length;tableIndex++)
+			string[] sqlParts=UpdateSQL.Split(@"=".ToCharArray());
+			string sqlCode=@"			strSQL="""";"+Newline;//set SQL to blank string! required first
+			for (int partIndex=0;partIndex<sqlParts.Length;partIndex++)
 			{
-				if (tableIndex<tempArray.Length-1)
+				if (partIndex<sqlParts.Length-1)
 				{
-					tmpStr=tmpStr+"			strSQL+=\""+tempArray[tableIndex]+"=\";"+Newline;
+					sqlCode=sqlCode+"			strSQL+=\""+sqlParts[partIndex]+"=\";"+Newline;
 				}
 				else
 				{
-					tmpStr=tmpStr+"			strSQL+=\""+tempArray[tableIndex]+"\";"+Newline;
+					sqlCode=sqlCode+"			strSQL+=\""+sqlParts[partIndex]+"\";"+Newline;
 				}
 			}
 			if (site.CurrentSite.FullVersion)
 			{
-				ControlCS=ControlCS.Replace("[REPLACE_UPDATE_SQL]",tmpStr);				
+				ControlCS=ControlCS.Replace("[REPLACE_UPDATE_SQL]",sqlCode);				
 			}
 			else
 			{
 				ControlCS=ControlCS.Replace("[REPLACE_UPDATE_SQL]",TrialVersionCode);
 			}
-			tempArray=DeleteSQL.Split(@"=".ToCharArray());
-			tmpStr=@"			strSQL="""";"+Newline;//set SQL to blank string! required first
-			for (int tableIndex=0;tableIndex<tempArray.Length;tableIndex++)
+			sqlParts=DeleteSQL.Split(@"=".ToCharArray());
+			sqlCode=@"			strSQL="""";"+Newline;//set SQL to blank string! required first
+			for (int partIndex=0;partIndex<sqlParts.Length;partIndex++)
 			{
-				if (tableIndex<tempArray.Length-1)
+				if (partIndex<sqlParts.Length-1)
 				{
-					tmpStr=tmpStr+"			strSQL+=\""+tempArray[tableIndex]+"=\";"+Newline;
+					sqlCode=sqlCode+"			strSQL+=\""+sqlParts[partIndex]+"=\";"+Newline;
 				}
 				else
 				{
-					tmpStr=tmpStr+"			strSQL+=\""+tempArray[tableIndex]+"\";"+Newline;
+					sqlCode=sqlCode+"			strSQL+=\""+sqlParts[partIndex]+"\";"+Newline;
 				}
 			}
-			ControlCS=ControlCS.Replace("[REPLACE_DELETE_SQL]",tmpStr);
-			tempArray=InsertSQL.Split(@",".ToCharArray());
-			tmpStr=@"			strSQL="""";"+Newline;//set SQL to blank string! required first
-			for (int tableIndex=0;tableIndex<tempArray.Length;tableIndex++)
+			ControlCS=ControlCS.Replace("[REPLACE_DELETE_SQL]",sqlCode);
+			sqlParts=InsertSQL.Split(@",".ToCharArray());
+			sqlCode=@"			strSQL="""";"+Newline;//set SQL to blank string! required first
+			for (int partIndex=0;partIndex<sqlParts.Length;partIndex++)
 			{
-				if (tableIndex<tempArray.Length-1)
+				if (partIndex<sqlParts.Length-1)
 				{
-					tmpStr=tmpStr+"			strSQL+=\""+tempArray[tableIndex]+",\";"+Newline;
+					sqlCode=sqlCode+"			strSQL+=\""+sqlParts[partIndex]+",\";"+Newline;
 				}
 				else
 				{
-					tmpStr=tmpStr+"			strSQL+=\""+tempArray[tableIndex]+"\";"+Newline;
+					sqlCode=sqlCode+"			strSQL+=\""+sqlParts[partIndex]+"\";"+Newline;
 				}
 			}
-			ControlCS=ControlCS.Replace("[REPLACE_INSERT_SQL]",tmpStr);
+			ControlCS=ControlCS.Replace("[REPLACE_INSERT_SQL]",sqlCode);
 			#endregion
 			#region final formatting for ASCX Control
 			if (TableClass.HasDetailPage)
@@ -1259,12 +1257,12 @@ namespace WELVATO.CMSCreator2
 			{
 				if (searchColumnCount==0)
 				{
-					ColumnCS=ColumnCS+(@"<tr><td colspan="+site.CurrentSite.SearchPanelWidth*2+">");
+					SearchHTML=SearchHTML+(@"<tr><td colspan="+site.CurrentSite.SearchPanelWidth*2+">");
 				}
 				else
 				{
 					int remainingCells=site.CurrentSite.SearchPanelWidth-searchColumnCount;
-					ColumnCS=ColumnCS+(@"<td colspan="+remainingCells*2+">");//space out - use count of columns already included
+					SearchHTML=SearchHTML+(@"<td colspan="+remainingCells*2+">");//space out - use count of columns already included
 					//remaining columns * 2 (1 for display,1 for column)
 				}
 			}
@@ -1273,7 +1271,7 @@ namespace WELVATO.CMSCreator2
 			
 			ControlASCX=ControlASCX.Replace("[REPLACE_COLUMNS]",ColumnHTML);
 
-			ControlASCX=ControlASCX.Replace("[REPLACE_SEARCH_CONTROLS]",ColumnCS);
+			ControlASCX=ControlASCX.Replace("[REPLACE_SEARCH_CONTROLS]",SearchHTML);
 			ControlCS=ControlCS.Replace("[REPLACE_HAS_IDENTITY]",(TableClass.IdentityColumn!="").ToString().ToLower());
 			ControlCS=ControlCS.Replace("[REPLACE_SEARCH_CODE]","");
 
@@ -1322,7 +1320,7 @@ namespace WELVATO.CMSCreator2
 			ControlCS=ControlCS.Replace("[REPLACE_PAGE_ONINIT]","");
 			ControlASCX=ControlASCX.Replace("[REPLACE_CONTROL_REFERENCES]","");
 
-			ControlCS=ControlCS.Replace("[REPLACE_DELETE_PARAMETERS]",AdditionalCS);
+			ControlCS=ControlCS.Replace("[REPLACE_DELETE_PARAMETERS]",DeleteParametersCS);
 		
 			#endregion
 			WriteContent(@"pages\controls\"+MakeSafe(TableClass.TableName)+"_view.ascx.cs",ControlCS); //write .cs file
@@ -1341,8 +1339,8 @@ namespace WELVATO.CMSCreator2
 		{
 			string strStyle="";
 			string ControlName=MakeSafe(ColumnClass.ColumnName)+"_Display";
-			string Client=site.CurrentSite.getMethodClientCode(int.Parse(ColumnClass.DisplayAsFunction.FormatMethodIndex.ToString()));
-			string Server=site.CurrentSite.getMethodServerCode(int.Parse(ColumnClass.DisplayAsFunction.FormatMethodIndex.ToString()));
+			string Client=site.CurrentSite.getMethodClientCode(ColumnClass.DisplayAsFunction.FormatMethodIndex);
+			string Server=site.CurrentSite.getMethodServerCode(ColumnClass.DisplayAsFunction.FormatMethodIndex);
 			Client=MergeCustomSettings(Client,(ArrayList)ColumnClass.DisplayAsFunction.aDisplayAsOptions[0]);
 			Server=MergeCustomSettings(Server,(ArrayList)ColumnClass.DisplayAsFunction.aDisplayAsOptions[1]);
 			try 
@@ -1373,8 +1371,8 @@ namespace WELVATO.CMSCreator2
 		{
 			string strStyle="";
 			string ControlName=MakeSafe(ColumnClass.ColumnName)+"_View";
-			string Client=site.CurrentSite.getMethodClientCode(int.Parse(ColumnClass.DisplayAsFunction.FormatMethodIndex.ToString()));
-			string Server=site.CurrentSite.getMethodServerCode(int.Parse(ColumnClass.DisplayAsFunction.FormatMethodIndex.ToString()));
+			string Client=site.CurrentSite.getMethodClientCode(ColumnClass.DisplayAsFunction.FormatMethodIndex);
+			string Server=site.CurrentSite.getMethodServerCode(ColumnClass.DisplayAsFunction.FormatMethodIndex);
 			Client=MergeCustomSettings(Client,(ArrayList)ColumnClass.DisplayAsFunction.aDisplayAsOptions[0]);
 			Server=MergeCustomSettings(Server,(ArrayList)ColumnClass.DisplayAsFunction.aDisplayAsOptions[1]);
 			try 
@@ -1401,12 +1399,12 @@ namespace WELVATO.CMSCreator2
 		/// <param name="ColumnClass">Specified Column</param>
 		/// <param name="ParsedColumnName">the column name parsed for that colmn</param>
 		/// <returns>java and html code to output on a web page</returns>
-		internal string GetTempDisplayMethod(site.classColumns ColumnClass,ref string ASCXPageCS,string ParsedColumnName,string Suffix)
+		internal string GetReadOnlyDisplayMethod(site.classColumns ColumnClass,ref string ASCXPageCS,string ParsedColumnName,string Suffix)
 		{
 			string strStyle="";
 			string ControlName=MakeSafe(ColumnClass.ColumnName)+Suffix;
-			string Client=site.CurrentSite.getMethodClientCode(int.Parse(ColumnClass.DisplayAsFunction.FormatMethodIndex.ToString()));
-			string Server=site.CurrentSite.getMethodServerCode(int.Parse(ColumnClass.DisplayAsFunction.FormatMethodIndex.ToString()));
+			string Client=site.CurrentSite.getMethodClientCode(ColumnClass.DisplayAsFunction.FormatMethodIndex);
+			string Server=site.CurrentSite.getMethodServerCode(ColumnClass.DisplayAsFunction.FormatMethodIndex);
 			Client=MergeCustomSettings(Client,(ArrayList)ColumnClass.DisplayAsFunction.aDisplayAsOptions[0]);
 			Server=MergeCustomSettings(Server,(ArrayList)ColumnClass.DisplayAsFunction.aDisplayAsOptions[1]);
 			try 
@@ -1447,7 +1445,7 @@ namespace WELVATO.CMSCreator2
 			}
 			bool gridMode=TableClass.InGridEditing;
 			string BaseColumnName=ColumnClass.ColumnName;
-			string strControl="";
+			string strStyle="";
 			string ControlName=MakeSafe(ColumnClass.ColumnName)+"_Update";
 			string ControlClient="";
 			string ControlServer="";
@@ -1455,18 +1453,18 @@ namespace WELVATO.CMSCreator2
 			string ValidationServer="";
 			if (ColumnClass.IncludeOnEditPage)
 			{//width for not grid mode check and coder specified, extra condition for grid mode edit!
-				ControlClient= site.CurrentSite.getMethodClientCode(int.Parse(ColumnClass.EditAsFunction.FormatMethodIndex.ToString()));
+				ControlClient= site.CurrentSite.getMethodClientCode(ColumnClass.EditAsFunction.FormatMethodIndex);
 				ControlClient=MergeCustomSettings(ControlClient,(ArrayList)ColumnClass.EditAsFunction.aEditAsOptions[0]);
 				ValidationControl=MergeCustomSettings(GetValidationClientCode(ColumnClass),(ArrayList)ColumnClass.ValidateAsFunction.aValidateAsOptions[0]);
 				
-				ControlServer=site.CurrentSite.getMethodServerCode(int.Parse(ColumnClass.EditAsFunction.FormatMethodIndex.ToString()));
+				ControlServer=site.CurrentSite.getMethodServerCode(ColumnClass.EditAsFunction.FormatMethodIndex);
 				ControlServer=MergeCustomSettings(ControlServer,(ArrayList)ColumnClass.EditAsFunction.aEditAsOptions[1]);
 				ValidationServer=MergeCustomSettings(GetValidationServerCode(ColumnClass),(ArrayList)ColumnClass.ValidateAsFunction.aValidateAsOptions[1]);
 			
 				try 
-				{strControl=((site.classVars)((ArrayList)ColumnClass.EditAsFunction.aEditAsOptions[2])[0]).VAR_VALUE;} 
+				{strStyle=((site.classVars)((ArrayList)ColumnClass.EditAsFunction.aEditAsOptions[2])[0]).VAR_VALUE;} 
 				catch (Exception) {}
-				ControlClient=ControlClient.Replace("[REPLACE_STYLE]",strControl);
+				ControlClient=ControlClient.Replace("[REPLACE_STYLE]",strStyle);
 				ControlClient=ControlClient.Replace("[REPLACE_MAXLENGTH]",ColumnClass.MaxLength);
 				ControlClient=ControlClient.Replace("[REPLACE_DATEFORMAT]",site.CurrentSite.DateFormat);
 				ControlClient=ControlClient.Replace("[REPLACE_NULLABLE]",ColumnClass.FieldIsNullable.ToString().ToLower());
@@ -1487,7 +1485,7 @@ namespace WELVATO.CMSCreator2
 				ControlServer=ControlServer.Replace("[REPLACE_COLUMNNAME]",ColumnClass.ColumnName);//replace column name on client 
 				ControlServer=ControlServer.Replace("[REPLACE_SQL]",ColumnClass.CustomQuery.sSelect);//replace column SQL - for labels etc on server side
 				ControlServer=ControlServer.Replace("[REPLACE_NULLABLE]",ColumnClass.FieldIsNullable.ToString().ToLower());
-				ControlServer=ControlServer.Replace("[REPLACE_DATATYPE]",GetDBType(ColumnClass.sBackupDataType.ToString()));
+				ControlServer=ControlServer.Replace("[REPLACE_DATATYPE]",GetDBType(ColumnClass.sBackupDataType));
 				ControlServer=ControlServer.Replace("[REPLACE_PRECISION]",ColumnClass.Precision.ToString());
 				ControlServer=ControlServer.Replace("[REPLACE_SCALE]",ColumnClass.Scale.ToString());
 				ControlServer=ControlServer.Replace("[REPLACE_MAXLENGTH]",ColumnClass.MaxLength);
@@ -1499,7 +1497,7 @@ namespace WELVATO.CMSCreator2
 				ValidationServer=ValidationServer.Replace("[REPLACE_COLUMNNAME]",ColumnClass.ColumnName);//replace column name on client 
 				ValidationServer=ValidationServer.Replace("[REPLACE_SQL]",ColumnClass.CustomQuery.sSelect);//replace column SQL - for labels etc on server side
 				ValidationServer=ValidationServer.Replace("[REPLACE_NULLABLE]",ColumnClass.FieldIsNullable.ToString().ToLower());
-				ValidationServer=ValidationServer.Replace("[REPLACE_DATATYPE]",GetDBType(ColumnClass.sBackupDataType.ToString()));
+				ValidationServer=ValidationServer.Replace("[REPLACE_DATATYPE]",GetDBType(ColumnClass.sBackupDataType));
 				ValidationServer=ValidationServer.Replace("[REPLACE_PRECISION]",ColumnClass.Precision.ToString());
 				ValidationServer=ValidationServer.Replace("[REPLACE_SCALE]",ColumnClass.Scale.ToString());
 				ValidationServer=ValidationServer.Replace("[REPLACE_MAXLENGTH]",ColumnClass.MaxLength);
@@ -1581,7 +1579,7 @@ namespace WELVATO.CMSCreator2
 				}
 				ControlClient=ControlClient.Replace("MaxLength=\"\"","");//replace blank controls
 			}else{//not editable at all, so return view
-				ControlClient=GetTempDisplayMethod(ColumnClass,ref ASCXPageCS,ParsedColumnName,"Update");
+				ControlClient=GetReadOnlyDisplayMethod(ColumnClass,ref ASCXPageCS,ParsedColumnName,"Update");
 			}
 			return ControlClient+ValidationControl;
 		}
@@ -1604,8 +1602,7 @@ namespace WELVATO.CMSCreator2
 			{
 				ParsedColumnName="REPLACE_"+ColumnClass.ColumnName;						
 			}
-			string BaseColumnName=ColumnClass.ColumnName;
-			string strControl="";
+			string strStyle="";
 			string ControlName=MakeSafe(ColumnClass.ColumnName)+"_Insert";
 			string ControlClient="";
 			string ControlServer="";
@@ -1614,17 +1611,17 @@ namespace WELVATO.CMSCreator2
 
 			if (ColumnClass.IncludeOnInsertPage)
 			{
-				ControlClient=site.CurrentSite.getMethodClientCode(int.Parse(ColumnClass.EditAsFunction.FormatMethodIndex.ToString()));
+				ControlClient=site.CurrentSite.getMethodClientCode(ColumnClass.EditAsFunction.FormatMethodIndex);
 				ControlClient=MergeCustomSettings(ControlClient,(ArrayList)ColumnClass.EditAsFunction.aEditAsOptions[0]);
 				ValidationControl=MergeCustomSettings(GetValidationClientCode(ColumnClass),(ArrayList)ColumnClass.ValidateAsFunction.aValidateAsOptions[0]);
 			
-				ControlServer=site.CurrentSite.getMethodServerCode(int.Parse(ColumnClass.EditAsFunction.FormatMethodIndex.ToString()));
+				ControlServer=site.CurrentSite.getMethodServerCode(ColumnClass.EditAsFunction.FormatMethodIndex);
 				ControlServer=MergeCustomSettings(ControlServer,(ArrayList)ColumnClass.EditAsFunction.aEditAsOptions[1]);
 				ValidationServer=MergeCustomSettings(GetValidationServerCode(ColumnClass),(ArrayList)ColumnClass.ValidateAsFunction.aValidateAsOptions[1]);
 				try 
-				{strControl=((site.classVars)((ArrayList)ColumnClass.EditAsFunction.aEditAsOptions[2])[0]).VAR_VALUE;} 
+				{strStyle=((site.classVars)((ArrayList)ColumnClass.EditAsFunction.aEditAsOptions[2])[0]).VAR_VALUE;} 
 				catch (Exception) {}
-				ControlClient=ControlClient.Replace("[REPLACE_STYLE]",strControl);
+				ControlClient=ControlClient.Replace("[REPLACE_STYLE]",strStyle);
 				ControlClient=ControlClient.Replace("[REPLACE_MAXLENGTH]",ColumnClass.MaxLength);
 				ControlClient=ControlClient.Replace("[REPLACE_DATEFORMAT]",site.CurrentSite.DateFormat);
 				ControlClient=ControlClient.Replace("[REPLACE_NULLABLE]",ColumnClass.FieldIsNullable.ToString().ToLower());
@@ -1644,7 +1641,7 @@ namespace WELVATO.CMSCreator2
 				ControlServer=ControlServer.Replace("[REPLACE_PARSEDCOLUMNNAME]",ParsedColumnName);
 				ControlServer=ControlServer.Replace("[REPLACE_SQL]",ColumnClass.CustomQuery.sSelect);//replace column SQL - for labels etc on server side
 				ControlServer=ControlServer.Replace("[REPLACE_NULLABLE]",ColumnClass.FieldIsNullable.ToString().ToLower());
-				ControlServer=ControlServer.Replace("[REPLACE_DATATYPE]",GetDBType(ColumnClass.sBackupDataType.ToString()));
+				ControlServer=ControlServer.Replace("[REPLACE_DATATYPE]",GetDBType(ColumnClass.sBackupDataType));
 				ControlServer=ControlServer.Replace("[REPLACE_PRECISION]",ColumnClass.Precision.ToString());
 				ControlServer=ControlServer.Replace("[REPLACE_SCALE]",ColumnClass.Scale.ToString());
 				ControlServer=ControlServer.Replace("[REPLACE_MAXLENGTH]",ColumnClass.MaxLength);
@@ -1656,7 +1653,7 @@ namespace WELVATO.CMSCreator2
 				ValidationServer=ValidationServer.Replace("[REPLACE_PARSEDCOLUMNNAME]",ParsedColumnName);
 				ValidationServer=ValidationServer.Replace("[REPLACE_SQL]",ColumnClass.CustomQuery.sSelect);//replace column SQL - for labels etc on server side
 				ValidationServer=ValidationServer.Replace("[REPLACE_NULLABLE]",ColumnClass.FieldIsNullable.ToString().ToLower());
-				ValidationServer=ValidationServer.Replace("[REPLACE_DATATYPE]",GetDBType(ColumnClass.sBackupDataType.ToString()));
+				ValidationServer=ValidationServer.Replace("[REPLACE_DATATYPE]",GetDBType(ColumnClass.sBackupDataType));
 				ValidationServer=ValidationServer.Replace("[REPLACE_PRECISION]",ColumnClass.Precision.ToString());
 				ValidationServer=ValidationServer.Replace("[REPLACE_SCALE]",ColumnClass.Scale.ToString());
 				ValidationServer=ValidationServer.Replace("[REPLACE_MAXLENGTH]",ColumnClass.MaxLength);
@@ -1688,7 +1685,7 @@ namespace WELVATO.CMSCreator2
 				ASCXPageCS=MergeInsertCodeFields(ASCXPageCS,ValidationServer,true);
 				ControlClient=ControlClient.Replace("MaxLength=\"\"","");//replace blank controls
 			}else{
-				ControlClient=GetTempDisplayMethod(ColumnClass,ref ASCXPageCS,ParsedColumnName,"Insert");//base table is now optional column for new tables
+				ControlClient=GetReadOnlyDisplayMethod(ColumnClass,ref ASCXPageCS,ParsedColumnName,"Insert");//base table is now optional column for new tables
 			}
 			return ControlClient+ValidationControl;
 		}
@@ -1712,17 +1709,16 @@ namespace WELVATO.CMSCreator2
 			}
 			#region formatting variables
 			
-			string BaseColumnName=ColumnClass.ColumnName;
 			string ControlName=MakeSafe(ColumnClass.ColumnName)+"_Search";
 			#endregion
 			string ControlClient="";
 			string ControlServer="";
-			string strControl="";
+			string strStyle="";
 
 			if (ColumnClass.IncludeInSearch )
 			{
 				//specification of either search control
-				ControlServer=site.CurrentSite.getMethodServerCode(int.Parse(ColumnClass.EditAsFunction.FormatMethodIndex.ToString()));
+				ControlServer=site.CurrentSite.getMethodServerCode(ColumnClass.EditAsFunction.FormatMethodIndex);
 				
 				ControlClient=GetSnippet(ControlServer,"SEARCH_CONTROL",false);
 				
@@ -1730,10 +1726,10 @@ namespace WELVATO.CMSCreator2
 				ControlServer=MergeCustomSettings(ControlServer,(ArrayList)ColumnClass.EditAsFunction.aEditAsOptions[1]);
 				try 
 				{
-					strControl=((site.classVars)((ArrayList)ColumnClass.EditAsFunction.aEditAsOptions[2])[0]).VAR_VALUE;
+					strStyle=((site.classVars)((ArrayList)ColumnClass.EditAsFunction.aEditAsOptions[2])[0]).VAR_VALUE;
 				} 
 				catch (Exception) {}
-				ControlClient=ControlClient.Replace("[REPLACE_STYLE]",strControl);
+				ControlClient=ControlClient.Replace("[REPLACE_STYLE]",strStyle);
 				ControlClient=ControlClient.Replace("[REPLACE_MAXLENGTH]",ColumnClass.MaxLength);
 				ControlClient=ControlClient.Replace("[REPLACE_DATEFORMAT]",site.CurrentSite.DateFormat);
 				ControlClient=ControlClient.Replace("[REPLACE_NULLABLE]",ColumnClass.FieldIsNullable.ToString().ToLower());
@@ -1745,7 +1741,7 @@ namespace WELVATO.CMSCreator2
 				ControlServer=ControlServer.Replace("[REPLACE_SQL]",ColumnClass.CustomQuery.sSelect);//replace column SQL - for labels etc on server side
 				ControlServer=ControlServer.Replace("[REPLACE_NULLABLE]",ColumnClass.FieldIsNullable.ToString().ToLower());
 				ControlServer=ControlServer.Replace("[REPLACE_MAXLENGTH]",ColumnClass.MaxLength);
-				ControlServer=ControlServer.Replace("[REPLACE_DATATYPE]",GetDBType(ColumnClass.sBackupDataType.ToString()));
+				ControlServer=ControlServer.Replace("[REPLACE_DATATYPE]",GetDBType(ColumnClass.sBackupDataType));
 				ControlServer=ControlServer.Replace("[REPLACE_DISPLAYAS]",ColumnClass.DisplayColumnAs);
 				
 				ControlServer=ControlServer.Replace("[REPLACE_ID]",ControlName);

@@ -81,10 +81,10 @@ namespace [REPLACE_NAMESPACE]
 			string s = v as string;
 			if (s != null && !isOriginalValue)
 			{
-				bool text = type == OdbcType.Char || type == OdbcType.NChar || type == OdbcType.VarChar || type == OdbcType.NVarChar || type == OdbcType.Text || type == OdbcType.NText;
-				if (s.Trim() == "" && (nullable || !text))
+				bool isText = type == OdbcType.Char || type == OdbcType.NChar || type == OdbcType.VarChar || type == OdbcType.NVarChar || type == OdbcType.Text || type == OdbcType.NText;
+				if (s.Trim() == "" && (nullable || !isText))
 					v = DBNull.Value;
-				else if (!text)
+				else if (!isText)
 				{
 					try
 					{

@@ -16,7 +16,7 @@ namespace WELVATO.CMSCreator2
 	{
 		private System.Windows.Forms.ListBox lbVars;
 		private System.Windows.Forms.TextBox tbVar;
-		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button btnAdd;
 		private System.Windows.Forms.Button btnDelete;
 		private System.Windows.Forms.Button btnClose;
 
@@ -62,7 +62,7 @@ namespace WELVATO.CMSCreator2
 		{
 			this.lbVars = new System.Windows.Forms.ListBox();
 			this.tbVar = new System.Windows.Forms.TextBox();
-			this.button1 = new System.Windows.Forms.Button();
+			this.btnAdd = new System.Windows.Forms.Button();
 			this.btnDelete = new System.Windows.Forms.Button();
 			this.btnClose = new System.Windows.Forms.Button();
 			this.SuspendLayout();
@@ -82,14 +82,14 @@ namespace WELVATO.CMSCreator2
 			this.tbVar.TabIndex = 1;
 			this.tbVar.Text = "";
 			// 
-			// button1
+			// btnAdd
 			// 
-			this.button1.Location = new System.Drawing.Point(168, 176);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(40, 23);
-			this.button1.TabIndex = 2;
-			this.button1.Text = "Add";
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.btnAdd.Location = new System.Drawing.Point(168, 176);
+			this.btnAdd.Name = "btnAdd";
+			this.btnAdd.Size = new System.Drawing.Size(40, 23);
+			this.btnAdd.TabIndex = 2;
+			this.btnAdd.Text = "Add";
+			this.btnAdd.Click += new System.EventHandler(this.btnAdd_Click);
 			// 
 			// btnDelete
 			// 
@@ -114,7 +114,7 @@ namespace WELVATO.CMSCreator2
 			this.ClientSize = new System.Drawing.Size(274, 234);
 			this.Controls.Add(this.btnClose);
 			this.Controls.Add(this.btnDelete);
-			this.Controls.Add(this.button1);
+			this.Controls.Add(this.btnAdd);
 			this.Controls.Add(this.tbVar);
 			this.Controls.Add(this.lbVars);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
@@ -159,12 +159,12 @@ namespace WELVATO.CMSCreator2
 
 			foreach(scriptEditor.varCollection vc in this.alVars)
 			{
-				DataRow drBlah = this.dtVars.NewRow();
+				DataRow drVar = this.dtVars.NewRow();
 
-				drBlah[colVars] = vc.sVariable;
-				drBlah[colVarDisplay] = vc.sVariable;
+				drVar[colVars] = vc.sVariable;
+				drVar[colVarDisplay] = vc.sVariable;
 
-				this.dtVars.Rows.Add(drBlah);
+				this.dtVars.Rows.Add(drVar);
 			}
 
 			// Value and Display both hold the variable name; delete matches XML elements against
@@ -179,7 +179,7 @@ namespace WELVATO.CMSCreator2
 			this.listVars();
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void btnAdd_Click(object sender, System.EventArgs e)
 		{
 			if(this.tbVar.Text.Trim() == "")
 			{
@@ -187,25 +187,25 @@ namespace WELVATO.CMSCreator2
 				return;
 			}
 
-			int iServerClient;
+			int iMethodID;
 
 			// The parent node's Tag must parse as an integer; it identifies the method entry to
 			// edit.
-			iServerClient = int.Parse(scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString());
+			iMethodID = int.Parse(scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString());
 			XmlDocument xmlDoc = scriptEditor.Editor.DocMethods;
 
 			// The document's second child node is taken as the container of method entries.
 			XmlNode xNode = xmlDoc.ChildNodes[1];
-			int i = 0;
+			int elementIndex = 0;
 			// How many siblings past a method's first child the variables node sits: 5 for client,
 			// 6 for server. Any other tag leaves 0, so the first child is used.
 			switch(scriptEditor.Editor.tvExplorer.SelectedNode.Tag.ToString().ToUpper())
 			{
 				case "CLIENT":
-					i = 5;
+					elementIndex = 5;
 					break;
 				case "SERVER":
-					i = 6;
+					elementIndex = 6;
 					break;
 			}
 			foreach(XmlNode xNodeSub in xNode)
@@ -215,24 +215,24 @@ namespace WELVATO.CMSCreator2
 				XmlNode child = (XmlNode)eNumSub.Current;
 				// A method entry is matched when its first child's text equals the parent Tag,
 				// compared as text.
-				if(child.InnerText.ToString() == iServerClient.ToString())
+				if(child.InnerText == iMethodID.ToString())
 				{
-					for(int j = 0; j < i; j++)
+					for(int j = 0; j < elementIndex; j++)
 						eNumSub.MoveNext();
 
 
 					child = (XmlNode)eNumSub.Current;
 					// Each variable is stored as three adjacent elements, Variable, DefaultValue,
 					// HelpText, in that order; delete walks the list in steps of three.
-					XmlElement vari = xmlDoc.CreateElement("Variable");
-					vari.InnerText = this.tbVar.Text.ToString();
-					child.AppendChild(vari);
-					XmlElement vari2 = xmlDoc.CreateElement("DefaultValue");
-					vari2.InnerText = "";
-					child.AppendChild(vari2);
-					XmlElement vari3 = xmlDoc.CreateElement("HelpText");
-					vari3.InnerText = "";
-					child.AppendChild(vari3);
+					XmlElement variable = xmlDoc.CreateElement("Variable");
+					variable.InnerText = this.tbVar.Text;
+					child.AppendChild(variable);
+					XmlElement defaultValue = xmlDoc.CreateElement("DefaultValue");
+					defaultValue.InnerText = "";
+					child.AppendChild(defaultValue);
+					XmlElement helpText = xmlDoc.CreateElement("HelpText");
+					helpText.InnerText = "";
+					child.AppendChild(helpText);
 					break;
 				}
 			}
@@ -240,7 +240,7 @@ namespace WELVATO.CMSCreator2
 			//// also added in vars ArrayList, Datasets etc....
 			scriptEditor.varCollection vNewVar = new scriptEditor.varCollection();
 			// Runs whether or not a method entry matched above.
-			vNewVar.sVariable = this.tbVar.Text.ToString();
+			vNewVar.sVariable = this.tbVar.Text;
 			vNewVar.sDefaultValue = "" ;
 			vNewVar.sHelpText = "";
 			this.alVars.Add(vNewVar);
@@ -258,18 +258,18 @@ namespace WELVATO.CMSCreator2
 		{
 			if(this.lbVars.Items.Count > 0)
 			{
-				int iServerClient = int.Parse(scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString());
+				int iMethodID = int.Parse(scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString());
 				XmlDocument xmlDoc = scriptEditor.Editor.DocMethods;
 
 				XmlNode xNode = xmlDoc.ChildNodes[1];
-				int i = 0;
+				int elementIndex = 0;
 				switch(scriptEditor.Editor.tvExplorer.SelectedNode.Tag.ToString().ToUpper())
 				{
 					case "CLIENT":
-						i = 5;
+						elementIndex = 5;
 						break;
 					case "SERVER":
-						i = 6;
+						elementIndex = 6;
 						break;
 				}
 				foreach(XmlNode xNodeSub in xNode)
@@ -277,9 +277,9 @@ namespace WELVATO.CMSCreator2
 					IEnumerator eNumSub = xNodeSub.GetEnumerator();
 					eNumSub.MoveNext();
 					XmlNode child = (XmlNode)eNumSub.Current;
-					if(child.InnerText.ToString() == iServerClient.ToString())
+					if(child.InnerText == iMethodID.ToString())
 					{
-						for(int j = 0; j < i; j++)
+						for(int j = 0; j < elementIndex; j++)
 							eNumSub.MoveNext();
 
 						XmlNode xNodeVars = (XmlNode)eNumSub.Current;

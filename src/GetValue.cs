@@ -112,9 +112,9 @@ namespace WELVATO.CMSCreator2
 			GetValue iGetValue = new GetValue();
 			iGetValue.lblPrompt.Text = prompt;
 			iGetValue.ShowDialog();
-			string a = iGetValue.bOkay ? iGetValue.tbValue.Text : "";
+			string sValue = iGetValue.bOkay ? iGetValue.tbValue.Text : "";
 			iGetValue.Dispose();
-			return a;
+			return sValue;
 		}
 
 		private void btnOkay_Click(object sender, System.EventArgs e)

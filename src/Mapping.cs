@@ -192,11 +192,11 @@ namespace WELVATO.CMSCreator2
 			// the default method for each kind. An unmatched parent tag leaves the index at 0, so
 			// the name node itself is read.
 			int intmethodid = int.Parse(scriptEditor.Editor.tvExplorer.SelectedNode.Tag.ToString());
-            string method = scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString();
+            string methodtype = scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString();
 			lblMethod.Text = "Method : " + scriptEditor.Editor.tvExplorer.SelectedNode.Text.ToString();
 	
 			int methodindex = 0;
-			switch(method)
+			switch(methodtype)
 			{
 				case "DISPLAY" : 
 					methodindex=1;
@@ -230,24 +230,24 @@ namespace WELVATO.CMSCreator2
 				IEnumerator colenum = x.GetEnumerator();
 			
                 colenum.MoveNext();
-                XmlNode NDisplay = (XmlNode)colenum.Current;
-				strValue = NDisplay.InnerText.ToString();
+                XmlNode nodTemp = (XmlNode)colenum.Current;
+				strValue = nodTemp.InnerText;
 				for(int i=0;i<methodindex;i++)
 				{
 					colenum.MoveNext();
 				}
-				NDisplay = (XmlNode)colenum.Current;
+				nodTemp = (XmlNode)colenum.Current;
 			
 				// A non-numeric child fails int.Parse and is skipped, so it never marks the type
 				// as mapped.
-				IEnumerator en = NDisplay.GetEnumerator();
+				IEnumerator en = nodTemp.GetEnumerator();
 				bool blnMapped = false;
 				while(en.MoveNext())
 				{
 					XmlNode child = (XmlNode)en.Current;
 					try
 					{
-						if(int.Parse(child.InnerText.ToString()) == intmethodid)
+						if(int.Parse(child.InnerText) == intmethodid)
 						{
 							blnMapped = true;
 							break;
@@ -322,8 +322,8 @@ namespace WELVATO.CMSCreator2
 				IEnumerator colenum = x.GetEnumerator();
 			
                 colenum.MoveNext();
-                XmlNode NDisplay = (XmlNode)colenum.Current;
-				strValue = NDisplay.InnerText.ToString();
+                XmlNode nodTemp = (XmlNode)colenum.Current;
+				strValue = nodTemp.InnerText;
 				if(strValue==lbAvailable.SelectedValue.ToString())
 				{
 				 
@@ -331,10 +331,10 @@ namespace WELVATO.CMSCreator2
 					{
 						colenum.MoveNext();
 					}
-					NDisplay = (XmlNode)colenum.Current;
+					nodTemp = (XmlNode)colenum.Current;
 					System.Xml.XmlElement xml = scriptEditor.Editor.DocColumnTypes.CreateElement(method);
 					xml.InnerText = methodid.ToString();
-					NDisplay.AppendChild(xml);
+					nodTemp.AppendChild(xml);
 					break;
 				}
 
@@ -347,8 +347,7 @@ namespace WELVATO.CMSCreator2
 			dr[1] = lbAvailable.SelectedValue.ToString();
 			dtMapped.Rows.Add(dr);
 		
-			DataRow dr1 = dtAvailable.Rows[lbAvailable.SelectedIndex];
-			dr1.Delete();
+			dtAvailable.Rows[lbAvailable.SelectedIndex].Delete();
 			lbAvailable.Refresh();
 			lbMapped.Refresh();
 			scriptEditor.Editor.bNeedsSave = true;
@@ -386,8 +385,8 @@ namespace WELVATO.CMSCreator2
                 IEnumerator colenum = x.GetEnumerator();
 
                 colenum.MoveNext();
-                XmlNode NDisplay = (XmlNode)colenum.Current;
-				strValue = NDisplay.InnerText.ToString();
+                XmlNode nodTemp = (XmlNode)colenum.Current;
+				strValue = nodTemp.InnerText;
 			
 				if(strValue==lbMapped.SelectedValue.ToString())
 				{
@@ -396,16 +395,16 @@ namespace WELVATO.CMSCreator2
 					{
 						colenum.MoveNext();
 					}
-					NDisplay = (XmlNode)colenum.Current;
+					nodTemp = (XmlNode)colenum.Current;
 					
-					IEnumerator en = NDisplay.GetEnumerator();
+					IEnumerator en = nodTemp.GetEnumerator();
 					while(en.MoveNext())
 					{
 						XmlNode child = (XmlNode)en.Current;
 						// Only the first child matching this method id is removed.
-						if (child.InnerText.ToString() == intmethodid.ToString())
+						if (child.InnerText == intmethodid.ToString())
 						{
-							NDisplay.RemoveChild(child);
+							nodTemp.RemoveChild(child);
 							break;
 						}
 
@@ -416,12 +415,12 @@ namespace WELVATO.CMSCreator2
 					{
 						colenum.MoveNext();
 					}
-					NDisplay = (XmlNode)colenum.Current;
+					nodTemp = (XmlNode)colenum.Current;
 					// The default is cleared here so that a type keeps no default for a method
 					// that is no longer mapped to it.
-					if(NDisplay.InnerText==intmethodid.ToString())
+					if(nodTemp.InnerText==intmethodid.ToString())
 					{
-						NDisplay.InnerText = "";
+						nodTemp.InnerText = "";
 						break;
 					}
 					else
@@ -436,8 +435,7 @@ namespace WELVATO.CMSCreator2
 			dtAvailable.Rows.Add(dr);
 		
 			// As in btnAdd_Click, the row is deleted only after its value has been read.
-			DataRow dr1 = dtMapped.Rows[lbMapped.SelectedIndex];
-			dr1.Delete();
+			dtMapped.Rows[lbMapped.SelectedIndex].Delete();
 			lbAvailable.Refresh();
 			lbMapped.Refresh();
 			scriptEditor.Editor.bNeedsSave = true;
@@ -491,8 +489,8 @@ namespace WELVATO.CMSCreator2
                 IEnumerator colenum = x.GetEnumerator();
 
                 colenum.MoveNext();
-                XmlNode NDisplay = (XmlNode)colenum.Current;
-				strValue = NDisplay.InnerText.ToString();
+                XmlNode nodTemp = (XmlNode)colenum.Current;
+				strValue = nodTemp.InnerText;
 			
 				if(strValue==lbMapped.SelectedValue.ToString())
 				{
@@ -501,14 +499,14 @@ namespace WELVATO.CMSCreator2
 					{
 						colenum.MoveNext();
 					}
-					NDisplay = (XmlNode)colenum.Current;
+					nodTemp = (XmlNode)colenum.Current;
 					if(cbDefault.Checked)
 					{
-						NDisplay.InnerText = intmethodid.ToString();
+						nodTemp.InnerText = intmethodid.ToString();
 					}
 					else
 					{
-						NDisplay.InnerText = "";
+						nodTemp.InnerText = "";
 					}
 					scriptEditor.Editor.bNeedsSave = true;
 					break;
@@ -549,8 +547,8 @@ namespace WELVATO.CMSCreator2
                 IEnumerator colenum = x.GetEnumerator();
               
                 colenum.MoveNext();
-                XmlNode NDisplay = (XmlNode)colenum.Current;
-				strValue = NDisplay.InnerText.ToString();
+                XmlNode nodTemp = (XmlNode)colenum.Current;
+				strValue = nodTemp.InnerText;
 			
 				if(strValue==lbMapped.SelectedValue.ToString())
 				{
@@ -559,12 +557,12 @@ namespace WELVATO.CMSCreator2
 					{
 						colenum.MoveNext();
 					}
-					NDisplay = (XmlNode)colenum.Current;
+					nodTemp = (XmlNode)colenum.Current;
 				
 					try
 					{
 
-						if(NDisplay.InnerText.ToString() == intmethodid.ToString())
+						if(nodTemp.InnerText == intmethodid.ToString())
 						{
 							cbDefault.Checked = true;
 						}

@@ -175,7 +175,7 @@ namespace WELVATO.CMSCreator2
 
 					en.MoveNext();
 					XmlNode xnScriptID = (XmlNode)en.Current;
-					if(xnScriptID.InnerText.ToString() == MethodID.ToString())
+					if(xnScriptID.InnerText == MethodID.ToString())
 					{
 						// The element right after the ID is the name element, so this relies on
 						// that fixed child order.
@@ -212,7 +212,7 @@ namespace WELVATO.CMSCreator2
 
 					en.MoveNext();
 					XmlNode xnScriptID = (XmlNode)en.Current;
-					if(xnScriptID.InnerText.ToString() == MethodID.ToString())
+					if(xnScriptID.InnerText == MethodID.ToString())
 					{
 						// Eight more MoveNext calls after the ID land on the ninth child of the
 						// record. Adding, removing or reordering record children moves the flag to

@@ -72,15 +72,15 @@ namespace WELVATO.CMSCreator2 {
 		private TD.SandBar.ContainerBarClientPanel containerBarClientPanel1;
 		private System.Windows.Forms.PropertyGrid pgExplorer;
 		private TD.SandBar.MenuBar menuBar1;
-		private TD.SandBar.MenuBarItem menuItem1;
-		private TD.SandBar.MenuButtonItem menuItem2;
-		private TD.SandBar.MenuButtonItem menuItem3;
+		private TD.SandBar.MenuBarItem miFile;
+		private TD.SandBar.MenuButtonItem miSave;
+		private TD.SandBar.MenuButtonItem miClose;
 		internal System.Windows.Forms.TreeView tvExplorer;
 		private System.Windows.Forms.Panel panel7;
 		private System.Windows.Forms.Splitter splitter3;
 		private System.Windows.Forms.Label label3;
-		private TD.SandBar.MenuBarItem menuBarItem1;
-		private TD.SandBar.MenuButtonItem menuButtonItem1;
+		private TD.SandBar.MenuBarItem miHelp;
+		private TD.SandBar.MenuButtonItem miHelpFile;
 
 
 		public scriptEditor() {
@@ -123,9 +123,9 @@ namespace WELVATO.CMSCreator2 {
 			this.containerBarClientPanel1 = new TD.SandBar.ContainerBarClientPanel();
 			this.pgExplorer = new System.Windows.Forms.PropertyGrid();
 			this.menuBar1 = new TD.SandBar.MenuBar();
-			this.menuItem1 = new TD.SandBar.MenuBarItem();
-			this.menuItem2 = new TD.SandBar.MenuButtonItem();
-			this.menuItem3 = new TD.SandBar.MenuButtonItem();
+			this.miFile = new TD.SandBar.MenuBarItem();
+			this.miSave = new TD.SandBar.MenuButtonItem();
+			this.miClose = new TD.SandBar.MenuButtonItem();
 			this.imageList1 = new System.Windows.Forms.ImageList(this.components);
 			this.splitter1 = new System.Windows.Forms.Splitter();
 			this.panel2 = new System.Windows.Forms.Panel();
@@ -150,8 +150,8 @@ namespace WELVATO.CMSCreator2 {
 			this.leftSandBarDock = new TD.SandBar.ToolBarContainer();
 			this.rightSandBarDock = new TD.SandBar.ToolBarContainer();
 			this.topSandBarDock = new TD.SandBar.ToolBarContainer();
-			this.menuBarItem1 = new TD.SandBar.MenuBarItem();
-			this.menuButtonItem1 = new TD.SandBar.MenuButtonItem();
+			this.miHelp = new TD.SandBar.MenuBarItem();
+			this.miHelpFile = new TD.SandBar.MenuButtonItem();
 			((System.ComponentModel.ISupportInitialize) (this.pnlTop)).BeginInit();
 			((System.ComponentModel.ISupportInitialize) (this.pnlBottom)).BeginInit();
 			this.panel1.SuspendLayout();
@@ -269,8 +269,8 @@ namespace WELVATO.CMSCreator2 {
 			// menuBar1
 			// 
 			this.menuBar1.Buttons.AddRange(new TD.SandBar.ToolbarItemBase[] {
-																				this.menuItem1,
-																				this.menuBarItem1});
+																				this.miFile,
+																				this.miHelp});
 			this.menuBar1.Guid = new System.Guid("8eb9d0c1-28b8-4c6b-8ad7-e21e3e4d1622");
 			this.menuBar1.ImageList = this.imageList1;
 			this.menuBar1.Location = new System.Drawing.Point(0, 0);
@@ -278,23 +278,23 @@ namespace WELVATO.CMSCreator2 {
 			this.menuBar1.Size = new System.Drawing.Size(888, 24);
 			this.menuBar1.TabIndex = 0;
 			// 
-			// menuItem1
+			// miFile
 			// 
-			this.menuItem1.MenuItems.AddRange(new TD.SandBar.MenuButtonItem[] {
-																				  this.menuItem2,
-																				  this.menuItem3});
-			this.menuItem1.Text = "&File";
+			this.miFile.MenuItems.AddRange(new TD.SandBar.MenuButtonItem[] {
+																				  this.miSave,
+																				  this.miClose});
+			this.miFile.Text = "&File";
 			// 
-			// menuItem2
+			// miSave
 			// 
-			this.menuItem2.ImageIndex = 0;
-			this.menuItem2.Text = "&Save";
-			this.menuItem2.Activate += new System.EventHandler(this.menuItem2_Click);
+			this.miSave.ImageIndex = 0;
+			this.miSave.Text = "&Save";
+			this.miSave.Activate += new System.EventHandler(this.miSave_Click);
 			// 
-			// menuItem3
+			// miClose
 			// 
-			this.menuItem3.Text = "&Close";
-			this.menuItem3.Activate += new System.EventHandler(this.menuItem3_Click);
+			this.miClose.Text = "&Close";
+			this.miClose.Activate += new System.EventHandler(this.miClose_Click);
 			// 
 			// imageList1
 			// 
@@ -520,16 +520,16 @@ namespace WELVATO.CMSCreator2 {
 			this.topSandBarDock.Size = new System.Drawing.Size(888, 0);
 			this.topSandBarDock.TabIndex = 7;
 			// 
-			// menuBarItem1
+			// miHelp
 			// 
-			this.menuBarItem1.MenuItems.AddRange(new TD.SandBar.MenuButtonItem[] {
-																					 this.menuButtonItem1});
-			this.menuBarItem1.Text = "Help";
+			this.miHelp.MenuItems.AddRange(new TD.SandBar.MenuButtonItem[] {
+																					 this.miHelpFile});
+			this.miHelp.Text = "Help";
 			// 
-			// menuButtonItem1
+			// miHelpFile
 			// 
-			this.menuButtonItem1.Text = "&Help";
-			this.menuButtonItem1.Activate += new System.EventHandler(this.menuButtonItem1_Activate);
+			this.miHelpFile.Text = "&Help";
+			this.miHelpFile.Activate += new System.EventHandler(this.miHelpFile_Activate);
 			// 
 			// scriptEditor
 			// 
@@ -581,20 +581,20 @@ namespace WELVATO.CMSCreator2 {
 			XmlNode nodMethod, nodTemp;
 			IEnumerator ienMethods = nodMethods.GetEnumerator();
 			// main explorer node
-			TreeNode n2 = new TreeNode();
-			n2.Text = "Display Methods";
-			n2.Tag = "DISPLAY";
-			tvExplorer.Nodes.Add(n2);
+			TreeNode ntDisplay = new TreeNode();
+			ntDisplay.Text = "Display Methods";
+			ntDisplay.Tag = "DISPLAY";
+			tvExplorer.Nodes.Add(ntDisplay);
 
-			TreeNode n3 = new TreeNode();
-			n3.Text = "Edit Methods";
-			n3.Tag = "EDIT";
-			tvExplorer.Nodes.Add(n3);
+			TreeNode ntEdit = new TreeNode();
+			ntEdit.Text = "Edit Methods";
+			ntEdit.Tag = "EDIT";
+			tvExplorer.Nodes.Add(ntEdit);
 
-			TreeNode n4 = new TreeNode();
-			n4.Text = "Validate Methods";
-			n4.Tag = "VALIDATE";
-			tvExplorer.Nodes.Add(n4);
+			TreeNode ntValidate = new TreeNode();
+			ntValidate.Text = "Validate Methods";
+			ntValidate.Tag = "VALIDATE";
+			tvExplorer.Nodes.Add(ntValidate);
 
 			// Each method's children are read by position, not by name: index 0 is the ID, 1 the
 			// name, 2 the type. Reordering the elements in methods.xml breaks every lookup here
@@ -606,45 +606,45 @@ namespace WELVATO.CMSCreator2 {
 				nodTemp = (XmlNode) ienMethodChild.Current;
 				// int.Parse throws on a blank or non-numeric ID, so a single bad method entry
 				// stops the whole tree from loading.
-				int iMethodID = int.Parse(nodTemp.InnerText.ToString());
+				int iMethodID = int.Parse(nodTemp.InnerText);
 				ienMethodChild.MoveNext();
 				nodTemp = (XmlNode) ienMethodChild.Current;
-				string sMethodName = nodTemp.InnerText.ToString();
+				string sMethodName = nodTemp.InnerText;
 				ienMethodChild.MoveNext();
 				nodTemp = (XmlNode) ienMethodChild.Current;
-				string sMethodType = nodTemp.InnerText.ToString();
+				string sMethodType = nodTemp.InnerText;
 
-				TreeNode n, ntCode;
-				n = new TreeNode();
-				n.Text = sMethodName;
-				n.Tag = iMethodID.ToString();
+				TreeNode ntMethod, ntCode;
+				ntMethod = new TreeNode();
+				ntMethod.Text = sMethodName;
+				ntMethod.Tag = iMethodID.ToString();
 
 					// These are the nodes where the code generated for the selected method is stored.
 					ntCode = new TreeNode();
 					ntCode.Tag = "CLIENT";
 					ntCode.ForeColor = Color.OrangeRed;
 					ntCode.Text = "Client Code";
-					n.Nodes.Add(ntCode);
+					ntMethod.Nodes.Add(ntCode);
 
 					ntCode = new TreeNode();
 					ntCode.Tag = "SERVER";
 					ntCode.ForeColor = Color.OrangeRed;
 					ntCode.Text = "Server Code";
-					n.Nodes.Add(ntCode);
+					ntMethod.Nodes.Add(ntCode);
 
 				// A type other than DISPLAY, EDIT or VALIDATE (compared case-insensitively)
 				// matches no case, so that method is read but never shown in the tree.
 				switch (sMethodType.ToUpper()) {
 					case "DISPLAY": {
-						n2.Nodes.Add(n);
+						ntDisplay.Nodes.Add(ntMethod);
 						break;
 					}
 					case "EDIT": {
-						n3.Nodes.Add(n);
+						ntEdit.Nodes.Add(ntMethod);
 						break;
 					}
 					case "VALIDATE": {
-						n4.Nodes.Add(n);
+						ntValidate.Nodes.Add(ntMethod);
 						break;
 					}
 				}
@@ -695,8 +695,8 @@ namespace WELVATO.CMSCreator2 {
 			Regex regex = new Regex("\\n");
 			string[] strLines = regex.Split(strCode);
 
-			foreach (string iCounter in strLines)
-				this.ParseLine(iCounter);
+			foreach (string strLine in strLines)
+				this.ParseLine(strLine);
 
 			// The line break ParseLine put after the last line is taken off the box, so code that
 			// is shown and saved again does not grow a blank line each time; the catch absorbs the
@@ -792,8 +792,7 @@ namespace WELVATO.CMSCreator2 {
 						alStyle = getMethodElements(
 						          	int.Parse(tvExplorer.SelectedNode.Parent.Tag.ToString()), 7);
 						if (alStyle.Count > 0) {
-							varCollection tmp = (varCollection)alStyle[0];
-							this.tbStyle.Text = tmp.sDefaultValue;
+							this.tbStyle.Text = ((varCollection)alStyle[0]).sDefaultValue;
 						}
 						else
 							this.tbStyle.Text = "";
@@ -892,7 +891,7 @@ namespace WELVATO.CMSCreator2 {
 		internal string getMethodName(int iMethodID) {
 			XmlNode nodMethods, nodMethod, nodTemp;
 
-			nodMethods = (XmlNode)DocMethods.ChildNodes[1];
+			nodMethods = DocMethods.ChildNodes[1];
 			IEnumerator ienMethods = nodMethods.GetEnumerator();
 			string sMethodName = "";
 
@@ -901,10 +900,10 @@ namespace WELVATO.CMSCreator2 {
 				IEnumerator ienMethodChild = nodMethod.GetEnumerator();
 				ienMethodChild.MoveNext();
 				nodTemp = (XmlNode)ienMethodChild.Current;
-				if (nodTemp.InnerText.ToString() == iMethodID.ToString()) {
+				if (nodTemp.InnerText == iMethodID.ToString()) {
 					ienMethodChild.MoveNext();
 					nodTemp = (XmlNode)ienMethodChild.Current;
-					sMethodName = nodTemp.InnerText.ToString();
+					sMethodName = nodTemp.InnerText;
 					return sMethodName;
 				}
 			}
@@ -918,7 +917,7 @@ namespace WELVATO.CMSCreator2 {
 		internal string getMethodElement(int iMethodID, int iElementIndex) {
 			XmlNode nodMethods, nodMethod, nodTemp;
 
-			nodMethods = (XmlNode)DocMethods.ChildNodes[1];
+			nodMethods = DocMethods.ChildNodes[1];
 			IEnumerator ienMethods = nodMethods.GetEnumerator();
 			string sMethodElement = "";
 
@@ -927,11 +926,11 @@ namespace WELVATO.CMSCreator2 {
 				IEnumerator ienMethodChild = nodMethod.GetEnumerator();
 				ienMethodChild.MoveNext();
 				nodTemp = (XmlNode)ienMethodChild.Current;
-				if (nodTemp.InnerText.ToString() == iMethodID.ToString()) {
+				if (nodTemp.InnerText == iMethodID.ToString()) {
 					for (int i = 0; i < iElementIndex; i++)
 						ienMethodChild.MoveNext();
 					nodTemp = (XmlNode)ienMethodChild.Current;
-					sMethodElement = nodTemp.InnerText.ToString();
+					sMethodElement = nodTemp.InnerText;
 					return sMethodElement;
 				}
 			}
@@ -945,7 +944,7 @@ namespace WELVATO.CMSCreator2 {
 		internal ArrayList getMethodElements(int iMethodID, int iElementIndex) {
 			XmlNode nodMethods, nodMethod, nodTemp;
 
-			nodMethods = (XmlNode)DocMethods.ChildNodes[1];
+			nodMethods = DocMethods.ChildNodes[1];
 			IEnumerator ienMethods = nodMethods.GetEnumerator();
 			IEnumerator ienVariables;
 
@@ -955,7 +954,7 @@ namespace WELVATO.CMSCreator2 {
 				IEnumerator ienMethodChild = nodMethod.GetEnumerator();
 				ienMethodChild.MoveNext();
 				nodTemp = (XmlNode)ienMethodChild.Current;
-				if (nodTemp.InnerText.ToString() == iMethodID.ToString()) {
+				if (nodTemp.InnerText == iMethodID.ToString()) {
 					for (int i = 0; i < iElementIndex; i++)
 						ienMethodChild.MoveNext();
 					nodTemp = (XmlNode)ienMethodChild.Current;
@@ -963,13 +962,13 @@ namespace WELVATO.CMSCreator2 {
 					while (ienVariables.MoveNext()) {
 						varCollection tmp = new varCollection();
 						nodTemp = (XmlNode)ienVariables.Current;
-						tmp.sVariable = nodTemp.InnerText.ToString();
+						tmp.sVariable = nodTemp.InnerText;
 						ienVariables.MoveNext();
 						nodTemp = (XmlNode)ienVariables.Current;
-						tmp.sDefaultValue = nodTemp.InnerText.ToString();
+						tmp.sDefaultValue = nodTemp.InnerText;
 						ienVariables.MoveNext();
 						nodTemp = (XmlNode)ienVariables.Current;
-						tmp.sHelpText = nodTemp.InnerText.ToString();
+						tmp.sHelpText = nodTemp.InnerText;
 						aVariables.Add(tmp);
 					}
 					break;
@@ -983,7 +982,7 @@ namespace WELVATO.CMSCreator2 {
 		/// Writes both documents over the files they were loaded from; no copy of the old files is
 		/// kept.
 		/// </summary>
-		private void menuItem2_Click(object sender, System.EventArgs e) {
+		private void miSave_Click(object sender, System.EventArgs e) {
 			string sXmlDirectory = site.CurrentSite.InstallDirectory;
 
 			DocMethods.Save(sXmlDirectory + "\\methods.xml");
@@ -991,7 +990,7 @@ namespace WELVATO.CMSCreator2 {
 			bNeedsSave = false;
 		}
 
-		private void menuItem3_Click(object sender, System.EventArgs e) {
+		private void miClose_Click(object sender, System.EventArgs e) {
 			// close
 			Close();
 		}
@@ -1015,8 +1014,8 @@ namespace WELVATO.CMSCreator2 {
 			XmlDocument methDoc = Editor.DocMethods;
 			XmlNode methodsRootNode = methDoc.ChildNodes[1];
 			XmlNode methodNode, nodTemp;
-			IEnumerator ienMethodsGood = methodsRootNode.GetEnumerator();
-			IEnumerator ienMethods;
+			IEnumerator ienMethods = methodsRootNode.GetEnumerator();
+			IEnumerator ienMethodChild;
 			int elementIndex = 0;
 			// The tag decides which element is written. For any other tag elementIndex stays 0 and
 			// the ID element itself would be overwritten, which is why callers come here only
@@ -1029,15 +1028,15 @@ namespace WELVATO.CMSCreator2 {
 					elementIndex = 4;
 					break;
 			}
-			while (ienMethodsGood.MoveNext()) {
-				methodNode = (XmlNode)ienMethodsGood.Current;
-				ienMethods = methodNode.GetEnumerator();
-				ienMethods.MoveNext();
-				nodTemp = (XmlNode)ienMethods.Current;
-				if (nodTemp.InnerText.ToString() == iMethodID.ToString()) {
+			while (ienMethods.MoveNext()) {
+				methodNode = (XmlNode)ienMethods.Current;
+				ienMethodChild = methodNode.GetEnumerator();
+				ienMethodChild.MoveNext();
+				nodTemp = (XmlNode)ienMethodChild.Current;
+				if (nodTemp.InnerText == iMethodID.ToString()) {
 					for (int iMove = 0; iMove < elementIndex; iMove++)
-						ienMethods.MoveNext();
-					nodTemp = (XmlNode)ienMethods.Current;
+						ienMethodChild.MoveNext();
+					nodTemp = (XmlNode)ienMethodChild.Current;
 					// rtbCode.Text is saved as displayed, so the line endings ParseLine added are
 					// stored in the XML.
 					nodTemp.InnerText = Editor.rtbCode.Text;
@@ -1059,19 +1058,19 @@ namespace WELVATO.CMSCreator2 {
 			XmlDocument methDoc = Editor.DocMethods;
 			XmlNode methodsRootNode = methDoc.ChildNodes[1];
 			XmlNode methodNode, nodTemp;
-			IEnumerator ienMethodsGood = methodsRootNode.GetEnumerator();
-			IEnumerator ienMethods, ienStyle;
+			IEnumerator ienMethods = methodsRootNode.GetEnumerator();
+			IEnumerator ienMethodChild, ienStyle;
 			int elementIndex = 7;
 
-			while (ienMethodsGood.MoveNext()) {
-				methodNode = (XmlNode)ienMethodsGood.Current;
-				ienMethods = methodNode.GetEnumerator();
-				ienMethods.MoveNext();
-				nodTemp = (XmlNode)ienMethods.Current;
-				if (nodTemp.InnerText.ToString() == iMethodID.ToString()) {
+			while (ienMethods.MoveNext()) {
+				methodNode = (XmlNode)ienMethods.Current;
+				ienMethodChild = methodNode.GetEnumerator();
+				ienMethodChild.MoveNext();
+				nodTemp = (XmlNode)ienMethodChild.Current;
+				if (nodTemp.InnerText == iMethodID.ToString()) {
 					for (int iMove = 0; iMove < elementIndex; iMove++)
-						ienMethods.MoveNext();
-					nodTemp = (XmlNode)ienMethods.Current;
+						ienMethodChild.MoveNext();
+					nodTemp = (XmlNode)ienMethodChild.Current;
 					ienStyle = nodTemp.GetEnumerator();
 					ienStyle.MoveNext();
 
@@ -1081,21 +1080,21 @@ namespace WELVATO.CMSCreator2 {
 					try {
 						nodTemp = (XmlNode)ienStyle.Current;
 					} catch (Exception) {
-						XmlElement style;
-						XmlElement Variable;
-						XmlElement DefaultValue;
+						XmlElement variable;
+						XmlElement defaultValue;
+						XmlElement helpText;
 
-						style = methDoc.CreateElement("Variable");
-						style.InnerText = "STYLE_TAG";
+						variable = methDoc.CreateElement("Variable");
+						variable.InnerText = "STYLE_TAG";
 						// nodTemp still holds the VarsStyle element here, because the assignment
 						// in the try threw before it completed.
-						nodTemp.AppendChild(style);
-						Variable = methDoc.CreateElement("DefaultValue");
-						Variable.InnerText = Editor.tbStyle.Text;
-						nodTemp.AppendChild(Variable);
-						DefaultValue = methDoc.CreateElement("HelpText");
-						DefaultValue.InnerText = "CSS style code for the element.";
-						nodTemp.AppendChild(DefaultValue);
+						nodTemp.AppendChild(variable);
+						defaultValue = methDoc.CreateElement("DefaultValue");
+						defaultValue.InnerText = Editor.tbStyle.Text;
+						nodTemp.AppendChild(defaultValue);
+						helpText = methDoc.CreateElement("HelpText");
+						helpText.InnerText = "CSS style code for the element.";
+						nodTemp.AppendChild(helpText);
 						break;
 					}
 					nodTemp.InnerText = Editor.tbStyle.Text;
@@ -1119,8 +1118,8 @@ namespace WELVATO.CMSCreator2 {
 			XmlDocument methDoc = Editor.DocMethods;
 			XmlNode methodsRootNode = methDoc.ChildNodes[1];
 			XmlNode methodNode, nodTemp;
-			IEnumerator ienMethodsGood = methodsRootNode.GetEnumerator();
-			IEnumerator ienMethods, ienVars;
+			IEnumerator ienMethods = methodsRootNode.GetEnumerator();
+			IEnumerator ienMethodChild, ienVars;
 			int elementIndex = 0;
 
 			switch (Editor.tvExplorer.SelectedNode.Tag.ToString().ToUpper()) {
@@ -1133,15 +1132,15 @@ namespace WELVATO.CMSCreator2 {
 			}
 
 
-			while (ienMethodsGood.MoveNext()) {
-				methodNode = (XmlNode)ienMethodsGood.Current;
-				ienMethods = methodNode.GetEnumerator();
-				ienMethods.MoveNext();
-				nodTemp = (XmlNode)ienMethods.Current;
-				if (nodTemp.InnerText.ToString() == iMethodID.ToString()) {
+			while (ienMethods.MoveNext()) {
+				methodNode = (XmlNode)ienMethods.Current;
+				ienMethodChild = methodNode.GetEnumerator();
+				ienMethodChild.MoveNext();
+				nodTemp = (XmlNode)ienMethodChild.Current;
+				if (nodTemp.InnerText == iMethodID.ToString()) {
 					for (int iMove = 0; iMove < elementIndex; iMove++)
-						ienMethods.MoveNext();
-					nodTemp = (XmlNode)ienMethods.Current;
+						ienMethodChild.MoveNext();
+					nodTemp = (XmlNode)ienMethodChild.Current;
 					ienVars = nodTemp.GetEnumerator();
 					while (ienVars.MoveNext()) {
 						nodTemp = (XmlNode)ienVars.Current;
@@ -1181,8 +1180,8 @@ namespace WELVATO.CMSCreator2 {
 			XmlDocument methDoc = Editor.DocMethods;
 			XmlNode methodsRootNode = methDoc.ChildNodes[1];
 			XmlNode methodNode, nodTemp;
-			IEnumerator ienMethodsGood = methodsRootNode.GetEnumerator();
-			IEnumerator ienMethods, ienVars;
+			IEnumerator ienMethods = methodsRootNode.GetEnumerator();
+			IEnumerator ienMethodChild, ienVars;
 			int elementIndex = 0;
 
 			switch (Editor.tvExplorer.SelectedNode.Tag.ToString().ToUpper()) {
@@ -1194,15 +1193,15 @@ namespace WELVATO.CMSCreator2 {
 					break;
 			}
 
-			while (ienMethodsGood.MoveNext()) {
-				methodNode = (XmlNode)ienMethodsGood.Current;
-				ienMethods = methodNode.GetEnumerator();
-				ienMethods.MoveNext();
-				nodTemp = (XmlNode)ienMethods.Current;
-				if (nodTemp.InnerText.ToString() == iMethodID.ToString()) {
+			while (ienMethods.MoveNext()) {
+				methodNode = (XmlNode)ienMethods.Current;
+				ienMethodChild = methodNode.GetEnumerator();
+				ienMethodChild.MoveNext();
+				nodTemp = (XmlNode)ienMethodChild.Current;
+				if (nodTemp.InnerText == iMethodID.ToString()) {
 					for (int iMove = 0; iMove < elementIndex; iMove++)
-						ienMethods.MoveNext();
-					nodTemp = (XmlNode)ienMethods.Current;
+						ienMethodChild.MoveNext();
+					nodTemp = (XmlNode)ienMethodChild.Current;
 					ienVars = nodTemp.GetEnumerator();
 					while (ienVars.MoveNext()) {
 						nodTemp = (XmlNode)ienVars.Current;
@@ -1334,24 +1333,24 @@ namespace WELVATO.CMSCreator2 {
 			/// </summary>
 			public void deleteMethod() {
 
-				int doesMaps1 = 0;
-				int doesMaps2 = 0;
+				int iMappingListMoves = 0;
+				int iDefaultMoves = 0;
 
-				// For each type, doesMaps1 counts the moves from the start of a column-type entry
+				// For each type, iMappingListMoves counts the moves from the start of a column-type entry
 				// to that type's mapping list (child 1, 2 or 3, as getDefault and Mapping read it)
-				// and doesMaps2 the moves to its single default-method element (child 4, 5 or 6).
+				// and iDefaultMoves the moves to its single default-method element (child 4, 5 or 6).
 				switch (scriptEditor.Editor.tvExplorer.SelectedNode.Parent.Tag.ToString().ToUpper()) {
 					case "DISPLAY":
-						doesMaps1 = 2;
-						doesMaps2 = 5;
+						iMappingListMoves = 2;
+						iDefaultMoves = 5;
 						break;
 					case "EDIT":
-						doesMaps1 = 3;
-						doesMaps2 = 6;
+						iMappingListMoves = 3;
+						iDefaultMoves = 6;
 						break;
 					case "VALIDATE":
-						doesMaps1 = 4;
-						doesMaps2 = 7;
+						iMappingListMoves = 4;
+						iDefaultMoves = 7;
 						break;
 				}
 
@@ -1368,7 +1367,7 @@ namespace WELVATO.CMSCreator2 {
 					while (node0[0].MoveNext()) {
 						rootNode[1] = (XmlNode)node0[0].Current;
 						node0[1] = rootNode[1].GetEnumerator();
-						for (int i = 0; i < doesMaps1; i++)
+						for (int i = 0; i < iMappingListMoves; i++)
 							node0[1].MoveNext();
 						rootNode[2] = (XmlNode)node0[1].Current;
 						node0[2] = rootNode[2].GetEnumerator();
@@ -1377,17 +1376,17 @@ namespace WELVATO.CMSCreator2 {
 						// be removed.
 						while (node0[2].MoveNext()) {
 							rootNode[3] = (XmlNode)node0[2].Current;
-							if (rootNode[3].InnerText.ToString() == iMethodID.ToString()) {
+							if (rootNode[3].InnerText == iMethodID.ToString()) {
 								rootNode[2].RemoveChild(rootNode[3]);
 							}
 						}
 
-						// The enumerator has already moved doesMaps1 steps, so this moves only the
-						// difference to reach doesMaps2; for EDIT that is 6 - 3 = 3 more steps.
-						for (int i = 0; i < (doesMaps2 - doesMaps1); i++)
+						// The enumerator has already moved iMappingListMoves steps, so this moves only the
+						// difference to reach iDefaultMoves; for EDIT that is 6 - 3 = 3 more steps.
+						for (int i = 0; i < (iDefaultMoves - iMappingListMoves); i++)
 							node0[1].MoveNext();
 						rootNode[2] = (XmlNode)node0[1].Current;
-						if (rootNode[2].InnerText.ToString() == iMethodID.ToString())
+						if (rootNode[2].InnerText == iMethodID.ToString())
 							rootNode[2].InnerText = "";
 
 					}
@@ -1400,7 +1399,7 @@ namespace WELVATO.CMSCreator2 {
 						node0[1] = rootNode[1].GetEnumerator();
 						node0[1].MoveNext();
 						rootNode[2] = (XmlNode)node0[1].Current;
-						if (rootNode[2].InnerText.ToString() == iMethodID.ToString()) {
+						if (rootNode[2].InnerText == iMethodID.ToString()) {
 							rootNode[0].RemoveChild(rootNode[1]);
 							break;
 						}
@@ -1430,7 +1429,7 @@ namespace WELVATO.CMSCreator2 {
 
 					// LastChild is taken as the same root element that ChildNodes[1] returns
 					// elsewhere, which holds only while nothing follows the root.
-					XmlNode lastMethod = refDoc.LastChild;
+					XmlNode methodsRoot = refDoc.LastChild;
 					XmlElement Method = refDoc.CreateElement("Method");
 					XmlElement MethodID = refDoc.CreateElement("MethodID");
 					MethodID.InnerText = newID.ToString();
@@ -1472,28 +1471,28 @@ namespace WELVATO.CMSCreator2 {
 					VarsStyle.AppendChild(HelpText);
 					Method.AppendChild(VarsStyle);
 
-					lastMethod.AppendChild(Method);
+					methodsRoot.AppendChild(Method);
 
 					XmlElement ColumnNameFlag = refDoc.CreateElement("ColumnNameFlag");
 					ColumnNameFlag.InnerText = "";
 					Method.AppendChild(ColumnNameFlag);
 
-					TreeNode n2 = new TreeNode();
-					n2.Text = MethodName;
-					n2.Tag = newID.ToString();
+					TreeNode ntMethod = new TreeNode();
+					ntMethod.Text = MethodName;
+					ntMethod.Tag = newID.ToString();
 					TreeNode ntCode = new TreeNode();
 					ntCode.Tag = "CLIENT";
 					ntCode.ForeColor = Color.OrangeRed;
 					ntCode.Text = "Client Code";
-					n2.Nodes.Add(ntCode);
+					ntMethod.Nodes.Add(ntCode);
 
 					ntCode = new TreeNode();
 					ntCode.Tag = "SERVER";
 					ntCode.ForeColor = Color.OrangeRed;
 					ntCode.Text = "Server Code";
-					n2.Nodes.Add(ntCode);
+					ntMethod.Nodes.Add(ntCode);
 
-					scriptEditor.Editor.tvExplorer.SelectedNode.Nodes.Add(n2);
+					scriptEditor.Editor.tvExplorer.SelectedNode.Nodes.Add(ntMethod);
 					scriptEditor.Editor.tvExplorer.Refresh();
 
 					scriptEditor.Editor.bNeedsSave = true;
@@ -1506,7 +1505,7 @@ namespace WELVATO.CMSCreator2 {
 			private int getNextMethodID() {
 				XmlNode nodMethods, nodMethod, nodTemp;
 
-				nodMethods = (XmlNode)refDoc.ChildNodes[1];
+				nodMethods = refDoc.ChildNodes[1];
 				IEnumerator ienMethods = nodMethods.GetEnumerator();
 				int newID = 0;
 				while (ienMethods.MoveNext()) {
@@ -1514,8 +1513,8 @@ namespace WELVATO.CMSCreator2 {
 					IEnumerator ienMethodChild = nodMethod.GetEnumerator();
 					ienMethodChild.MoveNext();
 					nodTemp = (XmlNode)ienMethodChild.Current;
-					if (int.Parse(nodTemp.InnerText.ToString()) > newID)
-						newID = int.Parse(nodTemp.InnerText.ToString());
+					if (int.Parse(nodTemp.InnerText) > newID)
+						newID = int.Parse(nodTemp.InnerText);
 				}
 				return ++newID;
 			}
@@ -1531,7 +1530,7 @@ namespace WELVATO.CMSCreator2 {
 		private void panel3_Paint(object sender, System.Windows.Forms.PaintEventArgs e) {
 		}
 
-		private void menuButtonItem1_Activate(object sender, System.EventArgs e) {
+		private void miHelpFile_Activate(object sender, System.EventArgs e) {
 			// open help
 			Process.Start("hh.exe", "\"" + site.CurrentSite.InstallDirectory + "\\CMSCreator.chm\"");
 		}

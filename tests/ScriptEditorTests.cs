@@ -23,7 +23,7 @@ namespace CMSCreator.Tests
 		{
 			File.WriteAllText(Output + "methods.xml", methods);
 			File.WriteAllText(Output + "columnTypes.xml", types);
-			Open(() => Menu("menuItem3_Click"));
+			Open(() => Menu("miClose_Click"));
 		}
 
 		// Edit > Edit Scripts, with act run on the open editor.
@@ -40,8 +40,8 @@ namespace CMSCreator.Tests
 
 		static void SaveAndClose()
 		{
-			Menu("menuItem2_Click");
-			Menu("menuItem3_Click");
+			Menu("miSave_Click");
+			Menu("miClose_Click");
 		}
 
 		static TreeNode Select(params string[] path)
@@ -145,7 +145,7 @@ namespace CMSCreator.Tests
 				Type("rtbCode", "DISCARDED");
 				Select("DISPLAY", "Text");
 				Reply("Confirm", null, null, "btnOkay");
-				Menu("menuItem3_Click");
+				Menu("miClose_Click");
 			});
 			Assert.Equal("<b>[VAR_DATEFORMAT]</b>", Site("getMethodClientCode", 2));
 			// A variable double-clicked into the code is saved as typed code is.
@@ -266,7 +266,7 @@ namespace CMSCreator.Tests
 				Harness.Answer<Form>("EditVars", f =>
 				{
 					Harness.Find(f, "tbVar").Text = "[VAR_COLS]";
-					((Button)Harness.Find(f, "button1")).PerformClick();
+					((Button)Harness.Find(f, "btnAdd")).PerformClick();
 					((ListBox)Harness.Find(f, "lbVars")).SelectedValue = "[VAR_ROWS]";
 					((Button)Harness.Find(f, "btnDelete")).PerformClick();
 					((Button)Harness.Find(f, "btnClose")).PerformClick();
@@ -296,7 +296,7 @@ namespace CMSCreator.Tests
 				{
 					change();
 					Harness.Answer<Form>("Confirm", f => { asked++; ((Button)Harness.Find(f, "btnOkay")).PerformClick(); });
-					Menu("menuItem3_Click");
+					Menu("miClose_Click");
 				});
 			Assert.Equal(3, asked);
 			Assert.Equal(methods, File.ReadAllText(Methods));

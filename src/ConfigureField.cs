@@ -19,7 +19,7 @@ namespace WELVATO.CMSCreator2 {
 		private System.Windows.Forms.TabPage tpClient;
 		private System.Windows.Forms.TabPage tpServer;
 		private System.Windows.Forms.Button btnOkay;
-		private System.Windows.Forms.Button bntCancel;
+		private System.Windows.Forms.Button btnCancel;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.Label label3;
@@ -72,7 +72,7 @@ namespace WELVATO.CMSCreator2 {
 			this.label6 = new System.Windows.Forms.Label();
 			this.pnlStyle = new System.Windows.Forms.Panel();
 			this.btnOkay = new System.Windows.Forms.Button();
-			this.bntCancel = new System.Windows.Forms.Button();
+			this.btnCancel = new System.Windows.Forms.Button();
 			this.tcConfigure.SuspendLayout();
 			this.tpClient.SuspendLayout();
 			this.tpServer.SuspendLayout();
@@ -206,20 +206,20 @@ namespace WELVATO.CMSCreator2 {
 			this.btnOkay.Text = "Okay";
 			this.btnOkay.Click += new System.EventHandler(this.btnOkay_Click);
 			// 
-			// bntCancel
+			// btnCancel
 			// 
-			this.bntCancel.Location = new System.Drawing.Point(288, 304);
-			this.bntCancel.Name = "bntCancel";
-			this.bntCancel.TabIndex = 7;
-			this.bntCancel.Text = "Cancel";
-			this.bntCancel.Click += new System.EventHandler(this.bntCancel_Click);
+			this.btnCancel.Location = new System.Drawing.Point(288, 304);
+			this.btnCancel.Name = "btnCancel";
+			this.btnCancel.TabIndex = 7;
+			this.btnCancel.Text = "Cancel";
+			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
 			// 
 			// ConfigureField
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(370, 336);
 			this.Controls.Add(this.btnOkay);
-			this.Controls.Add(this.bntCancel);
+			this.Controls.Add(this.btnCancel);
 			this.Controls.Add(this.tcConfigure);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.Name = "ConfigureField";
@@ -235,7 +235,7 @@ namespace WELVATO.CMSCreator2 {
 		}
 		#endregion
 
-		private void bntCancel_Click(object sender, System.EventArgs e) {
+		private void btnCancel_Click(object sender, System.EventArgs e) {
 			bUpdate = false;
 			this.Close();
 		}
@@ -246,43 +246,42 @@ namespace WELVATO.CMSCreator2 {
 		/// </summary>
 		public static ArrayList DoConfigure(ArrayList Vars) {
 			ConfigureField New = new ConfigureField();
-			New.alTempVars = new ArrayList();
 			New.alTempVars = Vars;
 		
 			// bUpdate is set true only by Okay. Cancel or the window's close box leave it false,
 			// so nothing is copied back.
 			New.ShowDialog();
 			if(New.bUpdate) {
-				int x = 0;
+				int iControl = 0;
 				foreach(classVars cv in ((ArrayList)New.alTempVars[0])) {
 					try {
 						// Load adds one placeholder label for an empty-named variable and three
-						// controls (name label, TextBox, help label) for each other one, so x
-						// counts controls and the TextBox sits at x+1. For example, after a
+						// controls (name label, TextBox, help label) for each other one, so iControl
+						// counts controls and the TextBox sits at iControl+1. For example, after a
 						// placeholder the first named variable is read from index 2.
-						if(cv.VAR_NAME.ToString() == "") { x++; continue; }
-						cv.VAR_VALUE = ((TextBox)New.pnlClientOptions.Controls[x+1]).Text.ToString();
-						x += 3;
+						if(cv.VAR_NAME.ToString() == "") { iControl++; continue; }
+						cv.VAR_VALUE = ((TextBox)New.pnlClientOptions.Controls[iControl+1]).Text;
+						iControl += 3;
 					} catch(Exception) {
 						System.Diagnostics.Trace.WriteLine("BROKEN IN DOCONFIGURE");
 					}
 				}
-				x = 0;
+				iControl = 0;
 				foreach(classVars cv in ((ArrayList)New.alTempVars[1])) {
 					try {
-						if(cv.VAR_NAME.ToString() == "") { x++; continue; }
-						cv.VAR_VALUE = ((TextBox)New.pnlServerOptions.Controls[x+1]).Text.ToString();
-						x += 3;
+						if(cv.VAR_NAME.ToString() == "") { iControl++; continue; }
+						cv.VAR_VALUE = ((TextBox)New.pnlServerOptions.Controls[iControl+1]).Text;
+						iControl += 3;
 					} catch(Exception) {
 						System.Diagnostics.Trace.WriteLine("BROKEN IN DOCONFIGURE");
 					}
 				}
-				x = 0;
+				iControl = 0;
 				foreach(classVars cv in ((ArrayList)New.alTempVars[2])) {
 					try {
-						if(cv.VAR_NAME.ToString() == "") { x++; continue; }
-						cv.VAR_VALUE = ((TextBox)New.pnlStyle.Controls[x+1]).Text.ToString();
-						x += 3;
+						if(cv.VAR_NAME.ToString() == "") { iControl++; continue; }
+						cv.VAR_VALUE = ((TextBox)New.pnlStyle.Controls[iControl+1]).Text;
+						iControl += 3;
 					} catch(Exception) {
 						System.Diagnostics.Trace.WriteLine("BROKEN IN DOCONFIGURE");
 					}
@@ -296,50 +295,45 @@ namespace WELVATO.CMSCreator2 {
 		}
 
 		/// <summary>
-		/// Builds one 65-pixel row per variable on each tab. For x=1 the name label's Top is 75,
+		/// Builds one 65-pixel row per variable on each tab. For iRow=1 the name label's Top is 75,
 		/// the TextBox's Top is 70 and the help label's Top is 100.
 		/// </summary>
 		private void ConfigureField_Load(object sender, System.EventArgs e) {
-			ArrayList alClientVars = new ArrayList();
-			ArrayList alServerVars = new ArrayList();
-			ArrayList alStyleVars = new ArrayList();
-			alClientVars = (ArrayList)alTempVars[0];
-			alServerVars = (ArrayList)alTempVars[1];
-			alStyleVars = (ArrayList)alTempVars[2];
+			ArrayList alClientVars = (ArrayList)alTempVars[0];
+			ArrayList alServerVars = (ArrayList)alTempVars[1];
+			ArrayList alStyleVars = (ArrayList)alTempVars[2];
 
-			ToolTip toolTip1 = new ToolTip();
-
-			int x = 0;
+			int iRow = 0;
 
 			foreach(classVars clsVar in alClientVars) {
 				// An empty VAR_NAME marks a snippet with no inputs. It gets one placeholder label
-				// at Top 10 and does not advance x.
+				// at Top 10 and does not advance iRow.
 				if(clsVar.VAR_NAME.ToString() != "") {
-					Label a = new Label();
-					a.Text = clsVar.VAR_NAME;
-					a.Font = new Font("Microsoft Sans Serif", 8);
-					a.Top = 10 + (x*65);
-					a.Left = 5;
-					a.Width = 160;
-					a.Height = 25;
-					TextBox b = new TextBox();
-					b.Text = clsVar.VAR_VALUE;
-					b.Font = new Font("Microsoft Sans Serif", 8);
-					b.Height = 25;
-					b.Top = 5 + (x*65);
-					b.Left = 165;
-					b.Width = 145;
-					Label c = new Label();
-					c.Text = clsVar.VAR_HELPTEXT;
-					c.Top = 10 + (x*65)+25;
-					c.Left = 5;
-					c.Width = 300;
-					c.Height = 25;
-					c.Font = new Font("Microsoft Sans Serif", 8);
-					pnlClientOptions.Controls.Add(a);
-					pnlClientOptions.Controls.Add(b);
-					pnlClientOptions.Controls.Add(c);
-					x++;
+					Label lblName = new Label();
+					lblName.Text = clsVar.VAR_NAME;
+					lblName.Font = new Font("Microsoft Sans Serif", 8);
+					lblName.Top = 10 + (iRow*65);
+					lblName.Left = 5;
+					lblName.Width = 160;
+					lblName.Height = 25;
+					TextBox tbValue = new TextBox();
+					tbValue.Text = clsVar.VAR_VALUE;
+					tbValue.Font = new Font("Microsoft Sans Serif", 8);
+					tbValue.Height = 25;
+					tbValue.Top = 5 + (iRow*65);
+					tbValue.Left = 165;
+					tbValue.Width = 145;
+					Label lblHelp = new Label();
+					lblHelp.Text = clsVar.VAR_HELPTEXT;
+					lblHelp.Top = 10 + (iRow*65)+25;
+					lblHelp.Left = 5;
+					lblHelp.Width = 300;
+					lblHelp.Height = 25;
+					lblHelp.Font = new Font("Microsoft Sans Serif", 8);
+					pnlClientOptions.Controls.Add(lblName);
+					pnlClientOptions.Controls.Add(tbValue);
+					pnlClientOptions.Controls.Add(lblHelp);
+					iRow++;
 				} else {
 					Label empty = new Label();
 					empty.Text = "This code has no input variables.";
@@ -350,34 +344,34 @@ namespace WELVATO.CMSCreator2 {
 				}
 			}
 
-			x = 0;
+			iRow = 0;
 			foreach(classVars clsVar in alServerVars) {
 				if(clsVar.VAR_NAME.ToString() != "") {
-					Label a = new Label();
-					a.Text = clsVar.VAR_NAME;
-					a.Font = new Font("Microsoft Sans Serif", 8);
-					a.Top = 10 + (x*65);
-					a.Left = 5;
-					a.Width = 160;
-					a.Height = 25;
-					TextBox b = new TextBox();
-					b.Text = clsVar.VAR_VALUE;
-					b.Font = new Font("Microsoft Sans Serif", 8);
-					b.Height = 25;
-					b.Top = 5 + (x*65);
-					b.Left = 165;
-					b.Width = 145;
-					Label c = new Label();
-					c.Text = clsVar.VAR_HELPTEXT;
-					c.Top = 10 + (x*65)+25;
-					c.Left = 5;
-					c.Width = 300;
-					c.Height = 25;
-					c.Font = new Font("Microsoft Sans Serif", 8);
-					pnlServerOptions.Controls.Add(a);
-					pnlServerOptions.Controls.Add(b);
-					pnlServerOptions.Controls.Add(c);
-					x++;
+					Label lblName = new Label();
+					lblName.Text = clsVar.VAR_NAME;
+					lblName.Font = new Font("Microsoft Sans Serif", 8);
+					lblName.Top = 10 + (iRow*65);
+					lblName.Left = 5;
+					lblName.Width = 160;
+					lblName.Height = 25;
+					TextBox tbValue = new TextBox();
+					tbValue.Text = clsVar.VAR_VALUE;
+					tbValue.Font = new Font("Microsoft Sans Serif", 8);
+					tbValue.Height = 25;
+					tbValue.Top = 5 + (iRow*65);
+					tbValue.Left = 165;
+					tbValue.Width = 145;
+					Label lblHelp = new Label();
+					lblHelp.Text = clsVar.VAR_HELPTEXT;
+					lblHelp.Top = 10 + (iRow*65)+25;
+					lblHelp.Left = 5;
+					lblHelp.Width = 300;
+					lblHelp.Height = 25;
+					lblHelp.Font = new Font("Microsoft Sans Serif", 8);
+					pnlServerOptions.Controls.Add(lblName);
+					pnlServerOptions.Controls.Add(tbValue);
+					pnlServerOptions.Controls.Add(lblHelp);
+					iRow++;
 				} else {
 					Label empty = new Label();
 					empty.Text = "This code has no input variables.";
@@ -388,34 +382,34 @@ namespace WELVATO.CMSCreator2 {
 				}
 			}
 
-			x = 0;
+			iRow = 0;
 			foreach(classVars clsVar in alStyleVars) {
 				if(clsVar.VAR_NAME.ToString() != "") {
-					Label d = new Label();
-					d.Text = clsVar.VAR_NAME;
-					d.Font = new Font("Microsoft Sans Serif", 8);
-					d.Top = 10 + (x*65);
-					d.Left = 5;
-					d.Width = 160;
-					d.Height = 25;
-					TextBox b = new TextBox();
-					b.Text = clsVar.VAR_VALUE;
-					b.Font = new Font("Microsoft Sans Serif", 8);
-					b.Height = 25;
-					b.Top = 5 + (x*65);
-					b.Left = 165;
-					b.Width = 145;
-					Label f = new Label();
-					f.Text = clsVar.VAR_HELPTEXT;
-					f.Top = 10 + (x*65)+25;
-					f.Left = 5;
-					f.Width = 300;
-					f.Height = 25;
-					f.Font = new Font("Microsoft Sans Serif", 8);
-					pnlStyle.Controls.Add(d);
-					pnlStyle.Controls.Add(b);
-					pnlStyle.Controls.Add(f);
-					x++;
+					Label lblName = new Label();
+					lblName.Text = clsVar.VAR_NAME;
+					lblName.Font = new Font("Microsoft Sans Serif", 8);
+					lblName.Top = 10 + (iRow*65);
+					lblName.Left = 5;
+					lblName.Width = 160;
+					lblName.Height = 25;
+					TextBox tbValue = new TextBox();
+					tbValue.Text = clsVar.VAR_VALUE;
+					tbValue.Font = new Font("Microsoft Sans Serif", 8);
+					tbValue.Height = 25;
+					tbValue.Top = 5 + (iRow*65);
+					tbValue.Left = 165;
+					tbValue.Width = 145;
+					Label lblHelp = new Label();
+					lblHelp.Text = clsVar.VAR_HELPTEXT;
+					lblHelp.Top = 10 + (iRow*65)+25;
+					lblHelp.Left = 5;
+					lblHelp.Width = 300;
+					lblHelp.Height = 25;
+					lblHelp.Font = new Font("Microsoft Sans Serif", 8);
+					pnlStyle.Controls.Add(lblName);
+					pnlStyle.Controls.Add(tbValue);
+					pnlStyle.Controls.Add(lblHelp);
+					iRow++;
 				} else {
 					Label empty = new Label();
 					empty.Text = "This code has no input variables.";

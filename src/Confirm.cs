@@ -10,7 +10,7 @@ namespace WELVATO.CMSCreator2 {
 	public class Confirm : System.Windows.Forms.Form {
 		private System.Windows.Forms.Label lblPrompt;
 		private System.Windows.Forms.Button btnOkay;
-		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button btnCancel;
 	
 		
 		/// <summary>
@@ -46,7 +46,7 @@ namespace WELVATO.CMSCreator2 {
 		private void InitializeComponent() {
 			this.lblPrompt = new System.Windows.Forms.Label();
 			this.btnOkay = new System.Windows.Forms.Button();
-			this.button1 = new System.Windows.Forms.Button();
+			this.btnCancel = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 			// 
 			// lblPrompt
@@ -65,20 +65,20 @@ namespace WELVATO.CMSCreator2 {
 			this.btnOkay.Text = "OK";
 			this.btnOkay.Click += new System.EventHandler(this.btnOkay_Click);
 			// 
-			// button1
+			// btnCancel
 			// 
-			this.button1.Location = new System.Drawing.Point(144, 56);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(96, 23);
-			this.button1.TabIndex = 3;
-			this.button1.Text = "Cancel";
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.btnCancel.Location = new System.Drawing.Point(144, 56);
+			this.btnCancel.Name = "btnCancel";
+			this.btnCancel.Size = new System.Drawing.Size(96, 23);
+			this.btnCancel.TabIndex = 3;
+			this.btnCancel.Text = "Cancel";
+			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
 			// 
 			// Confirm
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(250, 88);
-			this.Controls.Add(this.button1);
+			this.Controls.Add(this.btnCancel);
 			this.Controls.Add(this.btnOkay);
 			this.Controls.Add(this.lblPrompt);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
@@ -113,7 +113,7 @@ namespace WELVATO.CMSCreator2 {
 			bConfirm = false;
 		}
 
-		private void button1_Click(object sender, System.EventArgs e) {
+		private void btnCancel_Click(object sender, System.EventArgs e) {
 			bConfirm = false;
 			this.Close();
 		}

@@ -14,12 +14,12 @@ namespace WELVATO.CMSCreator2
 	
 		site.classColumns cColumn = new site.classColumns();
 
-		private System.Windows.Forms.Button button2;
+		private System.Windows.Forms.Button btnOkay;
 		private System.Windows.Forms.TabControl tabControl1;
 		private System.Windows.Forms.TabPage tpCurrent;
 		private System.Windows.Forms.ListBox lbOrder;
-		private System.Windows.Forms.Button button3;
-		private System.Windows.Forms.Button button4;
+		private System.Windows.Forms.Button btnMoveUp;
+		private System.Windows.Forms.Button btnMoveDown;
 
 		/// <summary>
 		/// Required designer variable.
@@ -57,23 +57,23 @@ namespace WELVATO.CMSCreator2
 		private void InitializeComponent()
 		{
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FieldOrderer));
-			this.button2 = new System.Windows.Forms.Button();
+			this.btnOkay = new System.Windows.Forms.Button();
 			this.tabControl1 = new System.Windows.Forms.TabControl();
 			this.tpCurrent = new System.Windows.Forms.TabPage();
-			this.button4 = new System.Windows.Forms.Button();
-			this.button3 = new System.Windows.Forms.Button();
+			this.btnMoveDown = new System.Windows.Forms.Button();
+			this.btnMoveUp = new System.Windows.Forms.Button();
 			this.lbOrder = new System.Windows.Forms.ListBox();
 			this.tabControl1.SuspendLayout();
 			this.tpCurrent.SuspendLayout();
 			this.SuspendLayout();
 			// 
-			// button2
+			// btnOkay
 			// 
-			this.button2.Location = new System.Drawing.Point(392, 456);
-			this.button2.Name = "button2";
-			this.button2.TabIndex = 6;
-			this.button2.Text = "Okay";
-			this.button2.Click += new System.EventHandler(this.button2_Click);
+			this.btnOkay.Location = new System.Drawing.Point(392, 456);
+			this.btnOkay.Name = "btnOkay";
+			this.btnOkay.TabIndex = 6;
+			this.btnOkay.Text = "Okay";
+			this.btnOkay.Click += new System.EventHandler(this.btnOkay_Click);
 			// 
 			// tabControl1
 			// 
@@ -87,8 +87,8 @@ namespace WELVATO.CMSCreator2
 			// 
 			// tpCurrent
 			// 
-			this.tpCurrent.Controls.Add(this.button4);
-			this.tpCurrent.Controls.Add(this.button3);
+			this.tpCurrent.Controls.Add(this.btnMoveDown);
+			this.tpCurrent.Controls.Add(this.btnMoveUp);
 			this.tpCurrent.Controls.Add(this.lbOrder);
 			this.tpCurrent.Location = new System.Drawing.Point(4, 22);
 			this.tpCurrent.Name = "tpCurrent";
@@ -96,21 +96,21 @@ namespace WELVATO.CMSCreator2
 			this.tpCurrent.TabIndex = 1;
 			this.tpCurrent.Text = "Field Order";
 			// 
-			// button4
+			// btnMoveDown
 			// 
-			this.button4.Location = new System.Drawing.Point(16, 48);
-			this.button4.Name = "button4";
-			this.button4.TabIndex = 2;
-			this.button4.Text = "Move Down";
-			this.button4.Click += new System.EventHandler(this.button4_Click);
+			this.btnMoveDown.Location = new System.Drawing.Point(16, 48);
+			this.btnMoveDown.Name = "btnMoveDown";
+			this.btnMoveDown.TabIndex = 2;
+			this.btnMoveDown.Text = "Move Down";
+			this.btnMoveDown.Click += new System.EventHandler(this.btnMoveDown_Click);
 			// 
-			// button3
+			// btnMoveUp
 			// 
-			this.button3.Location = new System.Drawing.Point(16, 16);
-			this.button3.Name = "button3";
-			this.button3.TabIndex = 1;
-			this.button3.Text = "Move Up";
-			this.button3.Click += new System.EventHandler(this.button3_Click);
+			this.btnMoveUp.Location = new System.Drawing.Point(16, 16);
+			this.btnMoveUp.Name = "btnMoveUp";
+			this.btnMoveUp.TabIndex = 1;
+			this.btnMoveUp.Text = "Move Up";
+			this.btnMoveUp.Click += new System.EventHandler(this.btnMoveUp_Click);
 			// 
 			// lbOrder
 			// 
@@ -124,7 +124,7 @@ namespace WELVATO.CMSCreator2
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(474, 488);
 			this.Controls.Add(this.tabControl1);
-			this.Controls.Add(this.button2);
+			this.Controls.Add(this.btnOkay);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
 			this.Name = "FieldOrderer";
@@ -185,7 +185,7 @@ namespace WELVATO.CMSCreator2
 			f.Dispose();
 		}
 
-		private void button2_Click(object sender, System.EventArgs e)
+		private void btnOkay_Click(object sender, System.EventArgs e)
 		{
 			this.Close();
 		}
@@ -199,7 +199,7 @@ namespace WELVATO.CMSCreator2
 		/// Swaps the selected field's iOrder with the field one above. Example: selected 3, the
 		/// field at 2 becomes 3, then the other field at 3 becomes 2.
 		/// </summary>
-		private void button3_Click(object sender, System.EventArgs e)
+		private void btnMoveUp_Click(object sender, System.EventArgs e)
 		{
 			int iOrder = int.Parse(lbOrder.SelectedValue.ToString());
 			// Order 0 is the top; there is nothing to swap with.
@@ -236,7 +236,7 @@ namespace WELVATO.CMSCreator2
 		/// Mirror of Move Up. Example: selected 3, the field at 4 becomes 3, then the selected
 		/// field becomes 4.
 		/// </summary>
-		private void button4_Click(object sender, System.EventArgs e)
+		private void btnMoveDown_Click(object sender, System.EventArgs e)
 		{
 			int iOrder = int.Parse(this.lbOrder.SelectedValue.ToString());
 			if(this.lbOrder.SelectedIndex == this.lbOrder.Items.Count - 1)

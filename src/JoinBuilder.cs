@@ -7,8 +7,8 @@ namespace WELVATO.CMSCreator2
 {
 	public class JoinBuilder : System.Windows.Forms.Form
 	{
-		private System.Windows.Forms.Button button1;
-		private System.Windows.Forms.Button button2;
+		private System.Windows.Forms.Button btnCancel;
+		private System.Windows.Forms.Button btnOkay;
 		private bool bLoadedTables;
 		private string sAlias;
 		private System.Windows.Forms.TabControl tabControl1;
@@ -66,8 +66,8 @@ namespace WELVATO.CMSCreator2
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.button1 = new System.Windows.Forms.Button();
-			this.button2 = new System.Windows.Forms.Button();
+			this.btnCancel = new System.Windows.Forms.Button();
+			this.btnOkay = new System.Windows.Forms.Button();
 			this.tabControl1 = new System.Windows.Forms.TabControl();
 			this.tpCurrent = new System.Windows.Forms.TabPage();
 			this.cbDisabled = new System.Windows.Forms.CheckBox();
@@ -88,21 +88,21 @@ namespace WELVATO.CMSCreator2
 			this.tpCurrent.SuspendLayout();
 			this.SuspendLayout();
 			// 
-			// button1
+			// btnCancel
 			// 
-			this.button1.Location = new System.Drawing.Point(384, 480);
-			this.button1.Name = "button1";
-			this.button1.TabIndex = 5;
-			this.button1.Text = "Cancel";
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.btnCancel.Location = new System.Drawing.Point(384, 480);
+			this.btnCancel.Name = "btnCancel";
+			this.btnCancel.TabIndex = 5;
+			this.btnCancel.Text = "Cancel";
+			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
 			// 
-			// button2
+			// btnOkay
 			// 
-			this.button2.Location = new System.Drawing.Point(296, 480);
-			this.button2.Name = "button2";
-			this.button2.TabIndex = 6;
-			this.button2.Text = "Okay";
-			this.button2.Click += new System.EventHandler(this.button2_Click);
+			this.btnOkay.Location = new System.Drawing.Point(296, 480);
+			this.btnOkay.Name = "btnOkay";
+			this.btnOkay.TabIndex = 6;
+			this.btnOkay.Text = "Okay";
+			this.btnOkay.Click += new System.EventHandler(this.btnOkay_Click);
 			// 
 			// tabControl1
 			// 
@@ -135,7 +135,7 @@ namespace WELVATO.CMSCreator2
 			this.tpCurrent.Size = new System.Drawing.Size(432, 430);
 			this.tpCurrent.TabIndex = 1;
 			this.tpCurrent.Text = "Custom Query";
-			this.tpCurrent.Click += new System.EventHandler(this.tpAdvanced_Click);
+			this.tpCurrent.Click += new System.EventHandler(this.tpCurrent_Click);
 			// 
 			// cbDisabled
 			// 
@@ -205,7 +205,7 @@ namespace WELVATO.CMSCreator2
 			this.cbSimpleJoin.Size = new System.Drawing.Size(96, 24);
 			this.cbSimpleJoin.TabIndex = 31;
 			this.cbSimpleJoin.Text = "Simple Join";
-			this.cbSimpleJoin.CheckedChanged += new System.EventHandler(this.cbSimpleUsers_CheckedChanged);
+			this.cbSimpleJoin.CheckedChanged += new System.EventHandler(this.cbSimpleJoin_CheckedChanged);
 			// 
 			// label1
 			// 
@@ -245,7 +245,7 @@ namespace WELVATO.CMSCreator2
 			this.lbValueColumn.Name = "lbValueColumn";
 			this.lbValueColumn.Size = new System.Drawing.Size(184, 69);
 			this.lbValueColumn.TabIndex = 22;
-			this.lbValueColumn.SelectedIndexChanged += new System.EventHandler(this.lbNameColumn_SelectedIndexChanged);
+			this.lbValueColumn.SelectedIndexChanged += new System.EventHandler(this.lbValueColumn_SelectedIndexChanged);
 			// 
 			// lbDisplayColumn
 			// 
@@ -253,15 +253,15 @@ namespace WELVATO.CMSCreator2
 			this.lbDisplayColumn.Name = "lbDisplayColumn";
 			this.lbDisplayColumn.Size = new System.Drawing.Size(184, 69);
 			this.lbDisplayColumn.TabIndex = 24;
-			this.lbDisplayColumn.SelectedIndexChanged += new System.EventHandler(this.lbIDColumn_SelectedIndexChanged);
+			this.lbDisplayColumn.SelectedIndexChanged += new System.EventHandler(this.lbDisplayColumn_SelectedIndexChanged);
 			// 
 			// JoinBuilder
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(474, 512);
 			this.Controls.Add(this.tabControl1);
-			this.Controls.Add(this.button2);
-			this.Controls.Add(this.button1);
+			this.Controls.Add(this.btnOkay);
+			this.Controls.Add(this.btnCancel);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.Name = "JoinBuilder";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
@@ -345,7 +345,7 @@ namespace WELVATO.CMSCreator2
 			cbDisabled.Checked = !tQuery.bEnabled;
 			// Both checkbox handlers run by hand so the enabled state of the boxes matches the
 			// loaded settings even if setting Checked raised no change event.
-			cbSimpleUsers_CheckedChanged(this, System.EventArgs.Empty);
+			cbSimpleJoin_CheckedChanged(this, System.EventArgs.Empty);
 			cbDisabled_CheckedChanged(this, System.EventArgs.Empty);
 			setQuery();
 		}
@@ -365,7 +365,7 @@ namespace WELVATO.CMSCreator2
 		/// Okay writes the dialog state into the column's CustomQuery, then switches the field's
 		/// type and defaults to match.
 		/// </summary>
-		private void button2_Click(object sender, System.EventArgs e)
+		private void btnOkay_Click(object sender, System.EventArgs e)
 		{
 			site.classTable tTable = (site.classTable) site.CurrentSite.arraylistAllTables[site.CurrentSite.iCurrentTableIndex];
 			cColumn = (site.classColumns) tTable.Columns[site.CurrentSite.iCurrentColumnIndex];
@@ -375,9 +375,9 @@ namespace WELVATO.CMSCreator2
 			// SelectedValue is read from all three lists, so a table and both columns must be
 			// selected even when the link is turned off.
 			tQuery.sDisplayColumnName = lbDisplayColumn.SelectedValue.ToString();
-			tQuery.sJoin = tbJoin.Text.ToString();
-			tQuery.sSelect = tbSelect.Text.ToString();
-			tQuery.sSelectElements = tbSelectElements.Text.ToString();
+			tQuery.sJoin = tbJoin.Text;
+			tQuery.sSelect = tbSelect.Text;
+			tQuery.sSelectElements = tbSelectElements.Text;
 			tQuery.sTableName = lbTables.SelectedValue.ToString();
 			tQuery.sValueColumnName = lbValueColumn.SelectedValue.ToString();
 
@@ -419,7 +419,7 @@ namespace WELVATO.CMSCreator2
 			this.Close();
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
 			this.Close();
 		}
@@ -505,7 +505,7 @@ namespace WELVATO.CMSCreator2
 			}
 		}
 
-		private void tpAdvanced_Click(object sender, System.EventArgs e)
+		private void tpCurrent_Click(object sender, System.EventArgs e)
 		{
 			
 		}
@@ -538,12 +538,12 @@ namespace WELVATO.CMSCreator2
 			}
 		}
 
-		private void lbNameColumn_SelectedIndexChanged(object sender, System.EventArgs e)
+		private void lbValueColumn_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			setQuery();
 		}
 
-		private void lbIDColumn_SelectedIndexChanged(object sender, System.EventArgs e)
+		private void lbDisplayColumn_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			setQuery();
 		}
@@ -567,7 +567,7 @@ namespace WELVATO.CMSCreator2
 		/// Simple mode locks the three text boxes because setQuery writes them; leaving it unlocks
 		/// them only while the field is still linked.
 		/// </summary>
-		private void cbSimpleUsers_CheckedChanged(object sender, System.EventArgs e)
+		private void cbSimpleJoin_CheckedChanged(object sender, System.EventArgs e)
 		{
 			if (cbSimpleJoin.Checked)
 			{

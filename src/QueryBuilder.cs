@@ -11,8 +11,8 @@ namespace WELVATO.CMSCreator2
 	/// </summary>
 	public class QueryBuilder : System.Windows.Forms.Form
 	{
-		private System.Windows.Forms.Button button1;
-		private System.Windows.Forms.Button button2;
+		private System.Windows.Forms.Button btnCancel;
+		private System.Windows.Forms.Button btnOkay;
 		private System.Windows.Forms.Button btnTest;
 		/// <summary>
 		/// This is static so it can be set from outside this form. Every edit clears it through
@@ -59,8 +59,8 @@ namespace WELVATO.CMSCreator2
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.button1 = new System.Windows.Forms.Button();
-			this.button2 = new System.Windows.Forms.Button();
+			this.btnCancel = new System.Windows.Forms.Button();
+			this.btnOkay = new System.Windows.Forms.Button();
 			this.btnTest = new System.Windows.Forms.Button();
 			this.tbBody = new System.Windows.Forms.RichTextBox();
 			this.textBox1 = new System.Windows.Forms.TextBox();
@@ -69,21 +69,21 @@ namespace WELVATO.CMSCreator2
 			this.lblQuery = new System.Windows.Forms.Label();
 			this.SuspendLayout();
 			// 
-			// button1
+			// btnCancel
 			// 
-			this.button1.Location = new System.Drawing.Point(344, 288);
-			this.button1.Name = "button1";
-			this.button1.TabIndex = 5;
-			this.button1.Text = "Cancel";
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.btnCancel.Location = new System.Drawing.Point(344, 288);
+			this.btnCancel.Name = "btnCancel";
+			this.btnCancel.TabIndex = 5;
+			this.btnCancel.Text = "Cancel";
+			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
 			// 
-			// button2
+			// btnOkay
 			// 
-			this.button2.Location = new System.Drawing.Point(256, 288);
-			this.button2.Name = "button2";
-			this.button2.TabIndex = 6;
-			this.button2.Text = "Okay";
-			this.button2.Click += new System.EventHandler(this.button2_Click);
+			this.btnOkay.Location = new System.Drawing.Point(256, 288);
+			this.btnOkay.Name = "btnOkay";
+			this.btnOkay.TabIndex = 6;
+			this.btnOkay.Text = "Okay";
+			this.btnOkay.Click += new System.EventHandler(this.btnOkay_Click);
 			// 
 			// btnTest
 			// 
@@ -146,8 +146,8 @@ namespace WELVATO.CMSCreator2
 			this.Controls.Add(this.textBox1);
 			this.Controls.Add(this.tbBody);
 			this.Controls.Add(this.btnTest);
-			this.Controls.Add(this.button2);
-			this.Controls.Add(this.button1);
+			this.Controls.Add(this.btnOkay);
+			this.Controls.Add(this.btnCancel);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.Name = "QueryBuilder";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
@@ -223,7 +223,7 @@ namespace WELVATO.CMSCreator2
 			QueryBuilder.bPassed = false;
 		}
 
-		private void button2_Click(object sender, System.EventArgs e)
+		private void btnOkay_Click(object sender, System.EventArgs e)
 		{
 			if(bPassed != true)
 			{
@@ -240,7 +240,7 @@ namespace WELVATO.CMSCreator2
 			this.Close();
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
 			this.Close();
 		}

@@ -223,8 +223,8 @@ namespace WELVATO.CMSCreator2
             // this code replaces the params with their values
             for(int i=0;i<n;i++)
             {
-                string Field = Params[i,0].ToString();
-                string Value = Params[i,1].ToString();
+                string Field = Params[i,0];
+                string Value = Params[i,1];
 
                 // The whole bracketed token is swapped for a quoted literal with inner quotes
                 // doubled, so a value of O'Brien becomes 'O''Brien'.
@@ -234,9 +234,8 @@ namespace WELVATO.CMSCreator2
             dbComm.Connection = objConn;
 
             DataSet ds = new DataSet();
-            string qstr = strQuery;
 
-            OdbcDataAdapter objDa = new OdbcDataAdapter(qstr, objConn);
+            OdbcDataAdapter objDa = new OdbcDataAdapter(strQuery, objConn);
 
             // The connection opens inside the try block, so a failure to connect shows the failed
             // label too.

@@ -11,7 +11,7 @@ namespace WELVATO.CMSCreator2
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.TextBox tbSiteName;
 		private System.Windows.Forms.Label label2;
-		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button btnGetConnection;
 		private System.Windows.Forms.Label label3;
 		private System.Windows.Forms.TextBox tbDirectory;
 		private System.Windows.Forms.Label label4;
@@ -20,14 +20,14 @@ namespace WELVATO.CMSCreator2
 		private System.Windows.Forms.TextBox tbConnection;
 		private System.Windows.Forms.FolderBrowserDialog fbdDestination;
 		private bool bCreate;
-		private System.Windows.Forms.Button button3;
+		private System.Windows.Forms.Button btnCancel;
 		private System.Windows.Forms.Label label5;
 		private System.Windows.Forms.Label label6;
 		private System.Windows.Forms.TabControl tabControl1;
 		private System.Windows.Forms.TabPage tpCreateNew;
 		private System.Windows.Forms.TabPage tpUseExisting;
 		private System.Windows.Forms.Label label7;
-		private System.Windows.Forms.Button button4;
+		private System.Windows.Forms.Button btnGetDirectoryPre;
 		private System.Windows.Forms.TextBox tbSiteURL;
 
 		private System.Windows.Forms.TextBox tbSiteURLPre;
@@ -92,7 +92,7 @@ namespace WELVATO.CMSCreator2
 			this.tbSiteName = new System.Windows.Forms.TextBox();
 			this.label2 = new System.Windows.Forms.Label();
 			this.tbConnection = new System.Windows.Forms.TextBox();
-			this.button1 = new System.Windows.Forms.Button();
+			this.btnGetConnection = new System.Windows.Forms.Button();
 			this.label3 = new System.Windows.Forms.Label();
 			this.tbDirectory = new System.Windows.Forms.TextBox();
 			this.btnGetDirectory = new System.Windows.Forms.Button();
@@ -100,7 +100,7 @@ namespace WELVATO.CMSCreator2
 			this.lbStyles = new System.Windows.Forms.ListBox();
 			this.btnCreateSite = new System.Windows.Forms.Button();
 			this.fbdDestination = new System.Windows.Forms.FolderBrowserDialog();
-			this.button3 = new System.Windows.Forms.Button();
+			this.btnCancel = new System.Windows.Forms.Button();
 			this.tbSiteURL = new System.Windows.Forms.TextBox();
 			this.label5 = new System.Windows.Forms.Label();
 			this.tbSiteURLPre = new System.Windows.Forms.TextBox();
@@ -111,7 +111,7 @@ namespace WELVATO.CMSCreator2
 			this.tpUseExisting = new System.Windows.Forms.TabPage();
 			this.label7 = new System.Windows.Forms.Label();
 			this.tbDirectoryPre = new System.Windows.Forms.TextBox();
-			this.button4 = new System.Windows.Forms.Button();
+			this.btnGetDirectoryPre = new System.Windows.Forms.Button();
 			this.groupBox1 = new System.Windows.Forms.GroupBox();
 			this.groupBox2 = new System.Windows.Forms.GroupBox();
 			this.label8 = new System.Windows.Forms.Label();
@@ -160,15 +160,15 @@ namespace WELVATO.CMSCreator2
 			this.tbConnection.Text = "";
 			this.tbConnection.TextChanged += new System.EventHandler(this.tbConnection_TextChanged);
 			// 
-			// button1
+			// btnGetConnection
 			// 
-			this.button1.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-			this.button1.Location = new System.Drawing.Point(304, 40);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(29, 20);
-			this.button1.TabIndex = 4;
-			this.button1.Text = "...";
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.btnGetConnection.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			this.btnGetConnection.Location = new System.Drawing.Point(304, 40);
+			this.btnGetConnection.Name = "btnGetConnection";
+			this.btnGetConnection.Size = new System.Drawing.Size(29, 20);
+			this.btnGetConnection.TabIndex = 4;
+			this.btnGetConnection.Text = "...";
+			this.btnGetConnection.Click += new System.EventHandler(this.btnGetConnection_Click);
 			// 
 			// label3
 			// 
@@ -196,7 +196,7 @@ namespace WELVATO.CMSCreator2
 			this.btnGetDirectory.Size = new System.Drawing.Size(29, 20);
 			this.btnGetDirectory.TabIndex = 7;
 			this.btnGetDirectory.Text = "...";
-			this.btnGetDirectory.Click += new System.EventHandler(this.button2_Click);
+			this.btnGetDirectory.Click += new System.EventHandler(this.btnGetDirectory_Click);
 			// 
 			// label4
 			// 
@@ -228,13 +228,13 @@ namespace WELVATO.CMSCreator2
 			this.fbdDestination.Description = "Please select the directory to publish to";
 			this.fbdDestination.SelectedPath = "C:\\Inetpub\\wwwroot";
 			// 
-			// button3
+			// btnCancel
 			// 
-			this.button3.Location = new System.Drawing.Point(200, 456);
-			this.button3.Name = "button3";
-			this.button3.TabIndex = 12;
-			this.button3.Text = "Cancel";
-			this.button3.Click += new System.EventHandler(this.button3_Click);
+			this.btnCancel.Location = new System.Drawing.Point(200, 456);
+			this.btnCancel.Name = "btnCancel";
+			this.btnCancel.TabIndex = 12;
+			this.btnCancel.Text = "Cancel";
+			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
 			// 
 			// tbSiteURL
 			// 
@@ -303,7 +303,7 @@ namespace WELVATO.CMSCreator2
 			
 			tpUseExisting.Controls.Add(label7);
 			tpUseExisting.Controls.Add(tbDirectoryPre);
-			tpUseExisting.Controls.Add(button4);
+			tpUseExisting.Controls.Add(btnGetDirectoryPre);
 			tpUseExisting.Controls.Add(label6);
 			tpUseExisting.Controls.Add(tbSiteURLPre);
 			tpUseExisting.Location = new System.Drawing.Point(4, 22);
@@ -328,15 +328,15 @@ namespace WELVATO.CMSCreator2
 			tbDirectoryPre.TabIndex = 20;
 			tbDirectoryPre.Text = "c:\\inetpub\\wwwroot\\";
 			// 
-			// button4
+			// btnGetDirectoryPre
 			// 
-			button4.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-			button4.Location = new System.Drawing.Point(296, 72);
-			button4.Name = "button4";
-			button4.Size = new System.Drawing.Size(29, 20);
-			button4.TabIndex = 21;
-			button4.Text = "...";
-			button4.Click += new System.EventHandler(this.button4_Click);
+			btnGetDirectoryPre.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			btnGetDirectoryPre.Location = new System.Drawing.Point(296, 72);
+			btnGetDirectoryPre.Name = "btnGetDirectoryPre";
+			btnGetDirectoryPre.Size = new System.Drawing.Size(29, 20);
+			btnGetDirectoryPre.TabIndex = 21;
+			btnGetDirectoryPre.Text = "...";
+			btnGetDirectoryPre.Click += new System.EventHandler(this.btnGetDirectoryPre_Click);
 			// 
 			// groupBox1
 			// 
@@ -359,7 +359,7 @@ namespace WELVATO.CMSCreator2
 			this.groupBox2.Controls.Add(this.rbSQL);
 			this.groupBox2.Controls.Add(this.tbConnection);
 			this.groupBox2.Controls.Add(this.label2);
-			this.groupBox2.Controls.Add(this.button1);
+			this.groupBox2.Controls.Add(this.btnGetConnection);
 			this.groupBox2.Location = new System.Drawing.Point(8, 184);
 			this.groupBox2.Name = "groupBox2";
 			this.groupBox2.Size = new System.Drawing.Size(344, 120);
@@ -402,7 +402,7 @@ namespace WELVATO.CMSCreator2
 			this.Controls.Add(this.groupBox2);
 			this.Controls.Add(this.groupBox1);
 			this.Controls.Add(this.tabControl1);
-			this.Controls.Add(this.button3);
+			this.Controls.Add(this.btnCancel);
 			this.Controls.Add(this.btnCreateSite);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.Name = "SiteWizard";
@@ -439,7 +439,7 @@ namespace WELVATO.CMSCreator2
 			}
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void btnGetConnection_Click(object sender, System.EventArgs e)
 		{
 			string s;
 			s = site.CurrentSite.ModifyConnection();
@@ -469,7 +469,7 @@ namespace WELVATO.CMSCreator2
 			}
 		}
 
-		private void button2_Click(object sender, System.EventArgs e)
+		private void btnGetDirectory_Click(object sender, System.EventArgs e)
 		{
 			DialogResult ret;
 			fbdDestination.SelectedPath = tbDirectory.Text;
@@ -477,7 +477,7 @@ namespace WELVATO.CMSCreator2
 			ret = fbdDestination.ShowDialog();
 			if (ret == DialogResult.OK)
 			{
-				tbDirectory.Text = fbdDestination.SelectedPath.ToString();
+				tbDirectory.Text = fbdDestination.SelectedPath;
 				// The chosen folder always ends in a separator, so that the site name or file
 				// names can be appended.
 				if (!tbDirectory.Text.EndsWith("/") && !tbDirectory.Text.EndsWith("\\")) tbDirectory.Text += "\\" ;
@@ -585,7 +585,7 @@ namespace WELVATO.CMSCreator2
 			// as typed, quotes included.
 			site.CurrentSite.DatabaseConnectionString = tbConnection.Text.Replace("\"","");
 			site.CurrentSite.strSiteName = tbSiteName.Text;
-			site.CurrentSite.StyleName = lbStyles.Text.ToString();
+			site.CurrentSite.StyleName = lbStyles.Text;
 
 			
 
@@ -614,7 +614,7 @@ namespace WELVATO.CMSCreator2
 		}
 
 
-		private void button3_Click(object sender, System.EventArgs e)
+		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
 			
 			bCreate=false;
@@ -629,7 +629,7 @@ namespace WELVATO.CMSCreator2
 
 			// With automatic paths on, the directory follows the name under c:\inetpub\wwwroot,
 			// for example "news" gives "c:\inetpub\wwwroot\news".
-			if (cbAuto.Checked) tbDirectory.Text=("c:/inetpub/wwwroot/" + tbSiteName.Text).ToString().Replace("/","\\");
+			if (cbAuto.Checked) tbDirectory.Text=("c:/inetpub/wwwroot/" + tbSiteName.Text).Replace("/","\\");
 				
 		}
 
@@ -652,7 +652,7 @@ namespace WELVATO.CMSCreator2
 			if (CharacterBlocked) e.Handled = true;
 		}
 
-		private void button4_Click(object sender, System.EventArgs e)
+		private void btnGetDirectoryPre_Click(object sender, System.EventArgs e)
 		{
 			DialogResult ret;
 			fbdDestination.SelectedPath = tbDirectoryPre.Text;
@@ -660,7 +660,7 @@ namespace WELVATO.CMSCreator2
 			ret = fbdDestination.ShowDialog();
 			if (ret == DialogResult.OK)
 			{
-				tbDirectoryPre.Text = fbdDestination.SelectedPath.ToString();
+				tbDirectoryPre.Text = fbdDestination.SelectedPath;
 				if (!tbDirectoryPre.Text.EndsWith("/") && !tbDirectoryPre.Text.EndsWith("\\")) tbDirectoryPre.Text += "\\" ;
 							
 			}

@@ -30,7 +30,7 @@ namespace WELVATO.CMSCreator2
 		private System.Windows.Forms.ListBox lbTables;
 		private System.Windows.Forms.ListBox lbNameColumn;
 		private System.Windows.Forms.ListBox lbIDColumn;
-		private System.Windows.Forms.Button button2;
+		private System.Windows.Forms.Button btnOkay;
 		private System.ComponentModel.Container components = null;
 		private System.Windows.Forms.Label label5;
 		private System.Windows.Forms.ListBox lbUserGroupIDColumn;
@@ -70,7 +70,7 @@ namespace WELVATO.CMSCreator2
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.button2 = new System.Windows.Forms.Button();
+			this.btnOkay = new System.Windows.Forms.Button();
 			this.tabControl1 = new System.Windows.Forms.TabControl();
 			this.tpCurrent = new System.Windows.Forms.TabPage();
 			this.tbPassword = new System.Windows.Forms.TextBox();
@@ -90,13 +90,13 @@ namespace WELVATO.CMSCreator2
 			this.tpCurrent.SuspendLayout();
 			this.SuspendLayout();
 			// 
-			// button2
+			// btnOkay
 			// 
-			this.button2.Location = new System.Drawing.Point(384, 448);
-			this.button2.Name = "button2";
-			this.button2.TabIndex = 6;
-			this.button2.Text = "Okay";
-			this.button2.Click += new System.EventHandler(this.button2_Click);
+			this.btnOkay.Location = new System.Drawing.Point(384, 448);
+			this.btnOkay.Name = "btnOkay";
+			this.btnOkay.TabIndex = 6;
+			this.btnOkay.Text = "Okay";
+			this.btnOkay.Click += new System.EventHandler(this.btnOkay_Click);
 			// 
 			// tabControl1
 			// 
@@ -128,7 +128,7 @@ namespace WELVATO.CMSCreator2
 			this.tpCurrent.Size = new System.Drawing.Size(432, 398);
 			this.tpCurrent.TabIndex = 1;
 			this.tpCurrent.Text = "Current Settings";
-			this.tpCurrent.Click += new System.EventHandler(this.tpAdvanced_Click);
+			this.tpCurrent.Click += new System.EventHandler(this.tpCurrent_Click);
 			// 
 			// tbPassword
 			// 
@@ -241,7 +241,7 @@ namespace WELVATO.CMSCreator2
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(474, 488);
 			this.Controls.Add(this.tabControl1);
-			this.Controls.Add(this.button2);
+			this.Controls.Add(this.btnOkay);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.Name = "UserBuilder";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
@@ -328,9 +328,9 @@ namespace WELVATO.CMSCreator2
 			if (iUserBuilder.bUpdate == true)
 			{
 				// Read before Dispose so the query survives the form being released.
-				string a = iUserBuilder.strQuery;
+				string sQuery = iUserBuilder.strQuery;
 				iUserBuilder.Dispose();
-				return a;	
+				return sQuery;	
 			}
 			else
 			{
@@ -340,7 +340,7 @@ namespace WELVATO.CMSCreator2
 
 		}
 
-		private void button2_Click(object sender, System.EventArgs e)
+		private void btnOkay_Click(object sender, System.EventArgs e)
 		{
 
 			// Okay!
@@ -453,7 +453,7 @@ namespace WELVATO.CMSCreator2
 			setQuery(); // Set the query
 		}
 
-		private void tpAdvanced_Click(object sender, System.EventArgs e)
+		private void tpCurrent_Click(object sender, System.EventArgs e)
 		{
 		
 		}

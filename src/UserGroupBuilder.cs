@@ -34,8 +34,8 @@ namespace WELVATO.CMSCreator2
 		private System.Windows.Forms.Label label5;
 		private System.Windows.Forms.TextBox tbWhereClause;
 		private System.Windows.Forms.Button btnTest;
-		private System.Windows.Forms.Button button2;
-		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button btnOkay;
+		private System.Windows.Forms.Button btnCancel;
 		private System.ComponentModel.Container components = null;
 
 		public UserGroupBuilder()
@@ -68,8 +68,8 @@ namespace WELVATO.CMSCreator2
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.button2 = new System.Windows.Forms.Button();
-			this.button1 = new System.Windows.Forms.Button();
+			this.btnOkay = new System.Windows.Forms.Button();
+			this.btnCancel = new System.Windows.Forms.Button();
 			this.tabControl1 = new System.Windows.Forms.TabControl();
 			this.tpCurrent = new System.Windows.Forms.TabPage();
 			this.cbSimpleUsergroups = new System.Windows.Forms.CheckBox();
@@ -86,21 +86,21 @@ namespace WELVATO.CMSCreator2
 			this.tpCurrent.SuspendLayout();
 			this.SuspendLayout();
 			// 
-			// button2
+			// btnOkay
 			// 
-			this.button2.Location = new System.Drawing.Point(296, 384);
-			this.button2.Name = "button2";
-			this.button2.TabIndex = 6;
-			this.button2.Text = "Okay";
-			this.button2.Click += new System.EventHandler(this.button2_Click);
+			this.btnOkay.Location = new System.Drawing.Point(296, 384);
+			this.btnOkay.Name = "btnOkay";
+			this.btnOkay.TabIndex = 6;
+			this.btnOkay.Text = "Okay";
+			this.btnOkay.Click += new System.EventHandler(this.btnOkay_Click);
 			// 
-			// button1
+			// btnCancel
 			// 
-			this.button1.Location = new System.Drawing.Point(384, 384);
-			this.button1.Name = "button1";
-			this.button1.TabIndex = 7;
-			this.button1.Text = "Cancel";
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.btnCancel.Location = new System.Drawing.Point(384, 384);
+			this.btnCancel.Name = "btnCancel";
+			this.btnCancel.TabIndex = 7;
+			this.btnCancel.Text = "Cancel";
+			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
 			// 
 			// tabControl1
 			// 
@@ -216,8 +216,8 @@ namespace WELVATO.CMSCreator2
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(474, 424);
 			this.Controls.Add(this.tabControl1);
-			this.Controls.Add(this.button2);
-			this.Controls.Add(this.button1);
+			this.Controls.Add(this.btnOkay);
+			this.Controls.Add(this.btnCancel);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.Name = "UserGroupBuilder";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
@@ -272,16 +272,16 @@ namespace WELVATO.CMSCreator2
 			UserGroupBuilder iUserGroupBuilder = new UserGroupBuilder();
 			iUserGroupBuilder.ShowDialog();
 
-			string a = "";
+			string sQuery = "";
 			if (iUserGroupBuilder.bUpdate == true)
 			{
-				a = iUserGroupBuilder.strQuery;
+				sQuery = iUserGroupBuilder.strQuery;
 			}
 			iUserGroupBuilder.Dispose();
-			return a;
+			return sQuery;
 		}
 
-		private void button2_Click(object sender, System.EventArgs e)
+		private void btnOkay_Click(object sender, System.EventArgs e)
 		{
 			// Okay!
 			if (cbSimpleUsergroups.Checked == true)
@@ -324,7 +324,7 @@ namespace WELVATO.CMSCreator2
 			this.Close();
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
 			bUpdate=false;
 			this.Close();

@@ -24,7 +24,7 @@ namespace CMSCreator.Tests
 		static void Pick(Form f, string list, string item) { ((ListBox)Harness.Find(f, list)).SelectedItem = item; }
 		static void Check(Form f, string box, bool on) { ((CheckBox)Harness.Find(f, box)).Checked = on; }
 		// Okay after a test that passed; else the dialog is closed, so a failure does not wait on a refusal.
-		static void OkayIf(bool passed, Form f) { if (passed) Press(f, "button2"); else f.Close(); }
+		static void OkayIf(bool passed, Form f) { if (passed) Press(f, "btnOkay"); else f.Close(); }
 
 		public DialogTests()
 		{
@@ -36,8 +36,8 @@ namespace CMSCreator.Tests
 				((TabControl)Harness.Find(f, "tabControl1")).SelectedIndex = 1;
 				Set(f, "tbSiteURLPre", "http://localhost/dialogs/");
 				Set(f, "tbDirectoryPre", Path.Combine(Path.GetTempPath(), "dialogs") + "/");
-				On("UserGroupBuilder", g => Press(g, "button2"));
-				On("UserBuilder", u => Press(u, "button2"));
+				On("UserGroupBuilder", g => Press(g, "btnOkay"));
+				On("UserBuilder", u => Press(u, "btnOkay"));
 				Press(f, "btnCreateSite");
 			});
 			Harness.Click("miNew_Click");
@@ -110,7 +110,7 @@ namespace CMSCreator.Tests
 			{
 				Set(f, "tbPostQuery", "where A.price > 10");
 				Harness.AnswerMessage(m => refused = m);
-				Press(f, "button2");
+				Press(f, "btnOkay");
 				AnswerTest((p, rows) => passed = p && rows == 1);
 				Press(f, "btnTest");
 				OkayIf(passed, f);
@@ -143,7 +143,7 @@ namespace CMSCreator.Tests
 				});
 				Press(f, "btnTest");
 				Harness.AnswerMessage(m => refused = m);
-				Press(f, "button2");
+				Press(f, "btnOkay");
 				// A database that can't be opened fails the test too, after one that passed.
 				Set(f, "tbPostQuery", "");
 				AnswerTest((p, rows) => passed = p);
@@ -153,7 +153,7 @@ namespace CMSCreator.Tests
 				Press(f, "btnTest");
 				site.CurrentSite.DatabaseConnectionString = Harness.Connection;
 				Harness.AnswerMessage(m => refusedAgain = m);
-				Press(f, "button2");
+				Press(f, "btnOkay");
 				f.Close();
 			});
 			Harness.Click("ConfigureTableQuery_Click");
@@ -185,19 +185,19 @@ namespace CMSCreator.Tests
 			string shown = null;
 			Node("Site", "Tables", "products", "category_id");
 			site.classColumns col = Column;
-			On("JoinBuilder", f => { Check(f, "cbSimpleJoin", false); Set(f, "tbSelectElements", "UPPER(G.category_name) as REPLACE_CATEGORY_ID"); Press(f, "button2"); });
+			On("JoinBuilder", f => { Check(f, "cbSimpleJoin", false); Set(f, "tbSelectElements", "UPPER(G.category_name) as REPLACE_CATEGORY_ID"); Press(f, "btnOkay"); });
 			Harness.Click("GenerateSelectList_Click");
-			On("JoinBuilder", f => { shown = Harness.Find(f, "tbSelectElements").Text; Press(f, "button2"); });
+			On("JoinBuilder", f => { shown = Harness.Find(f, "tbSelectElements").Text; Press(f, "btnOkay"); });
 			GridButton("Generate select list");
 			Assert.Equal("UPPER(G.category_name) as REPLACE_CATEGORY_ID", shown);
 			Assert.Contains(", UPPER(G.category_name) as REPLACE_CATEGORY_ID From products A left join categories G", Products.MasterQuery.sMasterQuery);
 			Assert.Equal("CUSTOM SELECT", col.DataType);
-			On("JoinBuilder", f => { Check(f, "cbDisabled", true); Press(f, "button2"); });
+			On("JoinBuilder", f => { Check(f, "cbDisabled", true); Press(f, "btnOkay"); });
 			Harness.Click("GenerateSelectList_Click");
 			Assert.False(col.CustomQuery.bEnabled);
 			Assert.Equal("int", col.DataType.ToLower());
 			Assert.DoesNotContain("join", Products.MasterQuery.sMasterQuery);
-			On("JoinBuilder", f => { Check(f, "cbDisabled", false); Check(f, "cbSimpleJoin", true); Press(f, "button2"); });
+			On("JoinBuilder", f => { Check(f, "cbDisabled", false); Check(f, "cbSimpleJoin", true); Press(f, "btnOkay"); });
 			GridButton("Generate select list");
 			Assert.Equal("left join categories G on A.category_id=G.category_id", col.CustomQuery.sJoin);
 			Assert.Equal("CUSTOM SELECT", col.DataType);
@@ -213,7 +213,7 @@ namespace CMSCreator.Tests
 			Harness.Click("updateEditAs");
 			On("ConfigureField", f => { Harness.Find(f, "pnlStyle").Controls[1].Text = "color:red"; Press(f, "btnOkay"); });
 			GridButton("Use this method to display", "Configure");
-			On("ConfigureField", f => { Harness.Find(f, "pnlStyle").Controls[1].Text = "lost"; Press(f, "bntCancel"); });
+			On("ConfigureField", f => { Harness.Find(f, "pnlStyle").Controls[1].Text = "lost"; Press(f, "btnCancel"); });
 			Harness.Click("updateDisplayAs");
 			On("ConfigureField", f => { validate = true; Press(f, "btnOkay"); });
 			GridButton("Use this method to validate", "Configure");
@@ -242,7 +242,7 @@ namespace CMSCreator.Tests
 				Pick(f, "lbIDColumn", "user_id");
 				Pick(f, "lbUserPassword", "user_password");
 				Harness.AnswerMessage(m => refused = m);
-				Press(f, "button2");
+				Press(f, "btnOkay");
 				On("GetValue", g =>
 				{
 					Set(g, "tbValue", "anna");
@@ -274,7 +274,7 @@ namespace CMSCreator.Tests
 				Pick(f, "lbNameColumn", "group_name");
 				Pick(f, "lbIDColumn", "group_id");
 				Harness.AnswerMessage(m => refused = m);
-				Press(f, "button2");
+				Press(f, "btnOkay");
 				AnswerTest((p, r) => passed = p && r == 2);
 				Press(f, "btnTest");
 				OkayIf(passed, f);
@@ -285,7 +285,7 @@ namespace CMSCreator.Tests
 			On("UserGroupBuilder", f => { Set(f, "tbWhereClause", "group_name = 'Editors'"); AnswerTest((p, r) => passed = p && r == 1); Press(f, "btnTest"); OkayIf(passed, f); });
 			GridButton("SQL query for usergroups");
 			Assert.Equal(new[] { "Editors" }, Children(groups));
-			On("UserGroupBuilder", f => { Check(f, "cbSimpleUsergroups", true); Press(f, "button2"); });
+			On("UserGroupBuilder", f => { Check(f, "cbSimpleUsergroups", true); Press(f, "btnOkay"); });
 			Harness.Click("ConfigureUsergroups_Click");
 			Assert.Equal(new[] { "Administration" }, Children(groups));
 			Assert.Equal(site.CurrentSite.arraylistAllTables.Count, groups.Nodes[0].Nodes.Count);
@@ -300,9 +300,9 @@ namespace CMSCreator.Tests
 			{
 				Set(f, "tbPassword", "");
 				Harness.AnswerMessage(m => refused = m);
-				Press(f, "button2");
+				Press(f, "btnOkay");
 				Set(f, "tbPassword", "first");
-				Press(f, "button2");
+				Press(f, "btnOkay");
 			});
 			Harness.Click("ConfigureLogins_Click");
 			Assert.Contains("admin password", refused);

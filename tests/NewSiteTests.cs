@@ -66,7 +66,7 @@ namespace CMSCreator.Tests
 				Pick(f, "lbIDColumn", "group_id");
 				Harness.Answer<Form>("QueryTest", q => q.Close());
 				Press(f, "btnTest");
-				Press(f, "button2");
+				Press(f, "btnOkay");
 			});
 			Harness.Answer<Form>("UserBuilder", f =>
 			{
@@ -95,7 +95,7 @@ namespace CMSCreator.Tests
 					Press(g, "btnOkay");
 				});
 				Press(f, "btnTest");
-				Press(f, "button2");
+				Press(f, "btnOkay");
 			});
 			Harness.Click("miNew_Click");
 
@@ -153,7 +153,7 @@ namespace CMSCreator.Tests
 					Harness.Find(c, "tbPassword").Text = "pw";
 					Press(c, "btnOkay");
 				});
-				Press(f, "button1");
+				Press(f, "btnGetConnection");
 				sqlServer = Harness.Find(f, "tbConnection").Text + ((RadioButton)Harness.Find(f, "rbSQL")).Checked;
 				Harness.Answer<Form>("Connect", c =>
 				{
@@ -167,10 +167,10 @@ namespace CMSCreator.Tests
 					Press(c, "btnDatabase");
 					Press(c, "btnOkay");
 				});
-				Press(f, "button1");
+				Press(f, "btnGetConnection");
 				mysql = Harness.Find(f, "tbConnection").Text + ((RadioButton)Harness.Find(f, "rbMySQL")).Checked;
 				type = (string)Harness.Get(site.CurrentSite, "ServerType");
-				Press(f, "button3");
+				Press(f, "btnCancel");
 			});
 			Harness.Click("miNew_Click");
 			CloseSite();
@@ -184,13 +184,13 @@ namespace CMSCreator.Tests
 		public void WizardShowsTheCurrentServerType()
 		{
 			bool shown = false;
-			Harness.Answer<Form>("SiteWizard", f => { ((RadioButton)Harness.Find(f, "rbMySQL")).Checked = true; Press(f, "button3"); });
+			Harness.Answer<Form>("SiteWizard", f => { ((RadioButton)Harness.Find(f, "rbMySQL")).Checked = true; Press(f, "btnCancel"); });
 			Harness.Call(typeof(SiteWizard), "DoSiteWizard");
 			Harness.Answer<Form>("SiteWizard", f =>
 			{
 				shown = ((RadioButton)Harness.Find(f, "rbMySQL")).Checked && !((RadioButton)Harness.Find(f, "rbSQL")).Checked;
 				((RadioButton)Harness.Find(f, "rbSQL")).Checked = true;
-				Press(f, "button3");
+				Press(f, "btnCancel");
 			});
 			Harness.Call(typeof(SiteWizard), "DoSiteWizard");
 			Assert.True(shown);

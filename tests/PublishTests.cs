@@ -31,9 +31,9 @@ namespace CMSCreator.Tests
 					{
 						((CheckBox)Harness.Find(u, "cbSimpleUsers")).Checked = true;
 						Harness.Find(u, "tbPassword").Text = "admin";
-						((Button)Harness.Find(u, "button2")).PerformClick();
+						((Button)Harness.Find(u, "btnOkay")).PerformClick();
 					});
-					((Button)Harness.Find(g, "button2")).PerformClick();
+					((Button)Harness.Find(g, "btnOkay")).PerformClick();
 				});
 				((Button)Harness.Find(f, "btnCreateSite")).PerformClick();
 			});

@@ -54,7 +54,7 @@ namespace CMSCreator.Tests
 				((ListBox)Harness.Find(f, "lbTables")).SelectedValue = "categories";
 				((ListBox)Harness.Find(f, "lbValueColumn")).SelectedValue = "category_id";
 				((ListBox)Harness.Find(f, "lbDisplayColumn")).SelectedValue = display;
-				((Button)Harness.Find(f, "button2")).PerformClick();
+				((Button)Harness.Find(f, "btnOkay")).PerformClick();
 			});
 			Harness.Click("GenerateSelectList_Click");
 		}
@@ -106,13 +106,13 @@ namespace CMSCreator.Tests
 					Harness.Answer<Form>("UserGroupBuilder", g =>
 					{
 						((CheckBox)Harness.Find(g, "cbSimpleUsergroups")).Checked = true;
-						((Button)Harness.Find(g, "button2")).PerformClick();
+						((Button)Harness.Find(g, "btnOkay")).PerformClick();
 					});
 					Harness.Answer<Form>("UserBuilder", g =>
 					{
 						((CheckBox)Harness.Find(g, "cbSimpleUsers")).Checked = true;
 						Harness.Find(g, "tbPassword").Text = "admin";
-						((Button)Harness.Find(g, "button2")).PerformClick();
+						((Button)Harness.Find(g, "btnOkay")).PerformClick();
 					});
 					((Button)Harness.Find(f, "btnCreateSite")).PerformClick();
 				});

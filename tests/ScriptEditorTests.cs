@@ -191,7 +191,7 @@ namespace CMSCreator.Tests
 			Open(() =>
 			{
 				Select("DISPLAY", "Date");
-				Reply("Confirm", null, null, "button1");
+				Reply("Confirm", null, null, "btnCancel");
 				Grid("Delete Method");
 				Harness.Answer<Form>("Confirm", f =>
 				{

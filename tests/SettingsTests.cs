@@ -26,8 +26,8 @@ namespace CMSCreator.Tests
 				Harness.Find(f, "tbSiteURLPre").Text = "http://localhost/settings/";
 				SettingsTests.Click(f, "btnCreateSite");
 			});
-			Harness.Answer<Form>("UserGroupBuilder", f => SettingsTests.Click(f, "button2"));
-			Harness.Answer<Form>("UserBuilder", f => SettingsTests.Click(f, "button2"));
+			Harness.Answer<Form>("UserGroupBuilder", f => SettingsTests.Click(f, "btnOkay"));
+			Harness.Answer<Form>("UserBuilder", f => SettingsTests.Click(f, "btnOkay"));
 			Harness.Click("miNew_Click");
 		}
 
@@ -218,8 +218,8 @@ namespace CMSCreator.Tests
 			return string.Join(",", Columns(table).Cast<site.classColumns>().OrderBy(c => Harness.Get(c, "iOrder")).Select(c => c.ColumnName));
 		}
 
-		// Selects the field in the FieldOrderer that open() shows, presses Move Up (button3) or
-		// Move Down (button4), then Okay; returns the list as it was shown.
+		// Selects the field in the FieldOrderer that open() shows, presses Move Up or
+		// Move Down, then Okay; returns the list as it was shown.
 		static string Move(string field, string button, Action open)
 		{
 			string shown = null;
@@ -230,7 +230,7 @@ namespace CMSCreator.Tests
 				shown = string.Join(",", names);
 				lb.SelectedIndex = Array.IndexOf(names, field);
 				Click(f, button);
-				Click(f, "button2");
+				Click(f, "btnOkay");
 			});
 			open();
 			return shown;
@@ -241,9 +241,9 @@ namespace CMSCreator.Tests
 		{
 			Select("Tables", "products");
 			string before = Order("products");
-			Move("price", "button3", () => Menu("Set Field Order..."));
+			Move("price", "btnMoveUp", () => Menu("Set Field Order..."));
 			Assert.Equal(before.Replace("description,price", "price,description"), Order("products"));
-			Move("price", "button4", () => Button("Set field order"));
+			Move("price", "btnMoveDown", () => Button("Set field order"));
 			Assert.Equal(before, Order("products"));
 		}
 
@@ -263,7 +263,7 @@ namespace CMSCreator.Tests
 			{
 				Select("Tables", "categories");
 				string order = Order("categories");
-				Assert.Equal(order, Move("extra11", "button4", () => Menu("Set Field Order...")));
+				Assert.Equal(order, Move("extra11", "btnMoveDown", () => Menu("Set Field Order...")));
 				Assert.Equal(order, Order("categories"));
 				Assert.Equal(11, Harness.Get(columns[11], "iOrder"));
 			}

@@ -210,7 +210,7 @@ namespace CMSCreator.Tests
 				foreach (Form f in Application.OpenForms)
 					if (f.Visible && f.GetType().Name == "Confirm")
 					{
-						((Button)Harness.Find(f, "button1")).PerformClick();
+						((Button)Harness.Find(f, "btnCancel")).PerformClick();
 						return;
 					}
 					else if (f.Visible && (f.GetType().Name == "SiteWizard" || f.GetType().Name == "DialogForm"))
